@@ -406,10 +406,6 @@ public class DataGameMapper
                 {
                     totalFileLoad++;
                 }
-                if (!string.IsNullOrEmpty(dataGame.questions[j].image))
-                {
-                    totalFileLoad++;
-                }
             }
         }
         if (dataGame.answers.Count > 0)
@@ -575,10 +571,6 @@ public class DataGameMapper
                 {
                     totalFileLoad++;
                 }
-                if (!string.IsNullOrEmpty(dataGame.questions[j].image))
-                {
-                    totalFileLoad++;
-                }
             }
         }
 
@@ -636,10 +628,6 @@ public class DataGameMapper
             for (int j = 0; j < dataGame.questions.Count; j++)
             {
                 if (!string.IsNullOrEmpty(dataGame.questions[j].voice))
-                {
-                    totalFileLoad++;
-                }
-                if (!string.IsNullOrEmpty(dataGame.questions[j].image))
                 {
                     totalFileLoad++;
                 }
@@ -705,10 +693,6 @@ public class DataGameMapper
                 {
                     totalFileLoad++;
                 }
-                if (!string.IsNullOrEmpty(dataGame.questions[j].image))
-                {
-                    totalFileLoad++;
-                }
             }
         }
 
@@ -766,7 +750,7 @@ public class DataGameMapper
                     {
                         totalFileLoad++;
                     }
-                    if (!string.IsNullOrEmpty(answers[i].resource[j].voice_path))
+                    if (!string.IsNullOrEmpty(answers[i].resource[j].voice_path) && answers[i].resource[j].value)
                     {
                         totalFileLoad++;
                     }
@@ -792,47 +776,10 @@ public class DataGameMapper
     void Cal_TotalFilesPlatform_7(Data dataGame)
     {
 
-        if (!string.IsNullOrEmpty(dataGame.image))
-        {
-            totalFileLoad++;
-        }
-
         if (!string.IsNullOrEmpty(dataGame.video))
         {
             totalFileLoad++;
             videoFilesNumber++;
-        }
-        if (dataGame.questions.Count > 0)
-        {
-            for (int j = 0; j < dataGame.questions.Count; j++)
-            {
-                if (!string.IsNullOrEmpty(dataGame.questions[j].voice))
-                {
-                    totalFileLoad++;
-                }
-                if (!string.IsNullOrEmpty(dataGame.questions[j].image))
-                {
-                    totalFileLoad++;
-                }
-            }
-        }
-        if (dataGame.answers.Count > 0)
-        {
-            List<Answer> answers = dataGame.answers;
-            for (int i = 0; i < answers.Count; i++)
-            {
-                for (int j = 0; j < answers[i].resource.Count; j++)
-                {
-                    if (!string.IsNullOrEmpty(answers[i].resource[j].file_path))
-                    {
-                        totalFileLoad++;
-                    }
-                    if (!string.IsNullOrEmpty(answers[i].resource[j].voice_path))
-                    {
-                        totalFileLoad++;
-                    }
-                }
-            }
         }
     }
 
@@ -929,10 +876,6 @@ public class DataGameMapper
                 {
                     totalFileLoad++;
                 }
-                if (!string.IsNullOrEmpty(dataGame.questions[j].image))
-                {
-                    totalFileLoad++;
-                }
             }
         }
 
@@ -988,10 +931,6 @@ public class DataGameMapper
             for (int j = 0; j < dataGame.questions.Count; j++)
             {
                 if (!string.IsNullOrEmpty(dataGame.questions[j].voice))
-                {
-                    totalFileLoad++;
-                }
-                if (!string.IsNullOrEmpty(dataGame.questions[j].image))
                 {
                     totalFileLoad++;
                 }

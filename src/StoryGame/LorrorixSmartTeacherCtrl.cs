@@ -69,7 +69,7 @@ namespace StoryGame {
 			}
 			// An empty word list delivers 0 instead of dividing by zero.
 			if (mListWordScore.Count > 0) {
-				totalScore = score / mListWordScore.Count;
+				totalScore = (score + mListWordScore.Count - 1) / mListWordScore.Count;
 			}
 			foreach (DelegateResult d in mListResultListioner) {
 				if (d != null) {

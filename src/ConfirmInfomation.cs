@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The confirmation section of the login form (LoginForm holds it).
+/// </summary>
+public class ConfirmInfomation : MonoBehaviour
+{
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+
+/// <summary>
+/// The package-detail popup of the register panel. The panel pauses its video before opening it;
+/// closing resumes the video.
+/// </summary>
+public class DetailPopupCtrl : MonoBehaviour
+{
+    private RegisterPanelCtrl mParentPanel;
+    private string mAB_Key;
+
+    public void OnEnter(RegisterPanelCtrl parent, string abKey)
+    {
+        mParentPanel = parent;
+        mAB_Key = abKey;
+        gameObject.SetActive(true);
+    }
+
+    public void OnClose()
+    {
+        gameObject.SetActive(false);
+        mParentPanel.OnEnter();
+    }
+
+    /// <summary>
+    /// The register button: the register form replaces this popup.
+    /// </summary>
+    public void OnClickRegister()
+    {
+        gameObject.SetActive(false);
+        mParentPanel.OnShowRegisterPopup("DetailPopup");
+    }
+}

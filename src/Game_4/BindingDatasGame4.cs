@@ -1,0 +1,25 @@
+using UnityEngine;
+
+namespace Game_4
+{
+    /// <summary>
+    /// Step component of platform 4. The part player sets gameID right after Instantiate (the
+    /// prefab is saved inactive); when the step first shows it reads its exercise and downloaded
+    /// resources. The game played on them comes with the prefab.
+    /// </summary>
+    public class BindingDatasGame4 : MonoBehaviour
+    {
+        [HideInInspector]
+        public int gameID;
+        [HideInInspector]
+        public Data data;
+        [HideInInspector]
+        public ResourceGame resources;
+
+        void Start()
+        {
+            data = APIRequest.instance.dicData[gameID.ToString()];
+            resources = GameDataPool.resources[gameID.ToString()];
+        }
+    }
+}

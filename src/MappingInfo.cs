@@ -1,0 +1,7 @@
+/// <summary>
+/// One item of a selection group: an image server path.
+/// </summary>
+public class MappingInfo
+{
+    public string image;
+}

@@ -1,0 +1,10 @@
+// Stand-in for the engine's NetworkReachability (answered from Engine.Online).
+namespace UnityEngine
+{
+    public enum NetworkReachability
+    {
+        NotReachable = 0,
+        ReachableViaCarrierDataNetwork = 1,
+        ReachableViaLocalAreaNetwork = 2
+    }
+}

@@ -1,0 +1,82 @@
+// Stand-in for the engine's Rect (x, y, width, height value type).
+namespace UnityEngine
+{
+    public struct Rect
+    {
+        public float x;
+        public float y;
+        public float width;
+        public float height;
+
+        public Rect(float x, float y, float width, float height)
+        {
+            this.x = x;
+            this.y = y;
+            this.width = width;
+            this.height = height;
+        }
+
+        public Rect(Vector2 position, Vector2 size)
+        {
+            x = position.x;
+            y = position.y;
+            width = size.x;
+            height = size.y;
+        }
+
+        public Vector2 position
+        {
+            get { return new Vector2(x, y); }
+            set
+            {
+                x = value.x;
+                y = value.y;
+            }
+        }
+
+        public Vector2 size
+        {
+            get { return new Vector2(width, height); }
+            set
+            {
+                width = value.x;
+                height = value.y;
+            }
+        }
+
+        public float xMin
+        {
+            get { return System.Math.Min(x, x + width); }
+        }
+
+        public float xMax
+        {
+            get { return System.Math.Max(x, x + width); }
+        }
+
+        public float yMin
+        {
+            get { return System.Math.Min(y, y + height); }
+        }
+
+        public float yMax
+        {
+            get { return System.Math.Max(y, y + height); }
+        }
+
+        public bool Contains(Vector2 point)
+        {
+            return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
+        }
+
+        public bool Contains(Vector3 point)
+        {
+            return Contains(new Vector2(point.x, point.y));
+        }
+
+        public override string ToString()
+        {
+            return "(x:" + x.ToString("F2") + ", y:" + y.ToString("F2") + ", width:" + width.ToString("F2") + ", height:" + height.ToString("F2") + ")";
+        }
+    }
+}

@@ -1,0 +1,20 @@
+// Stand-in for the DOTween library's UI module: the Slider shortcut.
+using UnityEngine.UI;
+
+namespace DG.Tweening
+{
+    public static class DOTweenModuleUI
+    {
+        /// <summary>Tweens slider.value from its current value to endValue.</summary>
+        public static Tweener DOValue(this Slider target, float endValue, float duration, bool snapping = false)
+        {
+            float start = target.value;
+            float change = endValue - start;
+            return DOTween.Add(new Tweener(target, duration, (progress, loop) =>
+            {
+                float value = start + change * (loop + progress);
+                target.value = snapping ? (float)System.Math.Round(value) : value;
+            }));
+        }
+    }
+}

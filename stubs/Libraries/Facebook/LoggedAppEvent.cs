@@ -1,0 +1,19 @@
+// Stand-in for the Facebook SDK: an app event as FB.LogAppEvent recorded it, for the host to check.
+using System.Collections.Generic;
+
+namespace Facebook.Unity
+{
+    public class LoggedAppEvent
+    {
+        public readonly string Name;
+        public readonly float? ValueToSum;
+        public readonly Dictionary<string, object> Parameters;
+
+        public LoggedAppEvent(string name, float? valueToSum, Dictionary<string, object> parameters)
+        {
+            Name = name;
+            ValueToSum = valueToSum;
+            Parameters = parameters == null ? new Dictionary<string, object>() : new Dictionary<string, object>(parameters);
+        }
+    }
+}

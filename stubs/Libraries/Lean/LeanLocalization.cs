@@ -1,0 +1,56 @@
+// Stand-in for Lean Localization: the current language (from GAME_LANGUAGE, else Vietnamese;
+// Engine.Reset brings that back) and the app's phrases, read from Phrases.json beside the app:
+// { "Vietnamese": { "key": "text", ... }, "English": { ... } }. A missing phrase gives the fallback.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+using StandIn;
+
+namespace Lean.Localization
+{
+    public static class LeanLocalization
+    {
+        public const string PhraseFileName = "Phrases.json";
+
+        private static Dictionary<string, Dictionary<string, string>> phrases;
+
+        static LeanLocalization()
+        {
+            CurrentLanguage = DefaultLanguage();
+            Engine.OnReset += () => CurrentLanguage = DefaultLanguage();
+        }
+
+        public static string CurrentLanguage { get; set; }
+
+        public static string GetTranslationText(string name, string fallback = null, bool replaceTokens = true)
+        {
+            Dictionary<string, string> language;
+            string text;
+            if (name != null && CurrentLanguage != null && Phrases().TryGetValue(CurrentLanguage, out language)
+                && language != null && language.TryGetValue(name, out text) && text != null)
+            {
+                return text;
+            }
+            return fallback;
+        }
+
+        private static string DefaultLanguage()
+        {
+            string language = Environment.GetEnvironmentVariable("GAME_LANGUAGE");
+            return string.IsNullOrEmpty(language) ? "Vietnamese" : language;
+        }
+
+        private static Dictionary<string, Dictionary<string, string>> Phrases()
+        {
+            if (phrases == null)
+            {
+                string path = Path.Combine(AppContext.BaseDirectory, PhraseFileName);
+                phrases = File.Exists(path)
+                    ? JsonSerializer.Deserialize<Dictionary<string, Dictionary<string, string>>>(File.ReadAllText(path))
+                    : new Dictionary<string, Dictionary<string, string>>();
+            }
+            return phrases;
+        }
+    }
+}

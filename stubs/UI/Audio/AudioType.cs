@@ -1,0 +1,10 @@
+// Stand-in for UnityEngine.AudioType: the audio formats the code asks for.
+namespace UnityEngine
+{
+    public enum AudioType
+    {
+        UNKNOWN = 0,
+        MPEG = 13,
+        WAV = 20
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for UnityEngine.Events.PersistentListenerMode: which argument a listener wired in the
+// Inspector passes.
+namespace UnityEngine.Events
+{
+    public enum PersistentListenerMode
+    {
+        Void,
+        Object,
+        Int,
+        String,
+        Bool
+    }
+}

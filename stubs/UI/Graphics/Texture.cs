@@ -1,0 +1,27 @@
+// Stand-in for UnityEngine.Texture: the size of a picture. No pixels are drawn.
+namespace UnityEngine
+{
+    public class Texture : Object
+    {
+        [SerializeField]
+        private int m_Width;
+        [SerializeField]
+        private int m_Height;
+
+        public int width
+        {
+            get { return m_Width; }
+        }
+
+        public int height
+        {
+            get { return m_Height; }
+        }
+
+        internal void SetSize(int width, int height)
+        {
+            m_Width = width;
+            m_Height = height;
+        }
+    }
+}

@@ -1,0 +1,43 @@
+// Stand-in for Unity's DownloadHandlerFile: writes the response body to a file (the folder must
+// exist); with removeFileOnAbort the file is deleted when the request ends without a response.
+using System.IO;
+
+namespace UnityEngine.Networking
+{
+    public class DownloadHandlerFile : DownloadHandler
+    {
+        private readonly string path;
+
+        public DownloadHandlerFile(string path)
+        {
+            this.path = path;
+        }
+
+        public bool removeFileOnAbort { get; set; }
+
+        internal override string Receive(byte[] body)
+        {
+            try
+            {
+                File.WriteAllBytes(path, body);
+                return null;
+            }
+            catch (IOException e)
+            {
+                return "Cannot write to file: " + e.Message;
+            }
+            catch (System.UnauthorizedAccessException e)
+            {
+                return "Cannot write to file: " + e.Message;
+            }
+        }
+
+        internal override void Abort()
+        {
+            if (removeFileOnAbort && File.Exists(path))
+            {
+                File.Delete(path);
+            }
+        }
+    }
+}
