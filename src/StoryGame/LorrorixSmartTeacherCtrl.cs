@@ -69,7 +69,7 @@ namespace StoryGame {
 			}
 			// An empty word list delivers 0 instead of dividing by zero.
 			if (mListWordScore.Count > 0) {
-				totalScore = (score + mListWordScore.Count - 1) / mListWordScore.Count;
+				totalScore = score / mListWordScore.Count;
 			}
 			foreach (DelegateResult d in mListResultListioner) {
 				if (d != null) {
@@ -331,9 +331,9 @@ namespace StoryGame {
 					string word_user_say = user_word.ToLower ();
 					if (word_user_say.CompareTo (s) == 0) {
 						mListWordScore [s] =  100;
-						// This continue only moves on to the next heard word, so an exact match
-						// can still be overwritten if a later heard word scores by letters.
-						continue;
+						// An exact match settles this expected word: stop looking at the other
+						// heard words, or a later one listed as its sound-alike would lower it to 80.
+						break;
 					} else if (APIRequest.instance.jsonTuDongAm.tuDongAmIspeak.ContainsKey (s)) {
 						if (APIRequest.instance.jsonTuDongAm.tuDongAmIspeak [s] != null) {
 							TrueFalse tf = APIRequest.instance.jsonTuDongAm.tuDongAmIspeak [s];

@@ -1,5 +1,6 @@
-// Stand-in for Unity's DownloadHandlerFile: writes the response body to a file (the folder must
-// exist); with removeFileOnAbort the file is deleted when the request ends without a response.
+// Stand-in for Unity's DownloadHandlerFile: writes the response body to a file (its folder is
+// created on construction, as Unity does); with removeFileOnAbort the file is deleted when the
+// request ends without a response.
 using System.IO;
 
 namespace UnityEngine.Networking
@@ -11,6 +12,7 @@ namespace UnityEngine.Networking
         public DownloadHandlerFile(string path)
         {
             this.path = path;
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
         }
 
         public bool removeFileOnAbort { get; set; }

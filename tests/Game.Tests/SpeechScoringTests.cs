@@ -153,6 +153,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ExactWord_StaysAt100_WhenAnotherHeardWordIsItsSoundAlike()
+        {
+            using (new World())
+            {
+                Teacher teacher = new Teacher(false);
+                teacher.Alternatives("ship", new string[0], new[] { "sheep" });
+                teacher.Alternatives("sheep", new string[0], new[] { "ship" });
+                teacher.Ctrl.SetCorrectString("The sheep is on the ship.");
+                teacher.Ctrl.StarListion();
+
+                DictationRecognizer.Hypothesis("the sheep is on the ship");
+
+                Assert.Equal(new[] { 100 }, teacher.Scores);
+                Assert.Empty(DictationRecognizer.Running);
+            }
+        }
+
+        [Fact]
         public void LetterMatch_ScoresByTheRule_AndAbove60LandsIn60To70()
         {
             using (new World())
