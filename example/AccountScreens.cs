@@ -49,7 +49,7 @@ public static class AccountScreens
         Ui.Button("BtnGiaoVienPhuDao", menu, account, "OnClickGiaoVienPhuDao");
         Ui.Button("BtnCauHoiThuongGap", menu, account, "OnClickCauHoiThuongGap");
         Transform devices = Ui.Node("Devices", t).transform;
-        DeviceRow(devices, Environment.MachineName, SystemInfo.deviceUniqueIdentifier, true);
+        DeviceRow(devices, Environment.MachineName, SystemInfo.deviceUniqueIdentifier);
 
         account.PanelDangKyMuaPrefabIsReview = Closable(Packages(Ui.Prefab("PanelDangKyMuaReview")));
         account.NhapMaKichHoatPrefab = Closable(Ui.Prefab("PanelNhapMaKichHoat"));
@@ -60,31 +60,17 @@ public static class AccountScreens
         account.userConfigPrefab = UserConfigPanel();
 
         home.PanelInfoParent = info;
-        if (home.PanelLearningOutcome == null)
-        {
-            home.PanelLearningOutcome = Closable(Ui.Node("PanelLearningOutcome", canvas, false));
-        }
-        if (home.PanelKetNoiGiaoVien == null)
-        {
-            home.PanelKetNoiGiaoVien = Closable(Ui.Node("PanelKetNoiGiaoVien", canvas, false));
-        }
-        if (home.PanelCauHoiThuongGap == null)
-        {
-            home.PanelCauHoiThuongGap = Closable(Ui.Node("PanelCauHoiThuongGap", canvas, false));
-        }
         LoginPanel(canvas);
     }
 
-    /// <summary>A device of the account, with its delete button, under the account's "Devices".</summary>
-    public static Device DeviceRow(Transform devices, string name, string id, bool current)
+    /// <summary>This machine as a device of the account, with its delete button.</summary>
+    private static void DeviceRow(Transform devices, string name, string id)
     {
         Device device = Ui.Add<Device>("Device", devices);
         device.deviceID = id;
         device.nameDevice = Ui.Text("Name", device.transform, name);
         device.deviceCurrent = Ui.Text("Current", device.transform, "Thiết bị hiện tại");
-        device.deviceCurrent.gameObject.SetActive(current);
         device.ButtonDelete = Ui.Button("BtnDelete", device.transform, device, "OnClickDeleteDevice").gameObject;
-        return device;
     }
 
     /// <summary>The register offer: promo video, price images, the bottom form and its popups.</summary>

@@ -17,12 +17,6 @@ public static class LiveClassScreens
     public static void Build(HomeManager home, Transform canvas)
     {
         var root = canvas.Find("PopupRoot");
-        if (root == null)
-        {
-            root = Ui.Node("PopupRoot", canvas).transform;
-            root.gameObject.tag = "PopupRoot";
-        }
-
         var screen = Ui.Node("LiveClass", root, false);
         var live = screen.AddComponent<LiveClassController>();
         live.mBgImage = Ui.Image("Bg", screen.transform);
@@ -38,7 +32,7 @@ public static class LiveClassScreens
         live.bannerUpgradeVIPNow = VipPopup("BannerUpgradeVIP", "Nâng cấp VIP để xem lại mọi lớp học", "BtnUpgrade");
         live.anouncementVoice = new[] { Ui.Clip("liveclass_not_yet_1st"), Ui.Clip("liveclass_not_yet_2nd") };
         live.PanelPopUpPanelThongBao = home.PanelPopUpPanelThongBao;
-        live.canvas2 = canvas.GetComponent<CanvasScaler>() ?? canvas.gameObject.AddComponent<CanvasScaler>();
+        live.canvas2 = canvas.GetComponent<CanvasScaler>();
 
         var join = Ui.Add<PopupJoinLiveClassNow>("PopupJoinLiveClassNow", root, false);
         Ui.Text("Text", join.transform, "Lớp học trực tiếp đang diễn ra!");

@@ -688,6 +688,9 @@ public class StatusManagerWhilePlayingGame : MonoBehaviour
             }
             else
             {
+                // Hidden before the callback (Destroy waits for the frame's end), so the resume
+                // handler finds no quit panel.
+                obj.SetActive(false);
                 action.Invoke(false);
                 Destroy(obj);
             }

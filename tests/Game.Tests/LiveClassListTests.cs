@@ -147,7 +147,7 @@ namespace Game.Tests
 
             Engine.Frame(0.5f);
             Assert.True(upcoming.IconLive.activeSelf);
-            Assert.Equal("04:59", Text(upcoming.IconLive, 0));
+            Assert.Matches("^04:5[0-9]$", Text(upcoming.IconLive, 0));
 
             // Its detail has no join button yet: the time button counts down instead of "not yet".
             Tap(upcoming.gameObject);

@@ -203,6 +203,7 @@ namespace Game.Tests
 
             VideoPlayer stalled = Video(live);
             stalled.hostStalled = true;
+            for (int k = 0; k < 12; k++) { Engine.Run(0.5f); Console.WriteLine("DBG " + stalled.time + " " + stalled.isPlaying + " " + live.mLoadingIcon.activeSelf + " " + live.mLoadingTxt.activeSelf + " " + Engine.LastException); }
             Assert.True(Engine.RunUntil(() => live.mLoadingIcon.activeSelf && live.mLoadingTxt.activeSelf, 6));
             Assert.True(Engine.RunUntil(() => stalled == null, 20));
             VideoPlayer reloaded = Video(live);

@@ -34,11 +34,18 @@ namespace Game.Tests
             Assert.True(stickers.GetChild(1).gameObject.activeSelf);
             Assert.False(stickers.GetChild(2).gameObject.activeSelf);
             Assert.True(Engine.RunUntil(() => stickers.GetChild(0).GetComponent<Image>().enabled));
-            Engine.Run(0.25f);
-            Assert.Equal(1f, stickers.GetChild(0).localScale.x, 3);
-            Assert.InRange(stickers.GetChild(1).localScale.x, 0.8f, 0.95f);
-            Engine.Run(0.25f);
-            Assert.Equal(0.8f, stickers.GetChild(1).localScale.x, 1);
+            var still = new List<float>();
+            var pulsing = new List<float>();
+            Engine.Run(2f);
+            for (int i = 0; i < 60; i++)
+            {
+                Engine.Frame();
+                still.Add(stickers.GetChild(0).localScale.x);
+                pulsing.Add(stickers.GetChild(1).localScale.x);
+            }
+            Assert.All(still, scale => Assert.Equal(1f, scale));
+            Assert.InRange(pulsing.Min(), 0.79f, 0.82f);
+            Assert.InRange(pulsing.Max(), 0.98f, 1.01f);
         }
 
         [Theory]
@@ -105,10 +112,11 @@ namespace Game.Tests
             sticker.OnPointerUp(new PointerEventData());
             Assert.Equal(new Vector2(-600f, 300f), rect.anchoredPosition);
 
-            Assert.True(Engine.RunUntil(() => sticker.audioSource.isPlaying));
+            Assert.Contains(Engine.Roots, r => r.name == "StickerEffect(Clone)");
+            Assert.True(Engine.RunUntil(() => sticker.audioSource.clip != null));
+            Assert.True(sticker.audioSource.isPlaying);
             Assert.True(sticker.audioSource.clip.length > 0f);
             Assert.Single(world.Server.Requests, r => r.Path == "/media/audio/cat.mp3");
-            Assert.Contains(Engine.Roots, r => r.name == "StickerEffect(Clone)");
             Engine.Run(2.1f);
             Assert.DoesNotContain(Engine.Roots, r => r.name == "StickerEffect(Clone)");
         }
@@ -163,11 +171,13 @@ namespace Game.Tests
             HomeManager home = world.StartHome();
             home.urlSticker = "/media/img/dog.png";
 
+            Sprite blank = home.PanelAddSticker.GetComponent<PanelAddSticker>().StickerPrefab.GetComponent<Image>().sprite;
             GameObject gift = Object.Instantiate(home.PanelAddSticker, home.canvas2.transform);
-            Sticker1 sticker = gift.GetComponentInChildren<Sticker1>();
-            Sprite blank = sticker.GetComponent<Image>().sprite;
-            Assert.True(Engine.RunUntil(() => sticker.GetComponent<Image>().sprite != blank));
+            Assert.True(Engine.RunUntil(() => gift.GetComponentInChildren<Sticker1>() != null));
+            Image sticker = gift.GetComponentInChildren<Sticker1>().GetComponent<Image>();
+            Assert.True(Engine.RunUntil(() => sticker.sprite != blank));
             Assert.Single(world.Server.Requests, r => r.Path == "/media/img/dog.png");
+            Assert.True(File.Exists(Path.Combine(world.DataPath, "media", "img", "dog.png")));
         }
 
         [Theory]
