@@ -125,7 +125,7 @@ public static class StickerScreens
     private static void Characters(Transform book)
     {
         StickerUnit unit = Ui.Add<StickerUnit>("StickerUnit", book);
-        unit.Title = Ui.Text("Title", unit.transform, "Stickers");
+        unit.Title = Ui.Text("Title", unit.transform, "Bộ sticker của con");
         unit.listCharacter = new GameObject[2];
         unit.listGirl = new Sprite[2];
         unit.listBoy = new Sprite[2];

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using MiniGameFrameWork;
 using Newtonsoft.Json.Linq;
 using StandIn;
 using UnityEngine;
@@ -74,6 +75,14 @@ namespace Game.Tests
             Engine.Frame();
         }
 
+        /// <summary>Taps a picture of a mini-game once it shows and the game takes input.</summary>
+        private static void TapWhenOpen(GameObject game, string path)
+        {
+            EduMiniGame mini = game.GetComponent<EduMiniGame>();
+            Assert.True(Engine.RunUntil(() => Child(game.transform, path) != null && !mini.IsBlockInput, 5));
+            Tap(Child(game.transform, path));
+        }
+
         private static GameObject Child(Component parent, string path)
         {
             Transform found = parent.transform.Find(path);
@@ -103,13 +112,13 @@ namespace Game.Tests
             Assert.True(Game(live, 0).activeSelf);
             Assert.True(live.Progress.activeSelf);
             Assert.InRange(live.Progress.transform.GetChild(0).GetComponent<Slider>().value, 8f, 10f);
-            Assert.True(Engine.RunUntil(() => Child(Game(live, 0).transform, "Turn1/Cat") != null, 5));
-            Tap(Child(Game(live, 0).transform, "Turn1/Cat"));
-            Assert.True(Engine.RunUntil(() => Child(Game(live, 0).transform, "Turn2/Sun") != null, 5));
-            Tap(Child(Game(live, 0).transform, "Turn2/Sun"));
+            TapWhenOpen(Game(live, 0), "Turn1/Cat");
+            TapWhenOpen(Game(live, 0), "Turn2/Sun");
 
             // At the ranking time: three stars for 100 points, the score sent, then the leaderboard.
+            Console.WriteLine("DBG score " + LiveClassController.scroreLiveClass + " id " + LiveClassController.GameIdLiveClass);
             RunUntilVideoAt(live, 25);
+            Console.WriteLine("DBG score " + LiveClassController.scroreLiveClass + " id " + LiveClassController.GameIdLiveClass + " " + HomeManager.instance.isShowEffectStar + " " + Engine.LastException);
             PanelXepHangLiveClass ranking = null;
             Assert.True(Engine.RunUntil(() => (ranking = live.ParentUI.GetComponentInChildren<PanelXepHangLiveClass>()) != null, 2));
             Assert.True(Engine.RunUntil(() => ranking.ListSao.All(s => s.transform.GetChild(0).gameObject.activeSelf), 3));
@@ -196,21 +205,21 @@ namespace Game.Tests
         public void StallReloadsTheVideoAndAThirdStallShowsTheServerError()
         {
             using var world = new World();
-            AnswerClass(world);
+            AnswerClass(world, videoPath2: "/media/video/liveclass-long.mp4");
             LiveClassControler live = Join(world);
             Assert.True(Engine.RunUntil(() => Playing(live)));
             RunUntilVideoAt(live, 3);
 
+            // The first reload plays the main path again, from where the video froze.
             VideoPlayer stalled = Video(live);
             stalled.hostStalled = true;
-            for (int k = 0; k < 12; k++) { Engine.Run(0.5f); Console.WriteLine("DBG " + stalled.time + " " + stalled.isPlaying + " " + live.mLoadingIcon.activeSelf + " " + live.mLoadingTxt.activeSelf + " " + Engine.LastException); }
             Assert.True(Engine.RunUntil(() => live.mLoadingIcon.activeSelf && live.mLoadingTxt.activeSelf, 6));
             Assert.True(Engine.RunUntil(() => stalled == null, 20));
             VideoPlayer reloaded = Video(live);
             Assert.True(reloaded.isPlaying);
+            Assert.EndsWith("/media/video/liveclass.mp4", reloaded.url);
             Assert.InRange(reloaded.time, 3, 8);
             Assert.False(live.mLoadingIcon.activeSelf);
-            Assert.Equal(2, Sent(world, "/media/video/liveclass.mp4").Length);
 
             // The stream's server goes away: the stall and both reloads fail, then the error shows.
             world.Server.Stop();

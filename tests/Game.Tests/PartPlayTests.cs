@@ -21,6 +21,18 @@ namespace Game.Tests
         public const int FirstPart = 110101;
         public const int SecondPart = 110102;
 
+        /// <summary>
+        /// A new world whose app statics of downloaded parts (kept by the app for the whole run)
+        /// start empty, as in a new process.
+        /// </summary>
+        internal static World NewWorld()
+        {
+            var world = new World();
+            LessonAndPartIdentity.partIdentity.Clear();
+            GameDataPool.resources = null;
+            return world;
+        }
+
         /// <summary>Taps the first lesson, then the part's button; returns the part player once its steps are built.</summary>
         internal static StatusManagerWhilePlayingGame OpenPart(HomeManager home, int partId)
         {
@@ -56,7 +68,7 @@ namespace Game.Tests
 
         private static bool TapPiece(string path)
         {
-            GameObject piece = Shell.Find("GameCanvas/GameRoot/MiniGame/" + path);
+            GameObject piece = Shell.Find(path);
             if (piece == null)
             {
                 return false;
@@ -66,21 +78,24 @@ namespace Game.Tests
             return true;
         }
 
-        /// <summary>Plays the tap game right: Cat, then Sun.</summary>
+        /// <summary>Plays the tap game right: Cat, then Sun, each once the game takes input.</summary>
         internal static void WinTapGame(EduMiniGame game)
         {
-            Assert.True(Engine.RunUntil(() => !game.IsBlockInput && Shell.Find("GameCanvas/GameRoot/MiniGame/Turn1/Cat") != null, 10));
+            const string root = "GameCanvas/GameRoot/MiniGame/";
+            Engine.Run(1.5f);
+            Assert.True(Engine.RunUntil(() => !game.IsBlockInput, 5));
+            Assert.True(TapPiece(root + "Turn1/Cat"));
+            Assert.True(Engine.RunUntil(() => Shell.Find(root + "Turn2") != null && Shell.Find(root + "Turn1") == null, 5));
+            Engine.Frame();
+            Assert.True(Engine.RunUntil(() => !game.IsBlockInput, 5));
             Engine.Run(0.2f);
-            Assert.True(TapPiece("Turn1/Cat"));
-            Assert.True(Engine.RunUntil(() => Shell.Find("GameCanvas/GameRoot/MiniGame/Turn2") != null && !game.IsBlockInput, 10));
-            Engine.Run(0.2f);
-            Assert.True(TapPiece("Turn2/Sun"));
+            Assert.True(TapPiece(root + "Turn2/Sun"));
         }
 
         [Fact]
         public void APartDownloadsShowsItsStepsInTurnUploadsThePointsAndTheFinishedLessonGivesItsSticker()
         {
-            using (var world = new World())
+            using (var world = NewWorld())
             {
                 // A learner who has done only the lesson's second part.
                 world.Server.Answer("/api/user/profile", "{\"data\":{\"levelInfos\":{\"1\":{\"lessonFinished\":[],\"partPoints\":{\"" + SecondPart + "\":70}}}}}");
@@ -129,8 +144,9 @@ namespace Game.Tests
 
                 PanelAddSticker gift = null;
                 Assert.True(Engine.RunUntil(() => (gift = Object.FindObjectOfType<PanelAddSticker>()) != null, 5));
-                Transform sticker = gift.HopParrent.transform.GetChild(gift.HopParrent.transform.childCount - 1);
-                Assert.True(Engine.RunUntil(() => sticker.GetChild(0).gameObject.activeSelf, 10));
+                Sticker1 sticker = null;
+                Assert.True(Engine.RunUntil(() => (sticker = gift.GetComponentInChildren<Sticker1>()) != null
+                                                   && sticker.transform.GetChild(0).gameObject.activeSelf, 10));
                 sticker.GetComponent<Button>().onClick.Invoke();
                 Assert.True(Engine.RunUntil(() => home.PanelSticker.activeSelf, 5));
                 Engine.Run(1);
@@ -142,7 +158,7 @@ namespace Game.Tests
         [Fact]
         public void PauseTogglesTheQuitPanelAndTimeEscapeOpensItAndQuitReturnsHome()
         {
-            using (var world = new World())
+            using (var world = NewWorld())
             {
                 world.Server.Answer("/api/part/games", FirstPart.ToString(), Games(TapGame));
                 HomeManager home = world.StartHome();
@@ -165,7 +181,8 @@ namespace Game.Tests
 
                 Engine.PressKey(KeyCode.Escape);
                 Engine.Frame();
-                Shell.Tap("GameCanvas2/PanelQuit(Clone)/Quit");
+                // The closed panel stays hidden beside the new one.
+                Assert.Equal("tapped GameCanvas2/PanelQuit(Clone)#1/Quit", Shell.Tap("GameCanvas2/PanelQuit(Clone)#1/Quit"));
                 Assert.True(Engine.RunUntil(() => !SceneManager.GetSceneByName("Game").isLoaded, 5));
                 Assert.True(home.PanelHome.activeSelf);
                 Assert.Equal(1f, Time.timeScale);
@@ -176,7 +193,7 @@ namespace Game.Tests
         [Fact]
         public void AFileThatFailsFourTimesIsReportedAndThePartWaits()
         {
-            using (var world = new World())
+            using (var world = NewWorld())
             {
                 world.Server.Answer("/api/part/games", FirstPart.ToString(),
                     Games("{\"id\":1101013,\"exercise\":{\"platform_code\":\"17\",\"pack_file_window\":\"/media/bundles/missing\"}}"));
