@@ -1,6 +1,5 @@
 using System.Linq;
 using StandIn;
-using UnityEngine;
 using Xunit;
 
 namespace Game.Tests

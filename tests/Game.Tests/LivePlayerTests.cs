@@ -75,11 +75,12 @@ namespace Game.Tests
             Engine.Frame();
         }
 
-        /// <summary>Taps a picture of a mini-game once it shows and the game takes input.</summary>
+        /// <summary>Taps a picture of a mini-game once it shows and the game takes input again.</summary>
         private static void TapWhenOpen(GameObject game, string path)
         {
             EduMiniGame mini = game.GetComponent<EduMiniGame>();
             Assert.True(Engine.RunUntil(() => Child(game.transform, path) != null && !mini.IsBlockInput, 5));
+            Engine.Run(0.2f);
             Tap(Child(game.transform, path));
         }
 
@@ -112,13 +113,12 @@ namespace Game.Tests
             Assert.True(Game(live, 0).activeSelf);
             Assert.True(live.Progress.activeSelf);
             Assert.InRange(live.Progress.transform.GetChild(0).GetComponent<Slider>().value, 8f, 10f);
+            Engine.Run(1.2f);
             TapWhenOpen(Game(live, 0), "Turn1/Cat");
             TapWhenOpen(Game(live, 0), "Turn2/Sun");
 
             // At the ranking time: three stars for 100 points, the score sent, then the leaderboard.
-            Console.WriteLine("DBG score " + LiveClassController.scroreLiveClass + " id " + LiveClassController.GameIdLiveClass);
             RunUntilVideoAt(live, 25);
-            Console.WriteLine("DBG score " + LiveClassController.scroreLiveClass + " id " + LiveClassController.GameIdLiveClass + " " + HomeManager.instance.isShowEffectStar + " " + Engine.LastException);
             PanelXepHangLiveClass ranking = null;
             Assert.True(Engine.RunUntil(() => (ranking = live.ParentUI.GetComponentInChildren<PanelXepHangLiveClass>()) != null, 2));
             Assert.True(Engine.RunUntil(() => ranking.ListSao.All(s => s.transform.GetChild(0).gameObject.activeSelf), 3));
@@ -133,7 +133,7 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => live.TopScore.activeSelf, 3));
             Tap(Child(ranking, "Step2/BtnClose"));
 
-            // The second game is left unplayed: one star and 0 points; the average of 100 and 0
+            // The second game is left unplayed and scores 0; the average of 100 and 0
             // gives the middle cup, then the Game scene unloads and the list offers VIP.
             RunUntilVideoAt(live, 36);
             Assert.True(Game(live, 1).activeSelf);
@@ -160,6 +160,8 @@ namespace Game.Tests
             RunUntilVideoAt(live, 36);
             Assert.False(Game(live, 0).activeSelf);
             Assert.True(Game(live, 1).activeSelf);
+            Assert.Null(live.ParentUI.GetComponentInChildren<PanelXepHangLiveClass>());
+            Assert.Empty(Sent(world, "/api/liveclass/ranking"));
 
             // Back asks first; "Đã hiểu" stays, "Rời đi" unloads the Game scene.
             Tap(Child(live, "BtnBack"));
@@ -183,6 +185,22 @@ namespace Game.Tests
                 }
             }
             return null;
+        }
+
+        [Fact]
+        public void NoInternetShowsItsPopupAndStopsTheVideo()
+        {
+            using var world = new World();
+            AnswerClass(world);
+            LiveClassControler live = Join(world);
+            Assert.True(Engine.RunUntil(() => Playing(live)));
+            RunUntilVideoAt(live, 3);
+
+            Engine.Online = false;
+            Assert.True(Engine.RunUntil(() => live.popupErrorInternet.activeSelf, 3));
+            Assert.False(Playing(live));
+            Tap(Child(live, "PopupErrorInternet/BtnOk"));
+            Assert.True(Engine.RunUntil(() => !SceneManager.GetSceneByName("Game").isLoaded && HomeManager.instance != null, 2));
         }
 
         [Theory]
