@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Step component of platforms 8 and 11 (speaking). The part player sets gameId and ISpeakLoai1
-/// right after Instantiate (the prefab is saved inactive); when the step first shows it reads its
-/// exercise and downloaded resources. The game played on them comes with the prefab.
+/// right after Instantiate (the prefab is saved inactive). The game itself, which plays its
+/// exercise from APIRequest.dicData and GameDataPool, is not in this code.
 /// </summary>
 public class GameSpeechController : MonoBehaviour
 {
@@ -14,14 +14,4 @@ public class GameSpeechController : MonoBehaviour
     /// </summary>
     [HideInInspector]
     public bool ISpeakLoai1;
-    [HideInInspector]
-    public Data data;
-    [HideInInspector]
-    public ResourceGame resources;
-
-    void Start()
-    {
-        data = APIRequest.instance.dicData[gameId.ToString()];
-        resources = GameDataPool.resources[gameId.ToString()];
-    }
 }

@@ -2,22 +2,11 @@ using UnityEngine;
 
 /// <summary>
 /// Step component of platform 6 (writing a letter; Resources prefab GameVietChuNew_Resource). The
-/// part player sets gameId right after Instantiate (the prefab is saved inactive); when the step
-/// first shows it reads its exercise and downloaded resources. The game played on them comes with
-/// the prefab.
+/// part player sets gameId right after Instantiate (the prefab is saved inactive). The game itself,
+/// which plays its exercise from APIRequest.dicData and GameDataPool, is not in this code.
 /// </summary>
 public class NumberController : MonoBehaviour
 {
     [HideInInspector]
     public int gameId;
-    [HideInInspector]
-    public Data data;
-    [HideInInspector]
-    public ResourceGame resources;
-
-    void Start()
-    {
-        data = APIRequest.instance.dicData[gameId.ToString()];
-        resources = GameDataPool.resources[gameId.ToString()];
-    }
 }

@@ -2,10 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// Step component of platforms 7 (video) and 16 (karaoke). The part player sets gameId and
-/// typeVideo right after Instantiate (the prefab is saved inactive); when the step first shows it
-/// reads its exercise and downloaded resources. The game played on them comes with the prefab.
-/// The prefab root is tagged "Video" with the VideoPlayer on child 0: the part player pauses and
-/// resumes it there.
+/// typeVideo right after Instantiate (the prefab is saved inactive). The game itself, which plays its
+/// exercise from APIRequest.dicData and GameDataPool, is not in this code. The prefab root is tagged
+/// "Video" with the VideoPlayer on child 0: the part player pauses and resumes it there.
 /// </summary>
 public class VideoGame : MonoBehaviour
 {
@@ -16,14 +15,4 @@ public class VideoGame : MonoBehaviour
     /// </summary>
     [HideInInspector]
     public int typeVideo;
-    [HideInInspector]
-    public Data data;
-    [HideInInspector]
-    public ResourceGame resources;
-
-    void Start()
-    {
-        data = APIRequest.instance.dicData[gameId.ToString()];
-        resources = GameDataPool.resources[gameId.ToString()];
-    }
 }
