@@ -24,7 +24,7 @@ public static class AccountScreens
 
     public static void Build(HomeManager home, Transform canvas)
     {
-        Ui.Button("BtnInfoParent", home.PanelHome != null ? home.PanelHome.transform : canvas, home, "OnClickInfoParent", 0);
+        Ui.Button("BtnInfoParent", home.PanelHome.transform, home, "OnClickInfoParent", 0);
 
         GameObject info = Ui.Node("PanelInfoParent", canvas, false);
         PanelUnitIconsController icons = info.AddComponent<PanelUnitIconsController>();

@@ -1,4 +1,3 @@
-using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
@@ -8,10 +7,10 @@ using UnityEngine.UI;
 /// </summary>
 public static class GamePanelScreens
 {
-    public static void Build(HomeManager home, Transform canvas)
+    public static void Build(HomeManager home)
     {
         // Under PanelHome, so the panel and its Escape key rest while a part plays.
-        var parent = home.PanelHome != null ? home.PanelHome.transform : canvas;
+        var parent = home.PanelHome.transform;
         var panel = Ui.Node("PanelGame", parent, false);
         Ui.Button("BtnGamePanel", parent, panel, "SetActive", true);
 

@@ -53,10 +53,6 @@ public static class GameScene
         player.GameType = GameTypes();
 
         player.PanelLiveClass = LivePlayerScreens.Build(player, canvas);
-        if (player.PanelLiveClass == null)
-        {
-            player.PanelLiveClass = Ui.Node("PanelLiveClass", canvas, false);
-        }
     }
 
     /// <summary>

@@ -83,10 +83,10 @@ public static class HomeScene
         home.lessonPrefab = LessonPrefab(home.PanelPopUpPanelThongBao);
         home.partPrefab = PartPrefab(Notice("PanelPopUpPartLocked", "Con hãy học xong phần trước nhé!"));
 
-        StickerScreens.Build(home, canvas);
+        StickerScreens.Build(home);
         AccountScreens.Build(home, canvas);
         LiveClassScreens.Build(home, canvas);
-        GamePanelScreens.Build(home, canvas);
+        GamePanelScreens.Build(home);
     }
 
     /// <summary>The scene's manager objects; APIRequest and the Firebase objects are roots of their own (kept across loads).</summary>

@@ -9,11 +9,6 @@ using UnityEngine.UI.ProceduralImage;
 /// </summary>
 public static class LiveClassScreens
 {
-    /// <summary>Prefabs the app loads by name (Resources) for these screens: none, all are wired in the scene.</summary>
-    public static void Register()
-    {
-    }
-
     public static void Build(HomeManager home, Transform canvas)
     {
         var root = canvas.Find("PopupRoot");

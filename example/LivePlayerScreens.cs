@@ -12,20 +12,14 @@ using UnityEngine.Video;
 /// </summary>
 public static class LivePlayerScreens
 {
-    /// <summary>Seconds a reloaded video gets to prepare, as the remote config console serves it.</summary>
-    public const string RetryTimeKey = "LiveClassLimitRetryTime";
-    public const string RetryTimeSeconds = "10";
-
     /// <summary>
     /// Returns the panel (inactive) for StatusManagerWhilePlayingGame.PanelLiveClass; player.gameRoot
     /// must be set first.
     /// </summary>
     public static GameObject Build(StatusManagerWhilePlayingGame player, Transform canvas)
     {
-        if (FirebaseRemoteConfig.GetValue(RetryTimeKey).DoubleValue == 0)
-        {
-            FirebaseRemoteConfig.SetHostValue(RetryTimeKey, RetryTimeSeconds);
-        }
+        // Seconds a reloaded video gets to prepare, as the remote config console serves it.
+        FirebaseRemoteConfig.SetHostValue("LiveClassLimitRetryTime", "10");
 
         var panel = Ui.Node("PanelLiveClass", canvas, false);
         var live = panel.AddComponent<LiveClassControler>();

@@ -92,9 +92,7 @@ public static class App
         Engine.RegisterScene("Game", GameScene.Build);
         HomeScene.Register();
         GameScene.Register();
-        StickerScreens.Register();
         AccountScreens.Register();
-        LiveClassScreens.Register();
         MiniGames.Register();
     }
 }

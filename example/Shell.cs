@@ -46,7 +46,7 @@ public static class Shell
         }
     }
 
-    public static string Show()
+    private static string Show()
     {
         var text = new StringBuilder();
         foreach (var root in Engine.Roots.Where(r => r.activeInHierarchy))

@@ -9,21 +9,10 @@ using UnityEngine.UI;
 /// </summary>
 public static class StickerScreens
 {
-    /// <summary>Prefabs the app loads by name (Resources) for these screens: none, all are Inspector references.</summary>
-    public static void Register()
+    public static void Build(HomeManager home)
     {
-    }
-
-    public static void Build(HomeManager home, Transform canvas)
-    {
-        if (home.PanelSticker == null)
-        {
-            home.PanelSticker = Ui.Node("PanelSticker", canvas, false);
-        }
         GameObject book = home.PanelSticker;
-
-        Transform roadmap = home.PanelHome != null ? home.PanelHome.transform : canvas;
-        Ui.Button("BtnSticker", roadmap, home, "OnClickButtonSticker", true);
+        Ui.Button("BtnSticker", home.PanelHome.transform, home, "OnClickButtonSticker", true);
 
         PanelSticker panel = book.AddComponent<PanelSticker>();
         panel.topicParent = Ui.Node("Topics", book.transform);
@@ -31,11 +20,7 @@ public static class StickerScreens
         Ui.Button("BtnBack", book.transform, panel, "OnClickBack");
         Characters(book.transform);
 
-        PanelAddSticker reward = home.PanelAddSticker != null ? home.PanelAddSticker.GetComponent<PanelAddSticker>() : null;
-        if (reward != null && reward.StickerPrefab == null)
-        {
-            reward.StickerPrefab = RewardStickerPrefab();
-        }
+        home.PanelAddSticker.GetComponent<PanelAddSticker>().StickerPrefab = RewardStickerPrefab();
     }
 
     /// <summary>A topic row: its cover and name; a tap opens the topic's page.</summary>

@@ -40,7 +40,7 @@ public static class Ui
         return image;
     }
 
-    /// <summary>A button calling target.method (with an int, bool, string or object argument when given).</summary>
+    /// <summary>A button calling target.method (with an int, bool or string argument when given).</summary>
     public static Button Button(string name, Transform parent, UnityEngine.Object target = null, string method = null, object argument = null)
     {
         var go = Image(name, parent).gameObject;
@@ -68,9 +68,6 @@ public static class Ui
             case string s:
                 button.onClick.AddPersistentListener(target, method, s);
                 break;
-            case UnityEngine.Object o:
-                button.onClick.AddPersistentListener(target, method, o);
-                break;
             default:
                 throw new ArgumentException("unsupported argument " + argument);
         }
@@ -80,10 +77,7 @@ public static class Ui
     public static GameObject Prefab(string name)
     {
         var go = Engine.NewPrefab(name);
-        if (go.GetComponent<RectTransform>() == null)
-        {
-            go.AddComponent<RectTransform>();
-        }
+        go.AddComponent<RectTransform>();
         return go;
     }
 
@@ -96,8 +90,6 @@ public static class Ui
 
     public static AudioClip Clip(string name, float seconds = 1f)
     {
-        var clip = AudioClip.Create(name, (int)(seconds * 8000), 1, 8000, false);
-        clip.name = name;
-        return clip;
+        return AudioClip.Create(name, (int)(seconds * 8000), 1, 8000, false);
     }
 }

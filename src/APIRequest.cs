@@ -21,7 +21,6 @@ public class APIRequest : MonoBehaviour
     private const int TimeoutSeconds = 30;
 
     public UserInfo userInfo = NewUserInfo();
-    public int notifyCounter;
     public ProfileUser profileUser = new ProfileUser();
     public DataConfig dataConfig;
     public DataHome dataHome = new DataHome();
@@ -32,11 +31,19 @@ public class APIRequest : MonoBehaviour
     public Dictionary<string, Data> dicData = new Dictionary<string, Data>();
     public UpPoint upPoint = new UpPoint();
     public UserSettingResponse dataGetUserSeting = new UserSettingResponse();
-    public BuyPackageResponse buyPackage = new BuyPackageResponse();
+    public ServerResult buyPackage = new ServerResult();
     public DataListInfoLiveClass dataListInfoLiveClass = new DataListInfoLiveClass();
     public DataGameLiveClass dataGameLiveClass;
     public DataRankingLiveClass rankingLiveClass = new DataRankingLiveClass();
     public DataReactInfo reactInfo;
+
+    /// <summary>
+    /// Unread notifications of the account, from the last good user info.
+    /// </summary>
+    public int notifyCounter
+    {
+        get { return userInfo.notifyCounter; }
+    }
 
     void Awake()
     {
@@ -70,7 +77,6 @@ public class APIRequest : MonoBehaviour
         if (ok)
         {
             userInfo = reply;
-            notifyCounter = reply.notifyCounter;
         }
 
         callback?.Invoke(ok);
@@ -204,11 +210,6 @@ public class APIRequest : MonoBehaviour
             steps.Add(item.id);
         }
 
-        if (LessonAndPartIdentity.partIdentity == null)
-        {
-            LessonAndPartIdentity.partIdentity = new List<PartResourcesStatus>();
-        }
-
         PartResourcesStatus part = LessonAndPartIdentity.partIdentity.Find(p => p.partIdentity == idPart);
         if (part == null)
         {
@@ -326,7 +327,7 @@ public class APIRequest : MonoBehaviour
         form.AddField("extra4", extra4);
         UnityWebRequest request = Post("/api/package/buy", token, form);
         yield return request.SendWebRequest();
-        BuyPackageResponse reply = Parse<BuyPackageResponse>(request);
+        ServerResult reply = Parse<ServerResult>(request);
         if (reply != null)
         {
             buyPackage = reply;
@@ -377,11 +378,6 @@ public class APIRequest : MonoBehaviour
             {
                 dicData[game.id.ToString()] = game.exercise;
                 part.listStepsId.Add(game.id);
-            }
-
-            if (LessonAndPartIdentity.partIdentity == null)
-            {
-                LessonAndPartIdentity.partIdentity = new List<PartResourcesStatus>();
             }
 
             LessonAndPartIdentity.partIdentity.RemoveAll(p => p.partIdentity == part.partIdentity);

@@ -7,12 +7,10 @@ using UnityEngine;
 public class DetailPopupCtrl : MonoBehaviour
 {
     private RegisterPanelCtrl mParentPanel;
-    private string mAB_Key;
 
     public void OnEnter(RegisterPanelCtrl parent, string abKey)
     {
         mParentPanel = parent;
-        mAB_Key = abKey;
         gameObject.SetActive(true);
     }
 

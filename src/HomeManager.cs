@@ -79,7 +79,6 @@ public class HomeManager : MonoBehaviour
     public bool mIsWin7_Build;
 
     [Header("Runtime")]
-    public bool checkVipDay;
     public bool isBackHome;
     public bool isShowEffectStar;
     public bool isStartPartNew;
@@ -110,7 +109,6 @@ public class HomeManager : MonoBehaviour
         deviceId = SystemInfo.deviceUniqueIdentifier;
         // VIP days come only from the server's user info; until it answers the user is not VIP.
         vipDay = 0;
-        checkVipDay = false;
         StartCoroutine(LoadHome());
     }
 
@@ -134,6 +132,14 @@ public class HomeManager : MonoBehaviour
         }
 
         return null;
+    }
+
+    /// <summary>
+    /// True when the server's user info gave VIP days.
+    /// </summary>
+    public bool checkVipDay
+    {
+        get { return vipDay > 0; }
     }
 
     /// <summary>
@@ -161,7 +167,6 @@ public class HomeManager : MonoBehaviour
         if (ok)
         {
             vipDay = api.userInfo.info.days_vip;
-            checkVipDay = vipDay > 0;
             profileid = api.userInfo.users[0].id.ToString();
         }
 
@@ -369,8 +374,7 @@ public class HomeManager : MonoBehaviour
             SetText(part.textNumber, (item.number > 0 ? item.number : i + 1).ToString());
             partButtons.Add(part);
 
-            PartResourcesStatus known = LessonAndPartIdentity.partIdentity == null ? null
-                : LessonAndPartIdentity.partIdentity.Find(p => p.partIdentity == item.id && !p.isLiveClass);
+            PartResourcesStatus known = LessonAndPartIdentity.partIdentity.Find(p => p.partIdentity == item.id && !p.isLiveClass);
             parts.Add(known ?? new PartResourcesStatus { partIdentity = item.id });
         }
 
@@ -596,10 +600,8 @@ public class HomeManager : MonoBehaviour
             return true;
         }
 
-        ProfileUserData data = APIRequest.instance.profileUser.data;
-        LevelInfo info;
-        if (data != null && data.levelInfos != null && data.levelInfos.TryGetValue(idLevel.ToString(), out info)
-            && info != null && info.partPoints != null && info.partPoints.TryGetValue(partId.ToString(), out score))
+        LevelInfo info = KnownLevel(idLevel);
+        if (info != null && info.partPoints != null && info.partPoints.TryGetValue(partId.ToString(), out score))
         {
             return true;
         }
@@ -619,8 +621,8 @@ public class HomeManager : MonoBehaviour
             profile.data = new ProfileUserData();
         }
 
-        LevelInfo info;
-        if (!profile.data.levelInfos.TryGetValue(levelId.ToString(), out info) || info == null)
+        LevelInfo info = KnownLevel(levelId);
+        if (info == null)
         {
             info = new LevelInfo();
             profile.data.levelInfos[levelId.ToString()] = info;
@@ -631,15 +633,18 @@ public class HomeManager : MonoBehaviour
 
     private static List<string> FinishedLessons(int levelId)
     {
+        LevelInfo info = KnownLevel(levelId);
+        return info != null && info.lessonFinished != null ? info.lessonFinished : new List<string>();
+    }
+
+    /// <summary>
+    /// The profile's entry for a level, or null.
+    /// </summary>
+    private static LevelInfo KnownLevel(int levelId)
+    {
         ProfileUserData data = APIRequest.instance.profileUser.data;
         LevelInfo info;
-        if (data != null && data.levelInfos != null && data.levelInfos.TryGetValue(levelId.ToString(), out info)
-            && info != null && info.lessonFinished != null)
-        {
-            return info.lessonFinished;
-        }
-
-        return new List<string>();
+        return data != null && data.levelInfos != null && data.levelInfos.TryGetValue(levelId.ToString(), out info) ? info : null;
     }
 
     /// <summary>
@@ -665,10 +670,7 @@ public class HomeManager : MonoBehaviour
             GameDataPool.resources.Clear();
         }
 
-        if (LessonAndPartIdentity.partIdentity != null)
-        {
-            LessonAndPartIdentity.partIdentity.Clear();
-        }
+        LessonAndPartIdentity.partIdentity.Clear();
     }
 
     /// <summary>

@@ -14,15 +14,12 @@ public static class LocalPathUtils
     /// </summary>
     public static string domain;
 
-    private static string sollabex;
-
     /// <summary>
-    /// Base URL for native-host builds; the same as domain until it is set.
+    /// Base URL for native-host builds: the same server as domain.
     /// </summary>
     public static string domainSollabex
     {
-        get { return string.IsNullOrEmpty(sollabex) ? domain : sollabex; }
-        set { sollabex = value; }
+        get { return domain; }
     }
 
     /// <summary>

@@ -1,5 +1,6 @@
 /// <summary>
-/// Plain reply of the requests that only report a result; resultCode 1 means done.
+/// Plain reply of the requests that only report a result, the purchase included; resultCode 1
+/// means done.
 /// </summary>
 public class ServerResult
 {

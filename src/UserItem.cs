@@ -4,7 +4,6 @@
 public class UserItem
 {
     public int id;
-    public string name;
     public string avatar;
     public int gender;
 }

@@ -57,7 +57,7 @@ public static class MiniGames
     private static void Answer(GameObject panel, int turn, string name, float x, string word, bool right)
     {
         GameObject piece = Child(panel, name, x, 0, 200, 200);
-        piece.AddComponent<Image>().sprite = Picture(name.ToLowerInvariant());
+        piece.AddComponent<Image>().sprite = Ui.Blank(name.ToLowerInvariant());
         GameAction action = right
             ? Tween(eComponentRunType.USER_CLICK, eTrasformType.eTRANS_SCALE, new Vector3(1.2f, 1.2f, 1f), 0.3f)
             : Tween(eComponentRunType.USER_CLICK, eTrasformType.eTRANS_TRANSLATION, new Vector3(x + 20, 0, 0), 0.15f);
@@ -78,10 +78,10 @@ public static class MiniGames
         GameObject root = Root(out EduMiniGame game);
         Intro(root, "Put the apple in the basket!");
         GameObject basket = Child(root, "Basket", 200, -100, 100, 100);
-        basket.AddComponent<Image>().sprite = Picture("basket");
+        basket.AddComponent<Image>().sprite = Ui.Blank("basket");
 
         GameObject apple = Child(root, "Apple", -200, -100, 80, 80);
-        apple.AddComponent<Image>().sprite = Picture("apple");
+        apple.AddComponent<Image>().sprite = Ui.Blank("apple");
         GameAction drag = Act(AnimComponentType.Anim_User_Drag, eComponentRunType.USER_DRAG_ACTION);
         drag.mDragAttribute = new UserDragAttribute { mTargetBound = basket, mReturnSpeed = 0.3f };
         drag.mIsSendPlayerAnswer = true;
@@ -113,7 +113,7 @@ public static class MiniGames
     private static void Piece(GameObject root, string name, float x, float y, string tags)
     {
         GameObject piece = Child(root, name, x, y, 150, 150);
-        piece.AddComponent<Image>().sprite = Picture(name.ToLowerInvariant());
+        piece.AddComponent<Image>().sprite = Ui.Blank(name.ToLowerInvariant());
         GameObject glow = Child(piece, "Glow", 0, 0, 170, 170);
         glow.AddComponent<Image>();
         glow.SetActive(false);
@@ -136,9 +136,8 @@ public static class MiniGames
         GameObject root = Root(out _);
         GameObject goal = Child(root, "Goal", 300, 200, 50, 50);
         GameObject post = Child(root, "Post", -300, 0, 20, 20);
-        GameObject sparkle = Engine.NewPrefab("Sparkle");
-        sparkle.AddComponent<RectTransform>();
-        sparkle.AddComponent<Image>().sprite = Picture("sparkle");
+        GameObject sparkle = Ui.Prefab("Sparkle");
+        sparkle.AddComponent<Image>().sprite = Ui.Blank("sparkle");
 
         GameObject label = Child(root, "Label", 0, -250, 300, 60);
         label.AddComponent<TextMeshProUGUI>().text = "...";
@@ -169,13 +168,13 @@ public static class MiniGames
         barSequence.mListFollowSequence = new List<GameObject> { ball };
 
         GameObject box = Child(root, "Box", 0, 0, 100, 100);
-        box.AddComponent<Image>().sprite = Picture("box");
+        box.AddComponent<Image>().sprite = Ui.Blank("box");
         GameAction delay = Act(AnimComponentType.Anim_DelayTime_type, eComponentRunType.RUN_FOLLOW_PREVIOUS);
         delay.mDelayAttribute = new DelayActionAttribute { mDelayTime = 0.5f };
         GameAction sprite = Act(AnimComponentType.Anim_SpriteChange_Type, eComponentRunType.RUN_FOLLOW_PREVIOUS);
-        sprite.mSpriteChangeAttribute = new SpriteChangeAttribute { mTartgetSprite = Picture("star") };
+        sprite.mSpriteChangeAttribute = new SpriteChangeAttribute { mTartgetSprite = Ui.Blank("star") };
         GameAction sound = Act(AnimComponentType.Anim_SoundPlay_Type, eComponentRunType.RUN_FOLLOW_PREVIOUS);
-        sound.mSoundAttribute = new SoundAttribute { mListSound = new List<AudioClip> { Sound("ding") } };
+        sound.mSoundAttribute = new SoundAttribute { mListSound = new List<AudioClip> { Ui.Clip("ding", 0.1f) } };
         GameAction spawn = Act(AnimComponentType.Game_SpawnObj_Type, eComponentRunType.RUN_FOLLOW_PREVIOUS);
         spawn.mSpawnAttribute = new SpawnObjAttribute { mListSpawnedObjPref = new List<GameObject> { sparkle } };
         GameAction hide = Visible(false);
@@ -195,7 +194,7 @@ public static class MiniGames
         GameObject title = Child(root, "Title", 0, 300, 600, 80);
         title.AddComponent<TextMeshProUGUI>().text = prompt;
         GameAction sound = Act(AnimComponentType.Anim_SoundPlay_Type, eComponentRunType.AUTO_RUN);
-        sound.mSoundAttribute = new SoundAttribute { mListSound = new List<AudioClip> { Sound("prompt") } };
+        sound.mSoundAttribute = new SoundAttribute { mListSound = new List<AudioClip> { Ui.Clip("prompt", 0.1f) } };
         GameAction wait = Act(AnimComponentType.Anim_DelayTime_type, eComponentRunType.RUN_FOLLOW_PREVIOUS);
         wait.mDelayAttribute = new DelayActionAttribute { mDelayTime = 1f };
         wait.mIsChangeGameState = true;
@@ -214,8 +213,7 @@ public static class MiniGames
 
     private static GameObject Root(out EduMiniGame game)
     {
-        GameObject root = Engine.NewPrefab("MiniGame");
-        root.AddComponent<RectTransform>();
+        GameObject root = Ui.Prefab("MiniGame");
         // First MonoBehaviour of the root: it hosts the actions' coroutines.
         game = root.AddComponent<EduMiniGame>();
         root.AddComponent<Canvas>();
@@ -236,7 +234,7 @@ public static class MiniGames
     private static GameObject Mark(GameObject root, string name)
     {
         GameObject mark = Child(root, name, 0, 0, 100, 100);
-        mark.AddComponent<Image>().sprite = Picture(name.ToLowerInvariant());
+        mark.AddComponent<Image>().sprite = Ui.Blank(name.ToLowerInvariant());
         mark.SetActive(false);
         return mark;
     }
@@ -272,17 +270,5 @@ public static class MiniGames
         GameAction action = Act(AnimComponentType.Anim_Type_Visible, eComponentRunType.AUTO_RUN);
         action.mVisibleAttribute = new VisibleAttribute { mVisible = visible };
         return action;
-    }
-
-    private static Sprite Picture(string name)
-    {
-        var sprite = Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f));
-        sprite.name = name;
-        return sprite;
-    }
-
-    private static AudioClip Sound(string name)
-    {
-        return AudioClip.Create(name, 4410, 1, 44100, false);
     }
 }

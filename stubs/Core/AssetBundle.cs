@@ -27,10 +27,13 @@ namespace UnityEngine
             return LoadAsset(name) as T;
         }
 
-        public AssetBundleRequest LoadAssetAsync(string name, Type type)
+        /// <summary>
+        /// A finished load; the caller only waits on it.
+        /// </summary>
+        public AsyncOperation LoadAssetAsync(string name, Type type)
         {
-            Object asset = LoadAsset(name);
-            var request = new AssetBundleRequest(type.IsInstanceOfType(asset) ? asset : null);
+            LoadAsset(name);
+            var request = new AsyncOperation();
             request.SetDone();
             return request;
         }

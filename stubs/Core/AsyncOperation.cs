@@ -6,7 +6,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         private bool done;
-        public float progress;
 
         public event Action<AsyncOperation> completed;
 
@@ -27,7 +26,6 @@ namespace UnityEngine
                 return;
             }
             done = true;
-            progress = 1f;
             Action<AsyncOperation> handlers = completed;
             if (handlers == null)
             {

@@ -18,42 +18,14 @@ namespace UnityEngine
             this.a = a;
         }
 
-        public Color(float r, float g, float b)
-        {
-            this.r = r;
-            this.g = g;
-            this.b = b;
-            a = 1f;
-        }
-
         public static Color white
         {
             get { return new Color(1f, 1f, 1f, 1f); }
         }
 
-        public static Color black
-        {
-            get { return new Color(0f, 0f, 0f, 1f); }
-        }
-
         public static Color clear
         {
             get { return new Color(0f, 0f, 0f, 0f); }
-        }
-
-        public static Color red
-        {
-            get { return new Color(1f, 0f, 0f, 1f); }
-        }
-
-        public static bool operator ==(Color lhs, Color rhs)
-        {
-            return lhs.Equals(rhs);
-        }
-
-        public static bool operator !=(Color lhs, Color rhs)
-        {
-            return !lhs.Equals(rhs);
         }
 
         public bool Equals(Color other)

@@ -1,6 +1,4 @@
 // Stand-in for the engine's Component: a part of a GameObject, with lookups that go through it.
-using System;
-
 namespace UnityEngine
 {
     public class Component : Object
@@ -15,17 +13,6 @@ namespace UnityEngine
         public Transform transform
         {
             get { return go == null ? null : go.transformField; }
-        }
-
-        public string tag
-        {
-            get { return go.tag; }
-            set { go.tag = value; }
-        }
-
-        public bool CompareTag(string tag)
-        {
-            return go.CompareTag(tag);
         }
 
         internal override string GetName()
@@ -48,16 +35,6 @@ namespace UnityEngine
         public T GetComponent<T>()
         {
             return go.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return go.GetComponent(type);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return go.GetComponents<T>();
         }
 
         public T GetComponentInChildren<T>()
@@ -83,11 +60,6 @@ namespace UnityEngine
         public T GetComponentInParent<T>()
         {
             return go.GetComponentInParent<T>(false);
-        }
-
-        public T GetComponentInParent<T>(bool includeInactive)
-        {
-            return go.GetComponentInParent<T>(includeInactive);
         }
     }
 }

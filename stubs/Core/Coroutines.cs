@@ -30,25 +30,6 @@ namespace StandIn
             return c;
         }
 
-        internal static void Stop(Coroutine c)
-        {
-            if (c != null)
-            {
-                c.done = true;
-            }
-        }
-
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine c in running)
-            {
-                if (ReferenceEquals(c.owner, owner) && ReferenceEquals(c.routine, routine))
-                {
-                    c.done = true;
-                }
-            }
-        }
-
         internal static void StopAll(MonoBehaviour owner)
         {
             foreach (Coroutine c in running)

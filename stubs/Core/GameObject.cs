@@ -58,11 +58,6 @@ namespace UnityEngine
             set { tagValue = value ?? "Untagged"; }
         }
 
-        public bool CompareTag(string tag)
-        {
-            return tagValue == tag;
-        }
-
         public bool activeSelf
         {
             get { return activeFlag; }
@@ -167,19 +162,6 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponents<T>()
-        {
-            var found = new List<T>();
-            foreach (Component c in components)
-            {
-                if (c is T t && !c.destroyed)
-                {
-                    found.Add(t);
-                }
-            }
-            return found.ToArray();
-        }
-
         public T GetComponentInChildren<T>()
         {
             return GetComponentInChildren<T>(false);
@@ -220,11 +202,6 @@ namespace UnityEngine
             {
                 CollectInChildren(child.go, includeInactive, found);
             }
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            return GetComponentInParent<T>(false);
         }
 
         public T GetComponentInParent<T>(bool includeInactive)

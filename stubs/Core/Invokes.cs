@@ -1,4 +1,5 @@
-// Part of the engine stand-in: Invoke, InvokeRepeating and CancelInvoke by method name, on scaled time.
+// Part of the engine stand-in: Invoke and InvokeRepeating by method name, on scaled time, and
+// CancelInvoke of all of a behaviour's invokes.
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -19,11 +20,11 @@ namespace StandIn
             entries.Add(new InvokeEntry { owner = owner, method = method, at = Time.timeValue + time, repeat = repeat });
         }
 
-        internal static void Cancel(MonoBehaviour owner, string method)
+        internal static void Cancel(MonoBehaviour owner)
         {
             foreach (InvokeEntry e in entries)
             {
-                if (ReferenceEquals(e.owner, owner) && (method == null || e.method == method))
+                if (ReferenceEquals(e.owner, owner))
                 {
                     e.cancelled = true;
                 }

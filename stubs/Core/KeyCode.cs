@@ -1,12 +1,8 @@
-// Stand-in for the engine's KeyCode (only the keys the app and the host use).
+// Stand-in for the engine's KeyCode (only the key the app reads).
 namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Return = 13,
-        Escape = 27,
-        Space = 32
+        Escape = 27
     }
 }

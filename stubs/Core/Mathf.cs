@@ -33,11 +33,6 @@ namespace UnityEngine
             return Math.Abs(f);
         }
 
-        public static int Abs(int value)
-        {
-            return Math.Abs(value);
-        }
-
         public static int FloorToInt(float f)
         {
             return (int)Math.Floor(f);

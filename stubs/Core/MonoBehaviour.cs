@@ -11,21 +11,6 @@ namespace UnityEngine
             return Coroutines.Start(this, routine);
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            Coroutines.Stop(routine);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Coroutines.Stop(this, routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            Coroutines.StopAll(this);
-        }
-
         public void Invoke(string methodName, float time)
         {
             Invokes.Add(this, methodName, time, -1f);
@@ -38,12 +23,7 @@ namespace UnityEngine
 
         public void CancelInvoke()
         {
-            Invokes.Cancel(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Invokes.Cancel(this, methodName);
+            Invokes.Cancel(this);
         }
     }
 }

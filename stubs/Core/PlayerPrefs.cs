@@ -17,16 +17,6 @@ namespace UnityEngine
             return GetInt(key, 0);
         }
 
-        public static float GetFloat(string key, float defaultValue)
-        {
-            return values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-        }
-
-        public static float GetFloat(string key)
-        {
-            return GetFloat(key, 0f);
-        }
-
         public static string GetString(string key, string defaultValue)
         {
             return values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
@@ -42,19 +32,9 @@ namespace UnityEngine
             values[key] = value;
         }
 
-        public static void SetFloat(string key, float value)
-        {
-            values[key] = value;
-        }
-
         public static void SetString(string key, string value)
         {
             values[key] = value ?? "";
-        }
-
-        public static bool HasKey(string key)
-        {
-            return values.ContainsKey(key);
         }
 
         public static void DeleteKey(string key)

@@ -50,10 +50,6 @@ namespace UnityEngine
                 double az = Math.Atan2(2.0 * (w * z + x * y), 1.0 - 2.0 * (x * x + z * z));
                 return new Vector3(Degrees(ax), Degrees(ay), Degrees(az));
             }
-            set
-            {
-                this = Euler(value);
-            }
         }
 
         private static float Degrees(double radians)

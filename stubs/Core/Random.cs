@@ -1,14 +1,9 @@
-// Stand-in for the engine's Random (one shared generator; InitState makes it repeatable).
+// Stand-in for the engine's Random (one shared generator).
 namespace UnityEngine
 {
     public static class Random
     {
-        private static System.Random generator = new System.Random();
-
-        public static void InitState(int seed)
-        {
-            generator = new System.Random(seed);
-        }
+        private static readonly System.Random generator = new System.Random();
 
         public static int Range(int minInclusive, int maxExclusive)
         {
@@ -17,11 +12,6 @@ namespace UnityEngine
                 return minInclusive;
             }
             return generator.Next(minInclusive, maxExclusive);
-        }
-
-        public static float Range(float minInclusive, float maxInclusive)
-        {
-            return minInclusive + (float)generator.NextDouble() * (maxInclusive - minInclusive);
         }
     }
 }

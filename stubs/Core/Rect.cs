@@ -16,14 +16,6 @@ namespace UnityEngine
             this.height = height;
         }
 
-        public Rect(Vector2 position, Vector2 size)
-        {
-            x = position.x;
-            y = position.y;
-            width = size.x;
-            height = size.y;
-        }
-
         public Vector2 position
         {
             get { return new Vector2(x, y); }
@@ -31,16 +23,6 @@ namespace UnityEngine
             {
                 x = value.x;
                 y = value.y;
-            }
-        }
-
-        public Vector2 size
-        {
-            get { return new Vector2(width, height); }
-            set
-            {
-                width = value.x;
-                height = value.y;
             }
         }
 
@@ -67,11 +49,6 @@ namespace UnityEngine
         public bool Contains(Vector2 point)
         {
             return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-        }
-
-        public bool Contains(Vector3 point)
-        {
-            return Contains(new Vector2(point.x, point.y));
         }
 
         public override string ToString()

@@ -10,11 +10,6 @@ namespace UnityEngine
             return World.LoadResource(path) as T;
         }
 
-        public static Object Load(string path)
-        {
-            return World.LoadResource(path);
-        }
-
         public static AsyncOperation UnloadUnusedAssets()
         {
             var operation = new AsyncOperation();

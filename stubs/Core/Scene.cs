@@ -12,11 +12,6 @@ namespace UnityEngine.SceneManagement
             this.data = data;
         }
 
-        public string name
-        {
-            get { return data == null ? null : data.name; }
-        }
-
         public bool isLoaded
         {
             get { return data != null && data.loaded; }

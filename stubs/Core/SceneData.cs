@@ -1,4 +1,4 @@
-// Part of the engine stand-in: one loaded (or once loaded) scene and the roots its builder made.
+// Part of the engine stand-in: one loaded (or once loaded) scene; its roots point at it.
 namespace StandIn
 {
     internal sealed class SceneData

@@ -52,27 +52,6 @@ namespace UnityEngine
             return parentField == null ? World.RootIndex(go) : parentField.children.IndexOf(this);
         }
 
-        public void SetSiblingIndex(int index)
-        {
-            if (parentField == null)
-            {
-                return;
-            }
-            List<Transform> list = parentField.children;
-            list.Remove(this);
-            list.Insert(Mathf.Clamp(index, 0, list.Count), this);
-        }
-
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
-        }
-
         public Transform Find(string n)
         {
             Transform current = this;
@@ -157,12 +136,6 @@ namespace UnityEngine
             set { localPositionValue = value; }
         }
 
-        public Quaternion localRotation
-        {
-            get { return localRotationValue; }
-            set { localRotationValue = value; }
-        }
-
         public Vector3 localScale
         {
             get { return localScaleValue; }
@@ -197,11 +170,6 @@ namespace UnityEngine
         {
             get { return rotation * Vector3.up; }
             set { rotation = Quaternion.FromToRotation(Vector3.up, value); }
-        }
-
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
         }
 
         public Vector3 TransformPoint(Vector3 point)

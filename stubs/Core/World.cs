@@ -249,7 +249,7 @@ namespace StandIn
             Compact();
         }
 
-        internal static void DestroyNow(Object obj)
+        private static void DestroyNow(Object obj)
         {
             if (obj.destroyed)
             {
@@ -343,7 +343,7 @@ namespace StandIn
             if (c is MonoBehaviour mono)
             {
                 Coroutines.StopAll(mono);
-                Invokes.Cancel(mono, null);
+                Invokes.Cancel(mono);
             }
         }
 

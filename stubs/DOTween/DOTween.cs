@@ -70,8 +70,7 @@ namespace DG.Tweening
                 {
                     continue;
                 }
-                UnityEngine.Object targetObject = tween.target as UnityEngine.Object;
-                if (tween.target is UnityEngine.Object && targetObject == null)
+                if (tween.target is UnityEngine.Object targetObject && targetObject == null)
                 {
                     tween.Stop(false);
                     continue;

@@ -6,14 +6,13 @@ namespace DG.Tweening
     public static class DOTweenModuleUI
     {
         /// <summary>Tweens slider.value from its current value to endValue.</summary>
-        public static Tweener DOValue(this Slider target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOValue(this Slider target, float endValue, float duration)
         {
             float start = target.value;
             float change = endValue - start;
             return DOTween.Add(new Tweener(target, duration, (progress, loop) =>
             {
-                float value = start + change * (loop + progress);
-                target.value = snapping ? (float)System.Math.Round(value) : value;
+                target.value = start + change * (loop + progress);
             }));
         }
     }

@@ -9,21 +9,20 @@ namespace DG.Tweening
     {
         private static readonly System.Random random = new System.Random();
 
-        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
         {
             Vector3 start = target.position;
-            Vector3 change = endValue - start;
-            return Vector(target, duration, start, change, snapping, value => target.position = value);
+            return Vector(target, duration, start, endValue - start, value => target.position = value);
         }
 
-        public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOMoveY(this Transform target, float endValue, float duration)
         {
             float start = target.position.y;
             float change = endValue - start;
             return DOTween.Add(new Tweener(target, duration, (progress, loop) =>
             {
                 Vector3 position = target.position;
-                position.y = Snap(start + change * (loop + progress), snapping);
+                position.y = start + change * (loop + progress);
                 target.position = position;
             }));
         }
@@ -31,15 +30,14 @@ namespace DG.Tweening
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
         {
             Vector3 start = target.localPosition;
-            Vector3 change = endValue - start;
-            return Vector(target, duration, start, change, snapping, value => target.localPosition = value);
+            return Vector(target, duration, start, endValue - start,
+                value => target.localPosition = snapping ? Round(value) : value);
         }
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
             Vector3 start = target.localScale;
-            Vector3 change = endValue - start;
-            return Vector(target, duration, start, change, false, value => target.localScale = value);
+            return Vector(target, duration, start, endValue - start, value => target.localScale = value);
         }
 
         public static Tweener DOScale(this Transform target, float endValue, float duration)
@@ -47,29 +45,27 @@ namespace DG.Tweening
             return target.DOScale(new Vector3(endValue, endValue, endValue), duration);
         }
 
-        /// <summary>Tweens the world Euler angles.</summary>
-        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        /// <summary>Tweens the world Euler angles the shortest way, never more than 180 degrees per axis.</summary>
+        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration)
         {
             Vector3 start = target.eulerAngles;
-            Vector3 change = AngleChange(start, endValue, mode);
-            return Vector(target, duration, start, change, false, value => target.eulerAngles = value);
+            return Vector(target, duration, start, AngleChange(start, endValue), value => target.eulerAngles = value);
         }
 
-        /// <summary>Tweens the local Euler angles.</summary>
-        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        /// <summary>Tweens the local Euler angles the shortest way, never more than 180 degrees per axis.</summary>
+        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration)
         {
             Vector3 start = target.localEulerAngles;
-            Vector3 change = AngleChange(start, endValue, mode);
-            return Vector(target, duration, start, change, false, value => target.localEulerAngles = value);
+            return Vector(target, duration, start, AngleChange(start, endValue), value => target.localEulerAngles = value);
         }
 
         /// <summary>
         /// Shakes the position around where it is: about vibrato random offsets per second, up to
-        /// strength, each turned from the last by 180 ± randomness degrees, fading out if asked,
-        /// and back at the start at the end.
+        /// strength, each turned from the last by 180 ± randomness degrees, fading out, and back at
+        /// the start at the end.
         /// </summary>
         public static Tweener DOShakePosition(this Transform target, float duration, Vector3 strength, int vibrato = 10,
-            float randomness = 90, bool snapping = false, bool fadeOut = true)
+            float randomness = 90)
         {
             Vector3 start = target.position;
             int steps = Math.Max(2, (int)(vibrato * duration));
@@ -77,7 +73,7 @@ namespace DG.Tweening
             double angle = random.NextDouble() * 2 * Math.PI;
             for (int i = 1; i < steps; i++)
             {
-                float amount = fadeOut ? 1f - (float)i / steps : 1f;
+                float amount = 1f - (float)i / steps;
                 offsets[i] = new Vector3((float)Math.Cos(angle) * strength.x, (float)Math.Sin(angle) * strength.y,
                     (float)(random.NextDouble() * 2 - 1) * strength.z) * amount;
                 angle += Math.PI + (random.NextDouble() * 2 - 1) * randomness * Math.PI / 180;
@@ -87,7 +83,7 @@ namespace DG.Tweening
                 float place = Mathf.Clamp01(progress) * steps;
                 int step = Math.Min((int)place, steps - 1);
                 Vector3 offset = Vector3.Lerp(offsets[step], offsets[step + 1], place - step);
-                target.position = Snap(start + offset, snapping);
+                target.position = start + offset;
             }));
             return tween.SetEase(Ease.Linear);
         }
@@ -97,11 +93,11 @@ namespace DG.Tweening
         /// where it started; elasticity (0 to 1) is how far it swings past the start.
         /// </summary>
         public static Tweener DOPunchPosition(this Transform target, Vector3 punch, float duration, int vibrato = 10,
-            float elasticity = 1, bool snapping = false)
+            float elasticity = 1)
         {
             Vector3 start = target.position;
             Tweener tween = DOTween.Add(new Tweener(target, duration, (progress, loop) =>
-                target.position = Snap(start + punch * Punch(progress, vibrato, elasticity), snapping)));
+                target.position = start + punch * Punch(progress, vibrato, elasticity)));
             return tween.SetEase(Ease.Linear);
         }
 
@@ -126,20 +122,15 @@ namespace DG.Tweening
             return DOTween.Kill(target, complete);
         }
 
-        private static Tweener Vector(object target, float duration, Vector3 start, Vector3 change, bool snapping, Action<Vector3> set)
+        private static Tweener Vector(object target, float duration, Vector3 start, Vector3 change, Action<Vector3> set)
         {
-            return DOTween.Add(new Tweener(target, duration, (progress, loop) =>
-                set(Snap(start + change * (loop + progress), snapping))));
+            return DOTween.Add(new Tweener(target, duration, (progress, loop) => set(start + change * (loop + progress))));
         }
 
-        private static Vector3 AngleChange(Vector3 start, Vector3 end, RotateMode mode)
+        private static Vector3 AngleChange(Vector3 start, Vector3 end)
         {
             Vector3 change = end - start;
-            if (mode == RotateMode.Fast)
-            {
-                change = new Vector3(Shortest(change.x), Shortest(change.y), Shortest(change.z));
-            }
-            return change;
+            return new Vector3(Shortest(change.x), Shortest(change.y), Shortest(change.z));
         }
 
         private static float Shortest(float degrees)
@@ -166,14 +157,9 @@ namespace DG.Tweening
             return swing * (1f - progress);
         }
 
-        private static float Snap(float value, bool snapping)
+        private static Vector3 Round(Vector3 value)
         {
-            return snapping ? (float)Math.Round(value) : value;
-        }
-
-        private static Vector3 Snap(Vector3 value, bool snapping)
-        {
-            return snapping ? new Vector3(Snap(value.x, true), Snap(value.y, true), Snap(value.z, true)) : value;
+            return new Vector3((float)Math.Round(value.x), (float)Math.Round(value.y), (float)Math.Round(value.z));
         }
     }
 }

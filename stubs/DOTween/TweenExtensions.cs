@@ -31,11 +31,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static void Kill(this Tween t, bool complete = false)
-        {
-            t.Stop(complete);
-        }
-
         public static YieldInstruction WaitForCompletion(this Tween t)
         {
             return new TweenWait(t);

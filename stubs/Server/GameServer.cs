@@ -33,9 +33,6 @@ namespace StandIn
         private HttpListener listener;
         private Thread acceptThread;
 
-        /// <summary>When set, one line per request goes to the console.</summary>
-        public bool LogToConsole { get; set; }
-
         public GameServer(string dataFolder, int port = 0)
         {
             this.dataFolder = Path.GetFullPath(dataFolder);
@@ -170,10 +167,6 @@ namespace StandIn
                 {
                     requests.Add(logged);
                 }
-                if (LogToConsole)
-                {
-                    Console.WriteLine("[server] " + logged);
-                }
 
                 byte[] bytes;
                 string contentType;
@@ -192,13 +185,9 @@ namespace StandIn
                 response.OutputStream.Write(bytes, 0, bytes.Length);
                 response.Close();
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 // The client may have gone away, or the server is stopping: nothing to answer.
-                if (LogToConsole)
-                {
-                    Console.WriteLine("[server] " + e.Message);
-                }
                 response.Abort();
             }
         }
@@ -212,27 +201,22 @@ namespace StandIn
             LoggedRequest logged = new LoggedRequest();
             logged.Method = request.HttpMethod;
             logged.Path = Uri.UnescapeDataString(request.Url.AbsolutePath);
-            byte[] body;
-            using (MemoryStream buffer = new MemoryStream())
+            string body = "";
+            if (request.HasEntityBody)
             {
-                if (request.HasEntityBody)
+                using (StreamReader reader = new StreamReader(request.InputStream, request.ContentEncoding ?? Encoding.UTF8))
                 {
-                    request.InputStream.CopyTo(buffer);
+                    body = reader.ReadToEnd();
                 }
-                body = buffer.ToArray();
             }
-            logged.Body = (request.ContentEncoding ?? Encoding.UTF8).GetString(body);
+            logged.Body = body;
 
             List<KeyValuePair<string, string>> pairs = new List<KeyValuePair<string, string>>();
             AddAll(pairs, HttpUtility.ParseQueryString(request.Url.Query));
             string contentType = request.ContentType ?? "";
             if (contentType.StartsWith("application/x-www-form-urlencoded", StringComparison.OrdinalIgnoreCase))
             {
-                AddAll(pairs, HttpUtility.ParseQueryString(logged.Body));
-            }
-            else if (contentType.StartsWith("multipart/form-data", StringComparison.OrdinalIgnoreCase))
-            {
-                pairs.AddRange(MultipartFields(contentType, body));
+                AddAll(pairs, HttpUtility.ParseQueryString(body));
             }
             foreach (string name in request.Headers.AllKeys)
             {
@@ -259,74 +243,6 @@ namespace StandIn
                     target.Add(new KeyValuePair<string, string>(key, source[key]));
                 }
             }
-        }
-
-        /// <summary>
-        /// The fields of a multipart/form-data body: a text part gives its text, a file part its
-        /// file name.
-        /// </summary>
-        private static List<KeyValuePair<string, string>> MultipartFields(string contentType, byte[] body)
-        {
-            List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
-            string boundary = null;
-            foreach (string piece in contentType.Split(';'))
-            {
-                string part = piece.Trim();
-                if (part.StartsWith("boundary=", StringComparison.OrdinalIgnoreCase))
-                {
-                    boundary = part.Substring("boundary=".Length).Trim('"');
-                }
-            }
-            if (string.IsNullOrEmpty(boundary))
-            {
-                return fields;
-            }
-            // Latin-1 maps each byte to one char, so binary parts survive the split.
-            string text = Encoding.Latin1.GetString(body);
-            string[] sections = text.Split("--" + boundary);
-            foreach (string section in sections)
-            {
-                int headerEnd = section.IndexOf("\r\n\r\n", StringComparison.Ordinal);
-                if (headerEnd < 0)
-                {
-                    continue;
-                }
-                string headers = section.Substring(0, headerEnd);
-                string content = section.Substring(headerEnd + 4);
-                if (content.EndsWith("\r\n", StringComparison.Ordinal))
-                {
-                    content = content.Substring(0, content.Length - 2);
-                }
-                string name = HeaderValue(headers, "name");
-                if (name == null)
-                {
-                    continue;
-                }
-                string fileName = HeaderValue(headers, "filename");
-                string value = fileName ?? Encoding.UTF8.GetString(Encoding.Latin1.GetBytes(content));
-                fields.Add(new KeyValuePair<string, string>(name, value));
-            }
-            return fields;
-        }
-
-        private static string HeaderValue(string headers, string key)
-        {
-            foreach (string line in headers.Split("\r\n"))
-            {
-                if (!line.StartsWith("Content-Disposition", StringComparison.OrdinalIgnoreCase))
-                {
-                    continue;
-                }
-                foreach (string piece in line.Split(';'))
-                {
-                    string part = piece.Trim();
-                    if (part.StartsWith(key + "=", StringComparison.OrdinalIgnoreCase))
-                    {
-                        return part.Substring(key.Length + 1).Trim('"');
-                    }
-                }
-            }
-            return null;
         }
 
         private bool Find(string path, List<string> values, out byte[] bytes, out string contentType)

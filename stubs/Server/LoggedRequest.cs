@@ -1,6 +1,5 @@
 // Stand-in for the app's game server: one request as the server stand-in received it.
 using System.Collections.Generic;
-using System.Linq;
 
 namespace StandIn
 {
@@ -11,10 +10,5 @@ namespace StandIn
         /// <summary>Query parameters, then form fields, then non-standard headers (the first of a name wins).</summary>
         public Dictionary<string, string> Params = new Dictionary<string, string>();
         public string Body;
-
-        public override string ToString()
-        {
-            return Method + " " + Path + " " + string.Join("&", Params.Select(p => p.Key + "=" + p.Value)) + (string.IsNullOrEmpty(Body) ? "" : " body " + Body.Length + " chars");
-        }
     }
 }

@@ -10,7 +10,6 @@ namespace Cysharp.Threading.Tasks
     [AsyncMethodBuilder(typeof(AsyncUniTaskMethodBuilder))]
     public readonly struct UniTask
     {
-        // null means already completed successfully.
         private readonly UniTaskPromise promise;
 
         internal UniTask(UniTaskPromise promise)
@@ -18,41 +17,16 @@ namespace Cysharp.Threading.Tasks
             this.promise = promise;
         }
 
-        public static UniTask CompletedTask
-        {
-            get { return default(UniTask); }
-        }
-
-        public static UniTask<T> FromResult<T>(T value)
-        {
-            return new UniTask<T>(value);
-        }
-
-        /// <summary>Waits the given time, scaled by Time.timeScale unless ignoreTimeScale.</summary>
-        public static UniTask Delay(TimeSpan delayTimeSpan, bool ignoreTimeScale = false,
-            PlayerLoopTiming delayTiming = PlayerLoopTiming.Update, CancellationToken cancellationToken = default(CancellationToken))
+        /// <summary>Waits the given time, scaled by Time.timeScale.</summary>
+        public static UniTask Delay(TimeSpan delayTimeSpan)
         {
             float seconds = (float)delayTimeSpan.TotalSeconds;
-            float start = ignoreTimeScale ? Time.unscaledTime : Time.time;
-            var promise = new UniTaskPromise();
-            if (cancellationToken.IsCancellationRequested)
-            {
-                promise.SetCanceled(cancellationToken);
-                return new UniTask(promise);
-            }
-            UniTaskLoop.Poll(promise, () => (ignoreTimeScale ? Time.unscaledTime : Time.time) - start >= seconds, cancellationToken);
-            return new UniTask(promise);
-        }
-
-        public static UniTask Delay(int millisecondsDelay, bool ignoreTimeScale = false,
-            PlayerLoopTiming delayTiming = PlayerLoopTiming.Update, CancellationToken cancellationToken = default(CancellationToken))
-        {
-            return Delay(TimeSpan.FromMilliseconds(millisecondsDelay), ignoreTimeScale, delayTiming, cancellationToken);
+            float start = Time.time;
+            return WaitUntil(() => Time.time - start >= seconds);
         }
 
         /// <summary>Checks the predicate once per frame, from the next frame on, until it is true.</summary>
-        public static UniTask WaitUntil(Func<bool> predicate, PlayerLoopTiming timing = PlayerLoopTiming.Update,
-            CancellationToken cancellationToken = default(CancellationToken))
+        public static UniTask WaitUntil(Func<bool> predicate, CancellationToken cancellationToken = default(CancellationToken))
         {
             var promise = new UniTaskPromise();
             if (cancellationToken.IsCancellationRequested)
@@ -80,27 +54,17 @@ namespace Cysharp.Threading.Tasks
 
             public bool IsCompleted
             {
-                get { return promise == null || promise.IsCompleted; }
+                get { return promise.IsCompleted; }
             }
 
             public void GetResult()
             {
-                if (promise != null)
-                {
-                    promise.ThrowIfFaulted();
-                }
+                promise.ThrowIfFaulted();
             }
 
             public void OnCompleted(Action continuation)
             {
-                if (promise == null)
-                {
-                    continuation();
-                }
-                else
-                {
-                    promise.OnCompleted(continuation);
-                }
+                promise.OnCompleted(continuation);
             }
 
             public void UnsafeOnCompleted(Action continuation)

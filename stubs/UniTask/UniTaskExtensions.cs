@@ -52,7 +52,8 @@ namespace Cysharp.Threading.Tasks
                     promise.SetException(e);
                 }
             });
-            UniTaskLoop.CancelWhen(promise, cancellationToken);
+            // Never done by itself: the promise ends with the task or with the token, whichever is first.
+            UniTaskLoop.Poll(promise, () => false, cancellationToken);
             return new UniTask<T>(promise);
         }
 

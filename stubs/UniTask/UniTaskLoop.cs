@@ -61,24 +61,6 @@ namespace Cysharp.Threading.Tasks
             });
         }
 
-        /// <summary>Cancels the promise once the token is cancelled, unless it completes first.</summary>
-        internal static void CancelWhen(UniTaskPromise promise, CancellationToken token)
-        {
-            added.Add(() =>
-            {
-                if (promise.IsCompleted)
-                {
-                    return true;
-                }
-                if (token.IsCancellationRequested)
-                {
-                    promise.SetCanceled(token);
-                    return true;
-                }
-                return false;
-            });
-        }
-
         /// <summary>Runs <paramref name="check"/> once per frame until it returns true.</summary>
         internal static void Add(Func<bool> check)
         {

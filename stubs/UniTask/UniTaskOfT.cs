@@ -8,58 +8,40 @@ namespace Cysharp.Threading.Tasks
     [AsyncMethodBuilder(typeof(AsyncUniTaskMethodBuilder<>))]
     public readonly struct UniTask<T>
     {
-        // null means completed with `result`.
         private readonly UniTaskPromise<T> promise;
-        private readonly T result;
 
         internal UniTask(UniTaskPromise<T> promise)
         {
             this.promise = promise;
-            result = default(T);
-        }
-
-        internal UniTask(T result)
-        {
-            promise = null;
-            this.result = result;
         }
 
         public Awaiter GetAwaiter()
         {
-            return new Awaiter(promise, result);
+            return new Awaiter(promise);
         }
 
         public readonly struct Awaiter : ICriticalNotifyCompletion
         {
             private readonly UniTaskPromise<T> promise;
-            private readonly T result;
 
-            internal Awaiter(UniTaskPromise<T> promise, T result)
+            internal Awaiter(UniTaskPromise<T> promise)
             {
                 this.promise = promise;
-                this.result = result;
             }
 
             public bool IsCompleted
             {
-                get { return promise == null || promise.IsCompleted; }
+                get { return promise.IsCompleted; }
             }
 
             public T GetResult()
             {
-                return promise == null ? result : promise.GetResult();
+                return promise.GetResult();
             }
 
             public void OnCompleted(Action continuation)
             {
-                if (promise == null)
-                {
-                    continuation();
-                }
-                else
-                {
-                    promise.OnCompleted(continuation);
-                }
+                promise.OnCompleted(continuation);
             }
 
             public void UnsafeOnCompleted(Action continuation)

@@ -13,7 +13,6 @@ namespace Cysharp.Threading.Tasks
         /// </summary>
         public void Forget()
         {
-            return;
         }
     }
 }

@@ -1,8 +1,7 @@
-// Stand-in for the UniTask library: awaiting Unity's async operations. A web request ends with
+// Stand-in for the UniTask library: awaiting a sent web request. It ends with
 // UnityWebRequestException on a network or HTTP error; cancelling the token aborts the request and
 // ends the await with OperationCanceledException.
 using System.Threading;
-using UnityEngine;
 using UnityEngine.Networking;
 
 namespace Cysharp.Threading.Tasks
@@ -42,25 +41,6 @@ namespace Cysharp.Threading.Tasks
                 });
             }
             return new UniTask<UnityWebRequest>(promise);
-        }
-
-        public static UniTask<UnityWebRequest>.Awaiter GetAwaiter(this UnityWebRequestAsyncOperation asyncOperation)
-        {
-            return asyncOperation.WithCancellation(CancellationToken.None).GetAwaiter();
-        }
-
-        public static UniTask.Awaiter GetAwaiter(this AsyncOperation asyncOperation)
-        {
-            var promise = new UniTaskPromise();
-            if (asyncOperation.isDone)
-            {
-                promise.SetResult();
-            }
-            else
-            {
-                asyncOperation.completed += operation => promise.SetResult();
-            }
-            return new UniTask(promise).GetAwaiter();
         }
 
         private static void Finish(UniTaskPromise<UnityWebRequest> promise, UnityWebRequest request)

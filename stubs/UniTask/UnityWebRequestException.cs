@@ -10,9 +10,6 @@ namespace Cysharp.Threading.Tasks
         public UnityWebRequestException(UnityWebRequest unityWebRequest)
             : base(unityWebRequest.error)
         {
-            UnityWebRequest = unityWebRequest;
         }
-
-        public UnityWebRequest UnityWebRequest { get; }
     }
 }

@@ -1,9 +1,5 @@
-// Stand-in for Unity's audio import: reads the format of MP3 (by scanning its frame headers) and
-// WAV data to make an AudioClip of the right length. 16-bit PCM WAV samples are copied in; MP3
-// samples are not decoded (nothing is played).
-using System;
-using System.Text;
-
+// Stand-in for Unity's audio import: reads the format of MP3 data (by scanning its frame headers)
+// to make an AudioClip of the right length. The samples are not decoded (nothing is played).
 namespace UnityEngine.Networking
 {
     internal static class AudioDataReader
@@ -13,64 +9,6 @@ namespace UnityEngine.Networking
         private static readonly int[] ratesMpeg1 = { 44100, 48000, 32000 };
 
         internal static AudioClip CreateClip(string name, byte[] data)
-        {
-            if (data.Length > 12 && Encoding.ASCII.GetString(data, 0, 4) == "RIFF" && Encoding.ASCII.GetString(data, 8, 4) == "WAVE")
-            {
-                return ReadWav(name, data);
-            }
-            return ReadMp3(name, data);
-        }
-
-        private static AudioClip ReadWav(string name, byte[] data)
-        {
-            int channels = 0;
-            int rate = 0;
-            int bits = 0;
-            int format = 0;
-            int position = 12;
-            while (position + 8 <= data.Length)
-            {
-                string id = Encoding.ASCII.GetString(data, position, 4);
-                int size = BitConverter.ToInt32(data, position + 4);
-                int start = position + 8;
-                if (size < 0)
-                {
-                    return null;
-                }
-                if (id == "fmt " && start + 16 <= data.Length)
-                {
-                    format = BitConverter.ToInt16(data, start);
-                    channels = BitConverter.ToInt16(data, start + 2);
-                    rate = BitConverter.ToInt32(data, start + 4);
-                    bits = BitConverter.ToInt16(data, start + 14);
-                }
-                else if (id == "data" && channels > 0 && rate > 0 && bits >= 8)
-                {
-                    int length = Math.Min(size, data.Length - start);
-                    int frameBytes = channels * (bits / 8);
-                    int samples = length / frameBytes;
-                    if (samples <= 0)
-                    {
-                        return null;
-                    }
-                    AudioClip clip = AudioClip.Create(name, samples, channels, rate, false);
-                    if (format == 1 && bits == 16)
-                    {
-                        var values = new float[samples * channels];
-                        for (int i = 0; i < values.Length; i++)
-                        {
-                            values[i] = BitConverter.ToInt16(data, start + i * 2) / 32768f;
-                        }
-                        clip.SetData(values, 0);
-                    }
-                    return clip;
-                }
-                position = start + size + (size & 1);
-            }
-            return null;
-        }
-
-        private static AudioClip ReadMp3(string name, byte[] data)
         {
             int position = 0;
             if (data.Length > 10 && data[0] == 'I' && data[1] == 'D' && data[2] == '3')

@@ -1,5 +1,5 @@
 // Stand-in for Unity's DownloadHandlerAudioClip: keeps the raw body (data) and makes an AudioClip
-// named after the url, with the length, channels and rate read from the MP3 or WAV data.
+// named after the url, with the length, channels and rate read from the MP3 data.
 namespace UnityEngine.Networking
 {
     public class DownloadHandlerAudioClip : DownloadHandler
@@ -7,12 +7,12 @@ namespace UnityEngine.Networking
         private readonly string url;
         private AudioClip clip;
 
-        public DownloadHandlerAudioClip(string url, AudioType audioType)
+        internal DownloadHandlerAudioClip(string url)
         {
             this.url = url;
         }
 
-        /// <summary>The clip, or null when there is no body or it is not MP3 or WAV audio.</summary>
+        /// <summary>The clip, or null when there is no body or it is not MP3 audio.</summary>
         public AudioClip audioClip
         {
             get

@@ -24,11 +24,7 @@ namespace UnityEngine.Networking
                 File.WriteAllBytes(path, body);
                 return null;
             }
-            catch (IOException e)
-            {
-                return "Cannot write to file: " + e.Message;
-            }
-            catch (System.UnauthorizedAccessException e)
+            catch (System.Exception e) when (e is IOException || e is System.UnauthorizedAccessException)
             {
                 return "Cannot write to file: " + e.Message;
             }

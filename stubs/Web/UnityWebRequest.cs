@@ -13,6 +13,8 @@ namespace UnityEngine.Networking
         private readonly Dictionary<string, string> headers = new Dictionary<string, string>();
         private byte[] uploadData;
         private string uploadContentType;
+        private string method = "GET";
+        private long responseCode;
         private UnityWebRequestAsyncOperation operation;
         private Task<WebResponse> transfer;
         private CancellationTokenSource abort;
@@ -22,12 +24,9 @@ namespace UnityEngine.Networking
         public UnityWebRequest(string url)
         {
             this.url = url;
-            method = "GET";
         }
 
-        public string url { get; set; }
-
-        public string method { get; set; }
+        public string url { get; }
 
         /// <summary>Seconds before the request gives up with a network error; 0 means never.</summary>
         public int timeout { get; set; }
@@ -37,8 +36,6 @@ namespace UnityEngine.Networking
         public bool isDone { get; private set; }
 
         public string error { get; private set; }
-
-        public long responseCode { get; private set; }
 
         [Obsolete("UnityWebRequest.isNetworkError is deprecated.")]
         public bool isNetworkError
@@ -59,10 +56,13 @@ namespace UnityEngine.Networking
 
         public static UnityWebRequest Post(string uri, WWWForm formData)
         {
-            var request = new UnityWebRequest(uri) { method = "POST", downloadHandler = new DownloadHandlerBuffer() };
-            request.uploadData = formData.Encode();
-            request.uploadContentType = formData.ContentType;
-            return request;
+            return new UnityWebRequest(uri)
+            {
+                method = "POST",
+                downloadHandler = new DownloadHandlerBuffer(),
+                uploadData = formData.Encode(),
+                uploadContentType = formData.ContentType
+            };
         }
 
         public void SetRequestHeader(string name, string value)

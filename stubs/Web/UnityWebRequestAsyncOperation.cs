@@ -1,5 +1,5 @@
-// Stand-in for Unity's UnityWebRequestAsyncOperation: the yieldable (and, with UniTask, awaitable)
-// operation of a sent UnityWebRequest; it is done when the request is.
+// Stand-in for Unity's UnityWebRequestAsyncOperation: the yieldable (and, through UniTask's
+// WithCancellation, awaitable) operation of a sent UnityWebRequest; it is done when the request is.
 namespace UnityEngine.Networking
 {
     public class UnityWebRequestAsyncOperation : AsyncOperation

@@ -5,7 +5,7 @@ namespace UnityEngine.Networking
     {
         public static UnityWebRequest GetAudioClip(string uri, AudioType audioType)
         {
-            return new UnityWebRequest(uri) { downloadHandler = new DownloadHandlerAudioClip(uri, audioType) };
+            return new UnityWebRequest(uri) { downloadHandler = new DownloadHandlerAudioClip(uri) };
         }
     }
 }

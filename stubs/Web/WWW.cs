@@ -21,11 +21,6 @@ namespace UnityEngine
             get { return !request.isDone; }
         }
 
-        public bool isDone
-        {
-            get { return request.isDone; }
-        }
-
         /// <summary>Null while running and on success.</summary>
         public string error
         {
@@ -43,11 +38,6 @@ namespace UnityEngine
         public byte[] bytes
         {
             get { return request.downloadHandler.data ?? new byte[0]; }
-        }
-
-        public string text
-        {
-            get { return request.downloadHandler.text; }
         }
     }
 }

@@ -9,7 +9,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Issue 12: the parent's account panel, deleting a device, the register offer and its
+    /// The parent's account panel, deleting a device, the register offer and its
     /// cash-on-delivery form, built by the example's Home scene and tapped as a user taps them.
     /// </summary>
     public class AccountTests
@@ -46,9 +46,7 @@ namespace Game.Tests
         /// <summary>The dialog PopupManager shows, or null.</summary>
         private static Transform Dialog()
         {
-            PopupManager popups = PopupManager.instance;
-            Transform root = popups.defaultRoot != null ? popups.defaultRoot : popups.transform;
-            return root.Cast<Transform>().LastOrDefault(d => d.gameObject.activeSelf && d.Find("Message") != null);
+            return PopupManager.instance.transform.Cast<Transform>().LastOrDefault(d => d.gameObject.activeSelf && d.Find("Message") != null);
         }
 
         private static string Message(Transform dialog)

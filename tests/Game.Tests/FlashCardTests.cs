@@ -38,7 +38,7 @@ namespace Game.Tests
         [Fact]
         public void FlashCardsPlayInTurnEveryFiveSecondsAndPrevAndNextMoveByHand()
         {
-            using (var world = PartPlayTests.NewWorld())
+            using (var world = new World())
             {
                 StatusManagerWhilePlayingGame player = Open(world, "14", Question(1, "cat"), Question(2, "dog"), Question(3, "hello"));
                 ScrollSnap snap = player.gameRoot.GetComponentInChildren<ScrollSnap>();
@@ -88,7 +88,7 @@ namespace Game.Tests
         [Fact]
         public void APresentationShowsItsIntroAndAThumbnailPerVideoWhoseTapPlaysThatVideo()
         {
-            using (var world = PartPlayTests.NewWorld())
+            using (var world = new World())
             {
                 StatusManagerWhilePlayingGame player = Open(world, "15",
                     Question(1, "hello"), Question(2, "cat", "/media/video/hello.mp4"), Question(3, "dog", "/media/video/dog.mp4"));

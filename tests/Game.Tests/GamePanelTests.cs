@@ -31,7 +31,7 @@ namespace Game.Tests
         [Fact]
         public void OpenGameAsksForTheTypedIdAndTellsAnEmptyFieldOrAFailedAnswer()
         {
-            using (var world = PartPlayTests.NewWorld())
+            using (var world = new World())
             {
                 GameManager panel = OpenPanel(world);
 
@@ -53,7 +53,7 @@ namespace Game.Tests
         [Fact]
         public void AGamesJsonIsReadAndItsPicturesAndVoicesDownloaded()
         {
-            using (var world = PartPlayTests.NewWorld())
+            using (var world = new World())
             {
                 OpenPanel(world);
                 GetJsonGame loader = Shell.Find("Canvas/PanelHome/PanelGame").GetComponent<GetJsonGame>();

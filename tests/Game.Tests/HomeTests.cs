@@ -6,6 +6,7 @@ using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.World;
 
 namespace Game.Tests
 {
@@ -15,12 +16,6 @@ namespace Game.Tests
     /// </summary>
     public class HomeTests
     {
-        private static void Tap(GameObject go)
-        {
-            go.GetComponent<Button>().onClick.Invoke();
-            Engine.Frame();
-        }
-
         private static int StarsShown(Home_Lesson lesson)
         {
             return Enumerable.Range(0, 3).Count(i => lesson.StarEnable.transform.GetChild(i).gameObject.activeSelf);

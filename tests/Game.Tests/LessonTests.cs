@@ -6,8 +6,8 @@ using Lean.Localization;
 using StandIn;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.World;
 
 namespace Game.Tests
 {
@@ -24,12 +24,6 @@ namespace Game.Tests
             HomeManager home = world.StartHome();
             Engine.Frame();
             return home;
-        }
-
-        private static void Tap(GameObject go)
-        {
-            go.GetComponent<Button>().onClick.Invoke();
-            Engine.Frame();
         }
 
         private static void TapLesson(HomeManager home, int index)

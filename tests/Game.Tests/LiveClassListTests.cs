@@ -7,6 +7,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.UI.ProceduralImage;
 using Xunit;
+using static Game.Tests.World;
 
 namespace Game.Tests
 {
@@ -41,12 +42,6 @@ namespace Game.Tests
         private static ItemTopicLiveClass[] Rows(LiveClassController live)
         {
             return live.TopicLiveClassParent.transform.Cast<Transform>().Select(t => t.GetComponent<ItemTopicLiveClass>()).ToArray();
-        }
-
-        private static void Tap(GameObject button)
-        {
-            button.GetComponent<Button>().onClick.Invoke();
-            Engine.Frame();
         }
 
         private static PanelDetailTopicLiveClass Detail(LiveClassController live)

@@ -10,6 +10,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.Video;
 using Xunit;
+using static Game.Tests.World;
 using Object = UnityEngine.Object;
 
 namespace Game.Tests
@@ -67,12 +68,6 @@ namespace Game.Tests
         private static GameObject Game(LiveClassControler live, int index)
         {
             return live.listGameObject.transform.GetChild(index).gameObject;
-        }
-
-        private static void Tap(GameObject piece)
-        {
-            piece.GetComponent<Button>().onClick.Invoke();
-            Engine.Frame();
         }
 
         /// <summary>Taps a picture of a mini-game once it shows and the game takes input again.</summary>

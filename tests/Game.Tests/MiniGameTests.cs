@@ -208,34 +208,23 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ATransformActionTweensItsObjectAndTheNextActionFollows()
-        {
-            using (var world = new World())
-            {
-                Load(world, "actiongame");
-                var box = (RectTransform)Find("Box").transform;
-                Image image = box.GetComponent<Image>();
-
-                Engine.Run(0.25f);
-                Assert.InRange(box.anchoredPosition.x, 10f, 90f);
-                Engine.Run(0.35f);
-                AssertAt(100, 0, box);
-                Assert.Equal("box", image.sprite.name);
-                Assert.True(Engine.RunUntil(() => image.sprite.name == "star", 1));
-            }
-        }
-
-        [Fact]
-        public void EachPlainActionDoesItsEffect()
+        public void ATransformActionTweensItsObjectTheNextActionFollowsAndEachPlainActionDoesItsEffect()
         {
             using (var world = new World())
             {
                 Load(world, "actiongame");
                 GameObject root = Shell.Find("GameRoot/MiniGame");
-                Assert.True(Engine.RunUntil(() => Find("Label").GetComponent<TextMeshProUGUI>().text == "All done", 5));
+                var rect = (RectTransform)Find("Box").transform;
+                Image box = rect.GetComponent<Image>();
 
-                Image box = Find("Box").GetComponent<Image>();
-                Assert.Equal("star", box.sprite.name);
+                Engine.Run(0.25f);
+                Assert.InRange(rect.anchoredPosition.x, 10f, 90f);
+                Engine.Run(0.35f);
+                AssertAt(100, 0, rect);
+                Assert.Equal("box", box.sprite.name);
+                Assert.True(Engine.RunUntil(() => box.sprite.name == "star", 1));
+
+                Assert.True(Engine.RunUntil(() => Find("Label").GetComponent<TextMeshProUGUI>().text == "All done", 5));
                 Assert.False(box.enabled);
                 Assert.Equal("ding", Find("SoundPlayer").GetComponent<AudioSource>().lastOneShotClip.name);
                 Assert.NotNull(Find("Sparkle(Clone)"));

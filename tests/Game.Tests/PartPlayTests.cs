@@ -21,18 +21,6 @@ namespace Game.Tests
         public const int FirstPart = 110101;
         public const int SecondPart = 110102;
 
-        /// <summary>
-        /// A new world whose app statics of downloaded parts (kept by the app for the whole run)
-        /// start empty, as in a new process.
-        /// </summary>
-        internal static World NewWorld()
-        {
-            var world = new World();
-            LessonAndPartIdentity.partIdentity.Clear();
-            GameDataPool.resources = null;
-            return world;
-        }
-
         /// <summary>Taps the first lesson, then the part's button; returns the part player once its steps are built.</summary>
         internal static StatusManagerWhilePlayingGame OpenPart(HomeManager home, int partId)
         {
@@ -66,36 +54,24 @@ namespace Game.Tests
             return player.gameRoot.GetChild(index).gameObject;
         }
 
-        private static bool TapPiece(string path)
-        {
-            GameObject piece = Shell.Find(path);
-            if (piece == null)
-            {
-                return false;
-            }
-            piece.GetComponent<Button>().onClick.Invoke();
-            Engine.Frame();
-            return true;
-        }
-
         /// <summary>Plays the tap game right: Cat, then Sun, each once the game takes input.</summary>
         internal static void WinTapGame(EduMiniGame game)
         {
             const string root = "GameCanvas/GameRoot/MiniGame/";
             Engine.Run(1.5f);
             Assert.True(Engine.RunUntil(() => !game.IsBlockInput, 5));
-            Assert.True(TapPiece(root + "Turn1/Cat"));
+            Assert.Equal("tapped " + root + "Turn1/Cat", Shell.Tap(root + "Turn1/Cat"));
             Assert.True(Engine.RunUntil(() => Shell.Find(root + "Turn2") != null && Shell.Find(root + "Turn1") == null, 5));
             Engine.Frame();
             Assert.True(Engine.RunUntil(() => !game.IsBlockInput, 5));
             Engine.Run(0.2f);
-            Assert.True(TapPiece(root + "Turn2/Sun"));
+            Assert.Equal("tapped " + root + "Turn2/Sun", Shell.Tap(root + "Turn2/Sun"));
         }
 
         [Fact]
         public void APartDownloadsShowsItsStepsInTurnUploadsThePointsAndTheFinishedLessonGivesItsSticker()
         {
-            using (var world = NewWorld())
+            using (var world = new World())
             {
                 // A learner who has done only the lesson's second part.
                 world.Server.Answer("/api/user/profile", "{\"data\":{\"levelInfos\":{\"1\":{\"lessonFinished\":[],\"partPoints\":{\"" + SecondPart + "\":70}}}}}");
@@ -158,7 +134,7 @@ namespace Game.Tests
         [Fact]
         public void PauseTogglesTheQuitPanelAndTimeEscapeOpensItAndQuitReturnsHome()
         {
-            using (var world = NewWorld())
+            using (var world = new World())
             {
                 world.Server.Answer("/api/part/games", FirstPart.ToString(), Games(TapGame));
                 HomeManager home = world.StartHome();
@@ -193,7 +169,7 @@ namespace Game.Tests
         [Fact]
         public void AFileThatFailsFourTimesIsReportedAndThePartWaits()
         {
-            using (var world = NewWorld())
+            using (var world = new World())
             {
                 world.Server.Answer("/api/part/games", FirstPart.ToString(),
                     Games("{\"id\":1101013,\"exercise\":{\"platform_code\":\"17\",\"pack_file_window\":\"/media/bundles/missing\"}}"));

@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using StandIn;
+using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -9,8 +11,9 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// One test's world: a reset engine, a fresh persistent data folder, the server stand-in on
-    /// the example's data (a test adds or overrides answers with Server.Answer) and the app's
+    /// One test's world: a reset engine, a fresh persistent data folder, empty app statics of
+    /// downloaded parts (kept by the app for the whole run) as in a new process, the server stand-in
+    /// on the example's data (a test adds or overrides answers with Server.Answer) and the app's
     /// scenes and prefabs registered as the start registers them. Dispose stops the server.
     /// </summary>
     public class World : IDisposable
@@ -25,6 +28,8 @@ namespace Game.Tests
             DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(DataPath);
             Engine.PersistentDataPath = DataPath;
+            LessonAndPartIdentity.partIdentity.Clear();
+            GameDataPool.resources = null;
             Server = new GameServer(App.DataFolder);
             Server.Start();
             LocalPathUtils.domain = Server.Url;
@@ -38,6 +43,13 @@ namespace Game.Tests
             SceneManager.LoadScene("Home");
             Assert.True(Engine.RunUntil(() => HomeManager.instance != null && HomeManager.instance.listLesson.Count > 0));
             return HomeManager.instance;
+        }
+
+        /// <summary>Taps a button as a finger does, then runs a frame.</summary>
+        public static void Tap(GameObject button)
+        {
+            button.GetComponent<Button>().onClick.Invoke();
+            Engine.Frame();
         }
 
         public void Dispose()

@@ -26,9 +26,9 @@ namespace Facebook.Unity
             get { return logged; }
         }
 
-        public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null)
+        public static void LogAppEvent(string logEvent, Dictionary<string, object> parameters = null)
         {
-            logged.Add(new LoggedAppEvent(logEvent, valueToSum, parameters));
+            logged.Add(new LoggedAppEvent(logEvent, parameters));
         }
     }
 }

@@ -6,13 +6,11 @@ namespace Facebook.Unity
     public class LoggedAppEvent
     {
         public readonly string Name;
-        public readonly float? ValueToSum;
         public readonly Dictionary<string, object> Parameters;
 
-        public LoggedAppEvent(string name, float? valueToSum, Dictionary<string, object> parameters)
+        public LoggedAppEvent(string name, Dictionary<string, object> parameters)
         {
             Name = name;
-            ValueToSum = valueToSum;
             Parameters = parameters == null ? new Dictionary<string, object>() : new Dictionary<string, object>(parameters);
         }
     }

@@ -14,17 +14,10 @@ namespace Firebase.RemoteConfig
             Engine.OnReset += () => values.Clear();
         }
 
-        /// <summary>Host: the value the console would serve for key; null removes it.</summary>
+        /// <summary>Host: the value the console would serve for key.</summary>
         public static void SetHostValue(string key, string value)
         {
-            if (value == null)
-            {
-                values.Remove(key);
-            }
-            else
-            {
-                values[key] = value;
-            }
+            values[key] = value;
         }
 
         public static ConfigValue GetValue(string key)

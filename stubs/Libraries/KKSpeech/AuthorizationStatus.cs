@@ -4,8 +4,6 @@ namespace KKSpeech
     public enum AuthorizationStatus
     {
         Authorized,
-        Denied,
-        NotDetermined,
-        Restricted
+        Denied
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for Lean Localization: the current language (from GAME_LANGUAGE, else Vietnamese;
 // Engine.Reset brings that back) and the app's phrases, read from Phrases.json beside the app:
-// { "Vietnamese": { "key": "text", ... }, "English": { ... } }. A missing phrase gives the fallback.
+// { "Vietnamese": { "key": "text", ... }, "English": { ... } }. A missing phrase gives null.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,7 +11,7 @@ namespace Lean.Localization
 {
     public static class LeanLocalization
     {
-        public const string PhraseFileName = "Phrases.json";
+        private const string PhraseFileName = "Phrases.json";
 
         private static Dictionary<string, Dictionary<string, string>> phrases;
 
@@ -23,16 +23,16 @@ namespace Lean.Localization
 
         public static string CurrentLanguage { get; set; }
 
-        public static string GetTranslationText(string name, string fallback = null, bool replaceTokens = true)
+        public static string GetTranslationText(string name)
         {
             Dictionary<string, string> language;
             string text;
             if (name != null && CurrentLanguage != null && Phrases().TryGetValue(CurrentLanguage, out language)
-                && language != null && language.TryGetValue(name, out text) && text != null)
+                && language != null && language.TryGetValue(name, out text))
             {
                 return text;
             }
-            return fallback;
+            return null;
         }
 
         private static string DefaultLanguage()

@@ -7,6 +7,6 @@ namespace UnityWebGLSpeechDetection
 
         void SetLanguage(string language);
 
-        void AddListenerOnDetectionResult(BaseSpeechDetectionPlugin.DelegateHandleDetectionResult listener);
+        void AddListenerOnDetectionResult(ProxySpeechDetectionPlugin.DelegateHandleDetectionResult listener);
     }
 }

@@ -4,8 +4,6 @@ namespace UnityEngine.Windows.Speech
     public enum ConfidenceLevel
     {
         High,
-        Medium,
-        Low,
-        Rejected
+        Medium
     }
 }

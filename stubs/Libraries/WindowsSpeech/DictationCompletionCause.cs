@@ -1,13 +1,9 @@
-// Stand-in for UnityEngine.Windows.Speech: why a dictation session ended.
+// Stand-in for UnityEngine.Windows.Speech: why a dictation session ended (the causes the app reads).
 namespace UnityEngine.Windows.Speech
 {
     public enum DictationCompletionCause
     {
-        Complete,
         AudioQualityFailure,
-        Canceled,
-        TimeoutExceeded,
-        PauseLimitExceeded,
         NetworkFailure,
         MicrophoneUnavailable,
         UnknownError

@@ -1,8 +1,9 @@
 // Stand-in for UnityEngine.Windows.Speech.DictationRecognizer: a device. Start puts it among the
-// running recognizers; the host "says" words with the static Hypothesis, Result and Complete,
-// which raise the events on every running recognizer. Stop and Dispose end a session as in
-// Unity: Stop and Start do nothing once disposed, Dispose may be repeated, and a disposed
-// recognizer reads as Stopped.
+// running recognizers; the host "says" words with the static Hypothesis and Result, which raise
+// the events on every running recognizer. Stop and Dispose end a session as in Unity: Start does
+// nothing once disposed, Dispose may be repeated, and a disposed recognizer reads as Stopped.
+// The device never ends a session or fails by itself, so DictationComplete and DictationError
+// are never raised.
 using System;
 using System.Collections.Generic;
 using StandIn;
@@ -56,7 +57,7 @@ namespace UnityEngine.Windows.Speech
 
         public void Stop()
         {
-            if (disposed || Status != SpeechSystemStatus.Running)
+            if (Status != SpeechSystemStatus.Running)
             {
                 return;
             }
@@ -92,17 +93,6 @@ namespace UnityEngine.Windows.Speech
                 {
                     r.DictationResult?.Invoke(text, confidence);
                 }
-            }
-        }
-
-        /// <summary>Host: every running recognizer's session ends for cause; they stop.</summary>
-        public static void Complete(DictationCompletionCause cause)
-        {
-            foreach (DictationRecognizer r in running.ToArray())
-            {
-                r.Status = SpeechSystemStatus.Stopped;
-                running.Remove(r);
-                r.DictationComplete?.Invoke(cause);
             }
         }
     }

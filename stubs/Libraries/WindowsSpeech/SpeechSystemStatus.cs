@@ -4,7 +4,6 @@ namespace UnityEngine.Windows.Speech
     public enum SpeechSystemStatus
     {
         Stopped,
-        Running,
-        Failed
+        Running
     }
 }

@@ -1,31 +1,13 @@
-// Stand-in for UnityEngine.AudioListener: the global volume and pause; StandIn.Engine.Reset sets
-// them back to 1 and false. A paused listener holds every AudioSource where it is.
+// Stand-in for UnityEngine.AudioListener: the global volume; StandIn.Engine.Reset sets it back to 1.
 namespace UnityEngine
 {
     public class AudioListener : Behaviour
     {
-        private static float s_Volume = 1f;
-        private static bool s_Pause;
-
         static AudioListener()
         {
-            StandIn.Engine.OnReset += () =>
-            {
-                s_Volume = 1f;
-                s_Pause = false;
-            };
+            StandIn.Engine.OnReset += () => volume = 1f;
         }
 
-        public static float volume
-        {
-            get { return s_Volume; }
-            set { s_Volume = value; }
-        }
-
-        public static bool pause
-        {
-            get { return s_Pause; }
-            set { s_Pause = value; }
-        }
+        public static float volume { get; set; } = 1f;
     }
 }

@@ -7,7 +7,6 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public float volume = 1f;
-        public bool mute;
 
         private bool m_Playing;
         private bool m_Paused;
@@ -22,11 +21,6 @@ namespace UnityEngine
         /// For the host: the clip last given to PlayOneShot on this source.
         /// </summary>
         public AudioClip lastOneShotClip { get; private set; }
-
-        /// <summary>
-        /// For the host: how many times PlayOneShot played a clip on this source.
-        /// </summary>
-        public int oneShotCount { get; private set; }
 
         public void Play()
         {
@@ -71,7 +65,6 @@ namespace UnityEngine
                 return;
             }
             lastOneShotClip = clip;
-            oneShotCount++;
         }
 
         private bool CanPlay()
@@ -86,7 +79,7 @@ namespace UnityEngine
 
         private void Update()
         {
-            if (!m_Playing || m_Paused || AudioListener.pause)
+            if (!m_Playing || m_Paused)
             {
                 return;
             }

@@ -1,18 +1,11 @@
-// Stand-in for UnityEngine.ParticleSystem: play state and the loop setting. No particles exist; a
-// playing system plays until stopped.
+// Stand-in for UnityEngine.ParticleSystem: the loop setting. No particles exist, so playing and
+// stopping have no effect.
 namespace UnityEngine
 {
     public class ParticleSystem : Component
     {
         [SerializeField]
         private bool m_Looping = true;
-
-        private bool m_Playing;
-
-        public bool isPlaying
-        {
-            get { return m_Playing; }
-        }
 
         public MainModule main
         {
@@ -21,12 +14,10 @@ namespace UnityEngine
 
         public void Play()
         {
-            m_Playing = true;
         }
 
         public void Stop()
         {
-            m_Playing = false;
         }
 
         /// <summary>

@@ -5,7 +5,6 @@ namespace UnityEngine.Events
     public enum PersistentListenerMode
     {
         Void,
-        Object,
         Int,
         String,
         Bool

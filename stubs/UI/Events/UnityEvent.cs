@@ -17,40 +17,11 @@ namespace UnityEngine.Events
         private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
 
         [NonSerialized]
-        private List<UnityAction> m_Calls = new List<UnityAction>();
-
-        private List<UnityAction> Calls
-        {
-            get
-            {
-                if (m_Calls == null)
-                {
-                    m_Calls = new List<UnityAction>();
-                }
-                return m_Calls;
-            }
-        }
-
-        private List<PersistentCall> PersistentCalls
-        {
-            get
-            {
-                if (m_PersistentCalls == null)
-                {
-                    m_PersistentCalls = new List<PersistentCall>();
-                }
-                return m_PersistentCalls;
-            }
-        }
+        private readonly List<UnityAction> m_Calls = new List<UnityAction>();
 
         public void AddListener(UnityAction call)
         {
-            Calls.Add(call);
-        }
-
-        public void RemoveListener(UnityAction call)
-        {
-            Calls.Remove(call);
+            m_Calls.Add(call);
         }
 
         /// <summary>
@@ -58,7 +29,7 @@ namespace UnityEngine.Events
         /// </summary>
         public void RemoveAllListeners()
         {
-            Calls.Clear();
+            m_Calls.Clear();
         }
 
         /// <summary>
@@ -84,15 +55,9 @@ namespace UnityEngine.Events
             Add(target, methodName, new PersistentCall { mode = PersistentListenerMode.String, stringArgument = argument }, typeof(string));
         }
 
-        public void AddPersistentListener(Object target, string methodName, Object argument)
-        {
-            Type argumentType = argument != null ? argument.GetType() : typeof(Object);
-            Add(target, methodName, new PersistentCall { mode = PersistentListenerMode.Object, objectArgument = argument }, argumentType);
-        }
-
         public void Invoke()
         {
-            foreach (PersistentCall call in PersistentCalls.ToArray())
+            foreach (PersistentCall call in m_PersistentCalls.ToArray())
             {
                 if (call.target == null)
                 {
@@ -100,7 +65,7 @@ namespace UnityEngine.Events
                 }
                 Call(call);
             }
-            foreach (UnityAction call in Calls.ToArray())
+            foreach (UnityAction call in m_Calls.ToArray())
             {
                 call();
             }
@@ -118,7 +83,7 @@ namespace UnityEngine.Events
             }
             call.target = target;
             call.methodName = methodName;
-            PersistentCalls.Add(call);
+            m_PersistentCalls.Add(call);
         }
 
         private static void Call(PersistentCall call)
@@ -138,12 +103,6 @@ namespace UnityEngine.Events
                 case PersistentListenerMode.String:
                     arguments = new object[] { call.stringArgument };
                     argumentType = typeof(string);
-                    break;
-                case PersistentListenerMode.Object:
-                    Object argument = call.objectArgument;
-                    // A destroyed argument is passed as null.
-                    arguments = new object[] { argument != null ? argument : null };
-                    argumentType = argument != null ? argument.GetType() : typeof(Object);
                     break;
                 default:
                     arguments = new object[0];
@@ -168,8 +127,7 @@ namespace UnityEngine.Events
 
         /// <summary>
         /// A public or private instance method of the type or its bases with that name, taking no
-        /// argument (argumentType null) or one argument the given type can be passed to; for a
-        /// missing object argument (typeof(Object)) any object parameter fits.
+        /// argument (argumentType null) or one argument the given type can be passed to.
         /// </summary>
         private static MethodInfo FindMethod(Type type, string methodName, Type argumentType)
         {
@@ -186,22 +144,13 @@ namespace UnityEngine.Events
                     {
                         return method;
                     }
-                    if (argumentType != null && parameters.Length == 1 && Fits(parameters[0].ParameterType, argumentType))
+                    if (argumentType != null && parameters.Length == 1 && parameters[0].ParameterType.IsAssignableFrom(argumentType))
                     {
                         return method;
                     }
                 }
             }
             return null;
-        }
-
-        private static bool Fits(Type parameterType, Type argumentType)
-        {
-            if (argumentType == typeof(Object))
-            {
-                return typeof(Object).IsAssignableFrom(parameterType);
-            }
-            return parameterType.IsAssignableFrom(argumentType);
         }
     }
 }

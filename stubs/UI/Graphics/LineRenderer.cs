@@ -16,11 +16,6 @@ namespace UnityEngine
         [SerializeField]
         private List<Vector3> m_Positions = new List<Vector3> { Vector3.zero, new Vector3(0f, 0f, 1f) };
 
-        public int positionCount
-        {
-            get { return m_Positions.Count; }
-        }
-
         public void SetPosition(int index, Vector3 position)
         {
             if (index < 0 || index >= m_Positions.Count)

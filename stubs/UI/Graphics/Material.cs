@@ -1,13 +1,10 @@
-// Stand-in for UnityEngine.Material: remembers its shader.
+// Stand-in for UnityEngine.Material: made from a shader; nothing is drawn, so it keeps nothing.
 namespace UnityEngine
 {
     public class Material : Object
     {
         public Material(Shader shader)
         {
-            this.shader = shader;
         }
-
-        public Shader shader { get; set; }
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.UI.Slider: a value kept between minValue and maxValue, rounded with
-// wholeNumbers, as Unity does.
+// Stand-in for UnityEngine.UI.Slider: a value kept between 0 (the default minValue) and maxValue,
+// rounded with wholeNumbers, as Unity does.
 using System;
 
 namespace UnityEngine.UI
@@ -7,23 +7,11 @@ namespace UnityEngine.UI
     public class Slider : Selectable
     {
         [SerializeField]
-        private float m_MinValue = 0f;
-        [SerializeField]
         private float m_MaxValue = 1f;
         [SerializeField]
         private bool m_WholeNumbers;
         [SerializeField]
         private float m_Value;
-
-        public float minValue
-        {
-            get { return m_MinValue; }
-            set
-            {
-                m_MinValue = value;
-                Set(m_Value);
-            }
-        }
 
         public float maxValue
         {
@@ -47,7 +35,7 @@ namespace UnityEngine.UI
 
         public float value
         {
-            get { return m_WholeNumbers ? (float)Math.Round(m_Value) : m_Value; }
+            get { return m_Value; }
             set { Set(value); }
         }
 
@@ -58,9 +46,9 @@ namespace UnityEngine.UI
             {
                 result = m_MaxValue;
             }
-            if (result < m_MinValue)
+            if (result < 0f)
             {
-                result = m_MinValue;
+                result = 0f;
             }
             if (m_WholeNumbers)
             {
