@@ -218,10 +218,10 @@ public static class AccountScreens
         login.BtnNhapMaKichHoat = Ui.Button("BtnNhapMaKichHoat", t).gameObject;
     }
 
-    /// <summary>A plain panel whose close button hides it, as wired in the Inspector.</summary>
+    /// <summary>A plain panel whose close button destroys its copy.</summary>
     private static GameObject Closable(GameObject panel)
     {
-        Ui.Button("BtnClose", panel.transform, panel, "SetActive", false);
+        Ui.Button("BtnClose", panel.transform, panel.AddComponent<ClosePanel>(), "Close");
         return panel;
     }
 

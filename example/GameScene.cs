@@ -56,21 +56,24 @@ public static class GameScene
     }
 
     /// <summary>
-    /// Both buttons close the panel and resume time and sound first (as a second pause tap does);
-    /// then "Continue" resumes the step and "Quit" returns home.
+    /// Both buttons hide the panel and resume time and sound first (as a second pause tap does);
+    /// then "Continue" resumes the step and "Quit" returns home; then the copy is destroyed.
     /// </summary>
     private static GameObject QuitPanel(StatusManagerWhilePlayingGame player)
     {
         var panel = Ui.Prefab("PanelQuit");
         panel.tag = "PanelQuit";
         panel.AddComponent<Canvas>();
+        var close = panel.AddComponent<ClosePanel>();
         Ui.Text("Message", panel.transform, "Do you want to stop learning?");
         var resume = Ui.Button("Continue", panel.transform, panel, "SetActive", false);
         Ui.Wire(resume, player, "OnApplicationPause", false);
         Ui.Wire(resume, player, "OnStepResume");
+        Ui.Wire(resume, close, "Close");
         var quit = Ui.Button("Quit", panel.transform, panel, "SetActive", false);
         Ui.Wire(quit, player, "OnApplicationPause", false);
         Ui.Wire(quit, player, "OnClickQuitGame");
+        Ui.Wire(quit, close, "Close");
         return panel;
     }
 

@@ -5,7 +5,7 @@ using UnityEngine.UI.ProceduralImage;
 /// <summary>
 /// Builds the live-class list, its detail panel and popups inside the Home scene: the
 /// LiveClassController (inactive until opened) under the object tagged PopupRoot, its row and
-/// detail prefabs, the VIP unlock popup and banner, and the join-now popup (inactive).
+/// detail prefabs, the VIP unlock popup and banner, and the join-now popup (inactive until Home shows it).
 /// </summary>
 public static class LiveClassScreens
 {
@@ -33,6 +33,7 @@ public static class LiveClassScreens
         Ui.Text("Text", join.transform, "Lớp học trực tiếp đang diễn ra!");
         Ui.Button("BtnJoinNow", join.transform, join, "JoinNow");
         Ui.Button("BtnClose", join.transform, join, "ClosePopup");
+        home.popupJoinLiveClassNow = join.gameObject;
 
         Ui.Wire(home.BtnLiveClass.GetComponent<Button>(), home, "OnClickListInfoLiveClass", 0);
     }

@@ -21,7 +21,7 @@ public static class Program
         var server = new GameServer(App.DataFolder, port);
         server.Start();
         App.Boot(server);
-        Console.WriteLine("Server stand-in at " + server.Url + ". Commands: show, tap PATH, type PATH TEXT, key NAME, wait SECONDS, quit");
+        Console.WriteLine("Server stand-in at " + server.Url + ". Commands: show, tap PATH, drag PATH DX DY, type PATH TEXT, key NAME, wait SECONDS, quit");
 
         var lines = new BlockingCollection<string>();
         var reader = new Thread(() =>
@@ -46,7 +46,15 @@ public static class Program
                 {
                     break;
                 }
-                Console.WriteLine(Shell.Execute(line));
+                // As Unity logs an exception thrown by a UI handler and goes on, so does the start.
+                try
+                {
+                    Console.WriteLine(Shell.Execute(line));
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine(e);
+                }
             }
             var now = clock.Elapsed.TotalSeconds;
             Engine.Frame((float)Math.Min(now - last, 0.1));

@@ -5,10 +5,11 @@ using System.Linq;
 using System.Text;
 using StandIn;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
-/// The typed commands of the start: show, tap PATH, type PATH TEXT, key NAME, wait SECONDS.
+/// The typed commands of the start: show, tap PATH, drag PATH DX DY, type PATH TEXT, key NAME, wait SECONDS.
 /// A path names active objects from a root down, "/"-separated; "Name#2" picks the third of
 /// several siblings with that name.
 /// </summary>
@@ -28,6 +29,8 @@ public static class Shell
                 return Show();
             case "tap":
                 return Tap(rest);
+            case "drag":
+                return Drag(rest);
             case "type":
                 return Type(rest);
             case "key":
@@ -42,7 +45,7 @@ public static class Shell
                 Engine.Run(float.Parse(rest, CultureInfo.InvariantCulture));
                 return "";
             default:
-                return "commands: show, tap PATH, type PATH TEXT, key NAME, wait SECONDS, quit";
+                return "commands: show, tap PATH, drag PATH DX DY, type PATH TEXT, key NAME, wait SECONDS, quit";
         }
     }
 
@@ -145,6 +148,25 @@ public static class Shell
         button.onClick.Invoke();
         Engine.Frame();
         return "tapped " + path;
+    }
+
+    /// <summary>A finger on the object at the path: pointer down, a drag by (DX, DY) screen pixels, pointer up, end of drag.</summary>
+    private static string Drag(string rest)
+    {
+        var parts = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        var go = parts.Length == 3 ? Find(parts[0]) : null;
+        if (go == null)
+        {
+            return "nothing to drag at " + rest;
+        }
+        var move = new PointerEventData { delta = new Vector2(float.Parse(parts[1], CultureInfo.InvariantCulture), float.Parse(parts[2], CultureInfo.InvariantCulture)) };
+        go.GetComponent<IPointerDownHandler>()?.OnPointerDown(new PointerEventData());
+        go.GetComponent<IDragHandler>()?.OnDrag(move);
+        go.GetComponent<IPointerUpHandler>()?.OnPointerUp(new PointerEventData());
+        go.GetComponent<IEndDragHandler>()?.OnEndDrag(new PointerEventData());
+        var position = go.GetComponent<RectTransform>().anchoredPosition;
+        Engine.Frame();
+        return "dragged " + parts[0] + " to " + position;
     }
 
     private static string Type(string rest)

@@ -47,6 +47,7 @@ public class HomeManager : MonoBehaviour
     public GameObject PanelPart;
     public GameObject PanelSticker;
     public GameObject BtnLiveClass;
+    public GameObject popupJoinLiveClassNow;
     public GameObject PanelInfoParent;
     public GameObject PanelLevelDetail;
     public GameObject PanelLearningOutcome;
@@ -168,6 +169,7 @@ public class HomeManager : MonoBehaviour
         {
             vipDay = api.userInfo.info.days_vip;
             profileid = api.userInfo.users[0].id.ToString();
+            PlayerPrefs.SetString("Gender", api.userInfo.users[0].gender.ToString());
         }
 
         yield return api.ApiGetProfile(profileid, token, null);
@@ -191,6 +193,12 @@ public class HomeManager : MonoBehaviour
         yield return api.ApiGetUnits(idLevel, token, r => unitsOk = r);
         yield return api.ApiGetStickerTopics(token, null);
         yield return api.ApiGetTuDongAm(null);
+        if (!PopupJoinLiveClassNow.interaction)
+        {
+            // The join-now popup shows while the first listed class is live (status 1).
+            yield return api.ApiGetListInfoLiveClass(api.userInfo.users[0].id.ToString(),
+                r => popupJoinLiveClassNow.SetActive(r && api.dataListInfoLiveClass.data.Count > 0 && api.dataListInfoLiveClass.data[0].status == 1));
+        }
 
         BuildLevels();
         if (unitsOk)
@@ -687,6 +695,7 @@ public class HomeManager : MonoBehaviour
         PanelInfoParent.SetActive(false);
         PanelHome.SetActive(true);
         PanelUnit.SetActive(true);
+        BtnLiveClass.SetActive(true);
     }
 
     /// <summary>

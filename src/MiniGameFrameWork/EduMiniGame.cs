@@ -277,7 +277,13 @@ namespace MiniGameFrameWork
 
         private void Update()
         {
-            if (!mRunning || mPaused)
+            // The time scale holds the timers; the pause button and Escape resume by the time scale
+            // alone, without OnResumeGame.
+            if (mPaused && Time.timeScale > 0)
+            {
+                OnResumeGame();
+            }
+            if (!mRunning)
             {
                 return;
             }

@@ -3,7 +3,9 @@
 // request. For a request to path P it answers, in this order: a registered answer for (P, v) or
 // the file dataFolder + P + "/" + v + ".json", for the first parameter value v (query, then form
 // fields, then non-standard headers) that has one; a registered answer for P or the file
-// dataFolder + P + ".json"; the file dataFolder + P itself; else 404.
+// dataFolder + P + ".json"; the file dataFolder + P itself; else 404. A user setting saved with
+// /api/user/setting/update (its "value" for a profileId, settingKey and settingId) is answered by
+// /api/user/setting/get for the same three before anything else.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -30,6 +32,7 @@ namespace StandIn
         private readonly object gate = new object();
         private readonly Dictionary<string, string> answers = new Dictionary<string, string>();
         private readonly List<LoggedRequest> requests = new List<LoggedRequest>();
+        private readonly Dictionary<string, string> settings = new Dictionary<string, string>();
         private HttpListener listener;
         private Thread acceptThread;
 
@@ -170,7 +173,7 @@ namespace StandIn
 
                 byte[] bytes;
                 string contentType;
-                if (Find(logged.Path, values, out bytes, out contentType))
+                if (Setting(logged, out bytes, out contentType) || Find(logged.Path, values, out bytes, out contentType))
                 {
                     response.StatusCode = 200;
                     response.ContentType = contentType;
@@ -286,6 +289,32 @@ namespace StandIn
                 return true;
             }
             return false;
+        }
+
+        /// <summary>
+        /// Keeps the value /api/user/setting/update saves for a profile, key and id, and answers it
+        /// to /api/user/setting/get for the same three.
+        /// </summary>
+        private bool Setting(LoggedRequest request, out byte[] bytes, out string contentType)
+        {
+            bytes = null;
+            contentType = "application/json; charset=utf-8";
+            string setting = request.Params.GetValueOrDefault("profileId") + "\n" + request.Params.GetValueOrDefault("settingKey") + "\n"
+                + request.Params.GetValueOrDefault("settingId");
+            string value;
+            lock (gate)
+            {
+                if (request.Path == "/api/user/setting/update" && request.Params.TryGetValue("value", out value))
+                {
+                    settings[setting] = value;
+                }
+                if (request.Path != "/api/user/setting/get" || !settings.TryGetValue(setting, out value))
+                {
+                    return false;
+                }
+            }
+            bytes = Encoding.UTF8.GetBytes("{\"resultCode\":\"1\",\"data\":" + value + "}");
+            return true;
         }
 
         private static bool SafeName(string value)

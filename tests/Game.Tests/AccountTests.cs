@@ -292,14 +292,13 @@ namespace Game.Tests
             PanelAccountDetail account = OpenAccount(world);
             HomeManager home = HomeManager.instance;
             home.PanelHome.SetActive(false);
-            Tap(account.transform, "Menu/BtnUserConfig");
-            Transform config = account.GetComponentInChildren<UserConfigForm>().transform;
+            Tap(account.transform, "Menu/BtnProfile");
 
             Engine.PressKey(KeyCode.Escape);
             Engine.Frame();
             Assert.True(home.PanelInfoParent.activeSelf);
 
-            Tap(config, "BtnClose");
+            Tap(account.transform, "PanelProfile(Clone)/BtnClose");
             Engine.PressKey(KeyCode.Escape);
             Engine.Frame();
             Assert.False(home.PanelInfoParent.activeSelf);

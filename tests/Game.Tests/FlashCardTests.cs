@@ -26,7 +26,7 @@ namespace Game.Tests
         {
             world.Server.Answer("/api/part/games", PartPlayTests.FirstPart.ToString(), PartPlayTests.Games(
                 "{\"id\":1101011,\"exercise\":{\"platform_code\":\"" + platform + "\",\"questions\":[" + string.Join(",", questions) + "]}}",
-                PartPlayTests.TapGame));
+                PartPlayTests.BundleStep("tapgame")));
             return PartPlayTests.OpenPart(world.StartHome(), PartPlayTests.FirstPart);
         }
 

@@ -15,7 +15,7 @@ namespace Game.Tests
     /// The live-class list of Home: its rows by status, the countdown, the detail panel with its
     /// join and replay buttons, the non-VIP replay rule, joining, failures, the popups and the theme.
     /// The sample list (example/data/api/liveclass/list.json) has the server clock at 19:55 and
-    /// four classes: 1 upcoming at 20:00, 2 live until 20:10, 3 replay ended 12 h ago (status 2),
+    /// four classes: 2 live until 20:10, 1 upcoming at 20:00, 3 replay ended 12 h ago (status 2),
     /// 4 replay ended 36 h ago (status 3, 1250 gifts, average points 75 in the sample profile).
     /// </summary>
     public class LiveClassListTests
@@ -91,18 +91,18 @@ namespace Game.Tests
             Assert.False(home.PanelUnit.activeSelf);
             Assert.False(home.BtnLiveClass.activeSelf);
             Assert.False(live.BgNotLiveClass.activeSelf);
-            Assert.Equal(new[] { "Colours", "Animals", "Numbers", "Family" }, rows.Select(r => r.textTitle.text));
-            Assert.Equal(new[] { 0, 1, 2, 3 }, rows.Select(r => r.status));
+            Assert.Equal(new[] { "Animals", "Colours", "Numbers", "Family" }, rows.Select(r => r.textTitle.text));
+            Assert.Equal(new[] { 1, 0, 2, 3 }, rows.Select(r => r.status));
 
             // Upcoming and live rows show both session times; the live one is blue with its badge.
-            Assert.True(rows[0].groupTime.activeSelf);
-            Assert.Equal("20:00", Text(rows[0].groupTime, 2));
-            Assert.Equal("08:00", Text(rows[0].groupTime, 3));
-            Assert.Equal("19:30", Text(rows[1].groupTime, 2));
-            Assert.Equal("07:30", Text(rows[1].groupTime, 3));
-            Assert.True(rows[1].IconLive.activeSelf);
-            Assert.Equal("LIVE", Text(rows[1].IconLive, 0));
-            Color32 blue = rows[1].Bg.GetComponent<ProceduralImage>().color;
+            Assert.True(rows[1].groupTime.activeSelf);
+            Assert.Equal("20:00", Text(rows[1].groupTime, 2));
+            Assert.Equal("08:00", Text(rows[1].groupTime, 3));
+            Assert.Equal("19:30", Text(rows[0].groupTime, 2));
+            Assert.Equal("07:30", Text(rows[0].groupTime, 3));
+            Assert.True(rows[0].IconLive.activeSelf);
+            Assert.Equal("LIVE", Text(rows[0].IconLive, 0));
+            Color32 blue = rows[0].Bg.GetComponent<ProceduralImage>().color;
             Assert.Equal((0, 196, 251), (blue.r, blue.g, blue.b));
 
             // A replay still open shows its notice; a closed one its gifts and stars (average 75).
@@ -138,7 +138,7 @@ namespace Game.Tests
             using var world = new World();
             HomeManager home = world.StartHome();
             LiveClassController live = OpenList(home, 4);
-            ItemTopicLiveClass upcoming = Rows(live)[0];
+            ItemTopicLiveClass upcoming = Rows(live)[1];
 
             Engine.Frame(0.5f);
             Assert.True(upcoming.IconLive.activeSelf);
@@ -167,7 +167,7 @@ namespace Game.Tests
             HomeManager home = world.StartHome();
             LiveClassController live = OpenList(home, 4);
 
-            Tap(Rows(live)[1].gameObject);
+            Tap(Rows(live)[0].gameObject);
             PanelDetailTopicLiveClass detail = Detail(live);
             Assert.Equal("Animals", detail.Title.GetComponent<Text>().text);
             Assert.Equal("Sing the animal song", detail.Description.GetComponent<Text>().text);
@@ -234,7 +234,7 @@ namespace Game.Tests
             using var world = new World();
             HomeManager home = world.StartHome();
             LiveClassController live = OpenList(home, 4);
-            Tap(Rows(live)[1].gameObject);
+            Tap(Rows(live)[0].gameObject);
 
             Tap(Detail(live).BtnThamGiaLiveClass);
             Assert.True(Engine.RunUntil(() => SceneManager.GetSceneByName("Game").isLoaded));
@@ -282,7 +282,7 @@ namespace Game.Tests
             world.Server.Clear();
             world.Server.Answer("/api/liveclass/get", "not json");
             live = OpenList(home, 4);
-            Tap(Rows(live)[1].gameObject);
+            Tap(Rows(live)[0].gameObject);
             Tap(Detail(live).BtnThamGiaLiveClass);
 
             Assert.True(Engine.RunUntil(() => canvas.GetComponentsInChildren<PanelPopUpThongBaoUnLock>().Length == 1));
@@ -294,23 +294,42 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void JoinNowPopup_OpensTheListWithTheFirstClassDetail()
+        public void JoinNowPopup_ShowsOnHomeWhileTheFirstClassIsLive_JoinOpensItsDetail_AndItDoesNotComeBack()
         {
             using var world = new World();
             HomeManager home = world.StartHome();
-            LiveClassController.minutesCountDownLiveClass = 0;
-            PopupJoinLiveClassNow.interaction = false;
-            GameObject popup = GameObject.FindGameObjectWithTag("PopupRoot").transform.Find("PopupJoinLiveClassNow").gameObject;
-            popup.SetActive(true);
+            GameObject popup = home.popupJoinLiveClassNow;
+            Assert.True(Engine.RunUntil(() => popup.activeSelf));
 
             Tap(popup.transform.Find("BtnJoinNow").gameObject);
             LiveClassController live = Controller();
             Assert.True(Engine.RunUntil(() => Detail(live) != null));
-
-            Assert.Equal("Colours", Detail(live).Title.GetComponent<Text>().text);
-            Assert.Equal(4, Rows(live).Length);
-            Assert.True(PopupJoinLiveClassNow.interaction);
+            Assert.Equal("Animals", Detail(live).Title.GetComponent<Text>().text);
+            Assert.True(Detail(live).BtnThamGiaLiveClass.activeSelf);
             Assert.True(popup == null);
+
+            // Once a button was pressed, the reloaded Home no longer shows it.
+            Tap(live.transform.Find("BtnBack").gameObject);
+            Assert.True(Engine.RunUntil(() => HomeManager.instance != home && HomeManager.instance.listLesson.Count > 0));
+            Engine.Run(1f);
+            Assert.False(HomeManager.instance.popupJoinLiveClassNow.activeSelf);
+        }
+
+        [Fact]
+        public void VipPopupUnlock_ThenBackFromTheAccount_BringsBackTheLiveClassButton()
+        {
+            using var world = new World();
+            HomeManager home = world.StartHome();
+            LiveClassController live = OpenList(home, 4);
+            Tap(Rows(live)[3].gameObject);
+
+            Tap(live.GetComponentInChildren<PopupLiveClassUnlockVIP>().transform.Find("BtnUnlock").gameObject);
+            Assert.True(home.PanelInfoParent.activeSelf);
+            Tap(home.PanelInfoParent.transform.Find("BtnBack").gameObject);
+
+            Assert.False(live.gameObject.activeSelf);
+            Assert.True(home.PanelUnit.activeSelf);
+            Assert.True(home.BtnLiveClass.activeSelf);
         }
 
         [Fact]
@@ -324,7 +343,7 @@ namespace Game.Tests
 
             Assert.Same(live.mMidAutumBg, live.mBgImage.sprite);
             Assert.Equal(Color.white, live.mTitleTxt.color);
-            Tap(Rows(live)[1].gameObject);
+            Tap(Rows(live)[0].gameObject);
             Assert.Same(Detail(live).mMidAutumnBg, Detail(live).mBg.sprite);
         }
 

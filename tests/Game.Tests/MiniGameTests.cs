@@ -1,54 +1,50 @@
-using System.Collections.Generic;
-using System.IO;
+using System.Linq;
 using MiniGameFrameWork;
 using StandIn;
 using TMPro;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
 {
     /// <summary>
-    /// A bundle mini-game loaded as the part player loads it (bundle file, "MiniGame" asset under a
-    /// game root, handlers registered, activated, StartIntro) and played through taps, drags and
-    /// pairings; the handlers' calls are recorded in order.
+    /// A bundle mini-game opened from Home as the only step of the sample lesson's first part, and
+    /// played through taps, drags and pairings: the part player keeps each turn's score and the
+    /// final score, and the game's end ends the part.
     /// </summary>
     public class MiniGameTests
     {
-        private const int GameId = 7;
-        private readonly List<string> calls = new List<string>();
+        private const string StepId = "1101013";
 
-        private EduMiniGame Load(World world, string bundle, float limitTime = 0, float showCountdown = 0)
+        private static EduMiniGame Load(World world, string bundle)
         {
-            MiniGames.Register();
-            string file = Path.Combine(world.DataPath, bundle + ".bundle");
-            File.WriteAllText(file, bundle);
-            var gameRoot = new GameObject("GameRoot");
-            AssetBundle loaded = AssetBundle.LoadFromFile(file);
-            GameObject obj = Object.Instantiate(loaded.LoadAsset<GameObject>("MiniGame"), gameRoot.transform);
-            obj.name = "MiniGame";
-            obj.SetActive(false);
-            loaded.Unload(false);
-            var game = obj.GetComponent<EduMiniGame>();
-            game.SetGameId(GameId);
-            game.RegisterEndgame(id => calls.Add("end " + id));
-            game.RegisterUpPointHandler((id, turn, content, points) => calls.Add("turn " + id + " " + turn + " " + content + " " + points));
-            game.RegisterUpFinalPointHandler((id, score) => calls.Add("final " + id + " " + score));
-            obj.SetActive(true);
-            if (limitTime > 0)
-            {
-                // As the live class does: after activation, before StartIntro.
-                game.mLimitTime = limitTime;
-                game.mStartShowCountdownTime = showCountdown;
-            }
-            game.StartIntro();
-            return game;
+            world.Server.Answer("/media/bundles/" + bundle, bundle);
+            world.Server.Answer("/api/part/games", PartPlayTests.FirstPart.ToString(), PartPlayTests.Games(PartPlayTests.BundleStep(bundle)));
+            StatusManagerWhilePlayingGame player = PartPlayTests.OpenPart(world.StartHome(), PartPlayTests.FirstPart);
+            return player.gameRoot.GetChild(0).GetComponent<EduMiniGame>();
+        }
+
+        private static StepInfo Step()
+        {
+            return APIRequest.instance.upPoint.steps[StepId];
+        }
+
+        /// <summary>Each turn's score as the part player keeps it: "turn content points".</summary>
+        private static string[] Turns()
+        {
+            return Step().result.Select(r => r.Key + " " + r.Value.content + " " + r.Value.point).ToArray();
+        }
+
+        private static bool PartEnded()
+        {
+            return !SceneManager.GetSceneByName("Game").isLoaded;
         }
 
         private static GameObject Find(string path)
         {
-            return Shell.Find("GameRoot/MiniGame/" + path);
+            return Shell.Find("GameCanvas/GameRoot/MiniGame/" + path);
         }
 
         /// <summary>
@@ -94,8 +90,8 @@ namespace Game.Tests
 
                 WaitForInput(game);
                 Assert.True(Tap("Turn1/Cat"));
-                Assert.True(Engine.RunUntil(() => calls.Count == 1, 2));
-                Assert.Equal("turn 7 1 cat 100", calls[0]);
+                Assert.True(Engine.RunUntil(() => Turns().Length == 1, 2));
+                Assert.Equal(new[] { "1 cat 100" }, Turns());
                 Assert.NotNull(Find("Tick"));
 
                 Assert.True(Engine.RunUntil(() => Find("Turn2") != null, 3));
@@ -103,16 +99,19 @@ namespace Game.Tests
                 Engine.Frame();
                 WaitForInput(game);
                 Assert.True(Tap("Turn2/Moon"));
-                Assert.True(Engine.RunUntil(() => calls.Count == 2, 2));
+                Assert.True(Engine.RunUntil(() => Turns().Length == 2, 2));
+                Assert.Equal(new[] { "1 cat 100", "2 sun 0" }, Turns());
                 Assert.NotNull(Find("Cross"));
                 WaitForInput(game);
                 Assert.True(Tap("Turn2/Sun"));
 
-                Assert.True(Engine.RunUntil(() => calls.Count == 5, 6));
-                Assert.Equal(new[] { "turn 7 1 cat 100", "turn 7 2 sun 0", "turn 7 2 sun 0", "final 7 50", "end 7" }, calls);
-                Assert.Equal("Well done!", Find("Result").GetComponent<TextMeshProUGUI>().text);
+                // A missed turn stays lost; the final score goes out with the last turn.
+                Assert.True(Engine.RunUntil(() => Step().point == 50, 2));
+                Assert.Equal(new[] { "1 cat 100", "2 sun 0" }, Turns());
+                Assert.True(Engine.RunUntil(() => Find("Result") != null && Find("Result").GetComponent<TextMeshProUGUI>().text == "Well done!", 2));
+                Assert.True(Engine.RunUntil(PartEnded, 6));
                 Engine.Run(3);
-                Assert.Equal(5, calls.Count);
+                Assert.Single(world.Server.Requests, r => r.Path == "/api/part/uppoint");
                 Assert.Null(Engine.LastException);
             }
         }
@@ -136,7 +135,7 @@ namespace Game.Tests
                 Engine.Frame();
                 Engine.Run(0.5f);
                 AssertAt(-200, -100, apple);
-                Assert.Empty(calls);
+                Assert.Empty(Turns());
 
                 WaitForInput(game);
                 Engine.SetMouse(Vector3.zero);
@@ -146,9 +145,9 @@ namespace Game.Tests
                 Engine.SetMouse(new Vector3(430, 20, 0), true);
                 Engine.Frame();
                 AssertAt(230, -80, apple);
-                Assert.Equal(new[] { "turn 7 1 apple 100", "final 7 100" }, calls);
-                Assert.True(Engine.RunUntil(() => calls.Count == 3, 5));
-                Assert.Equal("end 7", calls[2]);
+                Assert.Equal(new[] { "1 apple 100" }, Turns());
+                Assert.Equal(100, Step().point);
+                Assert.True(Engine.RunUntil(PartEnded, 5));
             }
         }
 
@@ -167,14 +166,15 @@ namespace Game.Tests
                 Assert.True(Tap("CatWord"));
                 Assert.NotNull(Find("CatWord/Glow"));
                 Assert.False(Tap("CatPicture"));
-                Assert.Empty(calls);
+                Assert.Empty(Turns());
 
                 WaitForInput(game);
                 Assert.True(Tap("DogPicture"));
                 WaitForInput(game);
                 Assert.True(Tap("DogWord"));
-                Assert.True(Engine.RunUntil(() => calls.Count == 3, 5));
-                Assert.Equal(new[] { "turn 7 1  100", "final 7 100", "end 7" }, calls);
+                Assert.Equal(new[] { "1  100" }, Turns());
+                Assert.Equal(100, Step().point);
+                Assert.True(Engine.RunUntil(PartEnded, 5));
             }
         }
 
@@ -190,7 +190,7 @@ namespace Game.Tests
                 Assert.True(Tap("CatPicture"));
                 WaitForInput(game);
                 Assert.True(Tap("DogWord"));
-                Assert.Equal(new[] { "turn 7 1  0" }, calls);
+                Assert.Equal(new[] { "1  0" }, Turns());
                 Assert.Null(Find("CatPicture/Glow"));
                 Assert.Null(Find("DogWord/Glow"));
 
@@ -202,8 +202,9 @@ namespace Game.Tests
                 Assert.True(Tap("DogWord"));
                 WaitForInput(game);
                 Assert.True(Tap("DogPicture"));
-                Assert.True(Engine.RunUntil(() => calls.Count == 4, 5));
-                Assert.Equal(new[] { "turn 7 1  0", "turn 7 1  0", "final 7 0", "end 7" }, calls);
+                Assert.Equal(new[] { "1  0" }, Turns());
+                Assert.Equal(0, Step().point);
+                Assert.True(Engine.RunUntil(PartEnded, 5));
             }
         }
 
@@ -213,7 +214,7 @@ namespace Game.Tests
             using (var world = new World())
             {
                 Load(world, "actiongame");
-                GameObject root = Shell.Find("GameRoot/MiniGame");
+                GameObject root = Shell.Find("GameCanvas/GameRoot/MiniGame");
                 var rect = (RectTransform)Find("Box").transform;
                 Image box = rect.GetComponent<Image>();
 
@@ -241,23 +242,26 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheTimeLimitEndsAnUnansweredTurnAndPauseStopsIt()
+        public void TheTimeLimitEndsAnUnansweredTurnAndPauseHoldsIt()
         {
             using (var world = new World())
             {
-                EduMiniGame game = Load(world, "tapgame", 3, 1);
-                Engine.Run(2.6f);
+                EduMiniGame game = Load(world, "tapgame");
+                // A limit as the live class sets one on its games.
+                game.mLimitTime = 3;
+                game.mStartShowCountdownTime = 1;
+                Assert.True(Engine.RunUntil(() => Find("Countdown") != null, 3));
                 TextMeshProUGUI countdown = Find("Countdown").GetComponent<TextMeshProUGUI>();
-                Assert.Equal("2", countdown.text);
 
-                game.OnPauseGame();
+                Shell.Tap("GameCanvas/BtnPause");
+                string shown = countdown.text;
                 Engine.Run(5);
-                Assert.Empty(calls);
-                Assert.Equal("2", countdown.text);
-                game.OnResumeGame();
+                Assert.Empty(Turns());
+                Assert.Equal(shown, countdown.text);
+                Shell.Tap("GameCanvas/BtnPause");
 
-                Assert.True(Engine.RunUntil(() => calls.Count == 1, 2.5f));
-                Assert.Equal("turn 7 1 cat 0", calls[0]);
+                Assert.True(Engine.RunUntil(() => Turns().Length == 1, 2.5f));
+                Assert.Equal(new[] { "1 cat 0" }, Turns());
                 Assert.Null(Find("Countdown"));
                 Assert.True(Engine.RunUntil(() => Find("Turn2") != null, 2));
             }

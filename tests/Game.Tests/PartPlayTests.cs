@@ -47,25 +47,36 @@ namespace Game.Tests
             return "{\"data\":[" + string.Join(",", items) + "]}";
         }
 
-        public const string TapGame = "{\"id\":1101013,\"exercise\":{\"platform_code\":\"17\",\"pack_file_window\":\"/media/bundles/tapgame\"}}";
+        /// <summary>A part's third step (1101013): the bundle game under /media/bundles/.</summary>
+        internal static string BundleStep(string bundle)
+        {
+            return "{\"id\":1101013,\"exercise\":{\"platform_code\":\"17\",\"pack_file_window\":\"/media/bundles/" + bundle + "\"}}";
+        }
 
         private static GameObject Step(StatusManagerWhilePlayingGame player, int index)
         {
             return player.gameRoot.GetChild(index).gameObject;
         }
 
-        /// <summary>Plays the tap game right: Cat, then Sun, each once the game takes input.</summary>
-        internal static void WinTapGame(EduMiniGame game)
+        private const string GameRoot = "GameCanvas/GameRoot/MiniGame/";
+
+        /// <summary>Answers the tap game's first turn right (Cat) once it takes input; waits for turn 2.</summary>
+        private static void AnswerFirstTurn(EduMiniGame game)
         {
-            const string root = "GameCanvas/GameRoot/MiniGame/";
             Engine.Run(1.5f);
             Assert.True(Engine.RunUntil(() => !game.IsBlockInput, 5));
-            Assert.Equal("tapped " + root + "Turn1/Cat", Shell.Tap(root + "Turn1/Cat"));
-            Assert.True(Engine.RunUntil(() => Shell.Find(root + "Turn2") != null && Shell.Find(root + "Turn1") == null, 5));
+            Assert.Equal("tapped " + GameRoot + "Turn1/Cat", Shell.Tap(GameRoot + "Turn1/Cat"));
+            Assert.True(Engine.RunUntil(() => Shell.Find(GameRoot + "Turn2") != null && Shell.Find(GameRoot + "Turn1") == null, 5));
+        }
+
+        /// <summary>Plays the tap game right: Cat, then Sun, each once the game takes input.</summary>
+        private static void WinTapGame(EduMiniGame game)
+        {
+            AnswerFirstTurn(game);
             Engine.Frame();
             Assert.True(Engine.RunUntil(() => !game.IsBlockInput, 5));
             Engine.Run(0.2f);
-            Assert.Equal("tapped " + root + "Turn2/Sun", Shell.Tap(root + "Turn2/Sun"));
+            Assert.Equal("tapped " + GameRoot + "Turn2/Sun", Shell.Tap(GameRoot + "Turn2/Sun"));
         }
 
         [Fact]
@@ -132,11 +143,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PauseTogglesTheQuitPanelAndTimeEscapeOpensItAndQuitReturnsHome()
+        public void PauseTogglesTheQuitPanelAndTimeTheGamePlaysOnEscapeOpensItAndQuitReturnsHome()
         {
             using (var world = new World())
             {
-                world.Server.Answer("/api/part/games", FirstPart.ToString(), Games(TapGame));
+                world.Server.Answer("/api/part/games", FirstPart.ToString(), Games(BundleStep("tapgame")));
                 HomeManager home = world.StartHome();
                 StatusManagerWhilePlayingGame player = OpenPart(home, FirstPart);
                 Assert.True(player.buttonPause.activeInHierarchy);
@@ -147,6 +158,8 @@ namespace Game.Tests
                 Shell.Tap("GameCanvas/BtnPause");
                 Assert.Equal(1f, Time.timeScale);
                 Assert.Null(GameObject.FindGameObjectWithTag("PanelQuit"));
+                // The game plays on: the right answer brings its next turn.
+                AnswerFirstTurn(player.gameRoot.GetChild(0).GetComponent<EduMiniGame>());
 
                 Engine.PressKey(KeyCode.Escape);
                 Engine.Frame();
@@ -157,12 +170,31 @@ namespace Game.Tests
 
                 Engine.PressKey(KeyCode.Escape);
                 Engine.Frame();
-                // The closed panel stays hidden beside the new one.
-                Assert.Equal("tapped GameCanvas2/PanelQuit(Clone)#1/Quit", Shell.Tap("GameCanvas2/PanelQuit(Clone)#1/Quit"));
+                // The closed panel is gone, so the new one is the first.
+                Assert.Equal("tapped GameCanvas2/PanelQuit(Clone)/Quit", Shell.Tap("GameCanvas2/PanelQuit(Clone)/Quit"));
                 Assert.True(Engine.RunUntil(() => !SceneManager.GetSceneByName("Game").isLoaded, 5));
                 Assert.True(home.PanelHome.activeSelf);
                 Assert.Equal(1f, Time.timeScale);
                 Assert.Null(Engine.LastException);
+            }
+        }
+
+        /// <summary>
+        /// These platforms count only the files their loaders download (never a question's image,
+        /// a wrong answer's voice or a video step's other files), so the part leaves loading.
+        /// </summary>
+        [Fact]
+        public void APartWithAStepOfEachCountedPlatformLeavesLoadingAndBuildsItsSteps()
+        {
+            const string files = "\"image\":\"/media/img/cat.png\",\"video\":\"/media/video/hello.mp4\",\"questions\":[{\"voice\":\"/media/audio/cat.mp3\","
+                + "\"image\":\"/media/img/dog.png\"}],\"answers\":[{\"resource\":[{\"voice_path\":\"/media/audio/dog.mp3\",\"value\":false}]}]";
+            int[] platforms = { 1, 2, 4, 6, 7, 8, 12, 13 };
+            using (var world = new World())
+            {
+                world.Server.Answer("/api/part/games", FirstPart.ToString(), Games(platforms.Select((platform, i) =>
+                    "{\"id\":" + (1101011 + i) + ",\"exercise\":{\"platform_code\":\"" + platform + "\"," + files + "}}").ToArray()));
+                StatusManagerWhilePlayingGame player = OpenPart(world.StartHome(), FirstPart);
+                Assert.Equal(platforms.Length, player.gameRoot.childCount);
             }
         }
 
@@ -172,7 +204,7 @@ namespace Game.Tests
             using (var world = new World())
             {
                 world.Server.Answer("/api/part/games", FirstPart.ToString(),
-                    Games("{\"id\":1101013,\"exercise\":{\"platform_code\":\"17\",\"pack_file_window\":\"/media/bundles/missing\"}}"));
+                    Games(BundleStep("missing")));
                 HomeManager home = world.StartHome();
                 home.listLesson[0].GetComponent<Button>().onClick.Invoke();
                 Assert.True(Engine.RunUntil(() => PartButton(home, FirstPart) != null, 10));

@@ -97,11 +97,12 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AStickerPlaysItsSoundFollowsTheFingerAndStaysOnThePage()
+        public void AStickerPlaysItsSoundFollowsTheFingerStaysOnThePageAndIsThereWhenTheTopicReopens()
         {
             using var world = new World();
             HomeManager home = world.StartHome();
-            ItemSticker sticker = OpenTopic(home).ListItemStickerParent.transform.GetChild(0).GetComponent<ItemSticker>();
+            PanelStickerDetail page = OpenTopic(home);
+            ItemSticker sticker = page.ListItemStickerParent.transform.GetChild(0).GetComponent<ItemSticker>();
             Object.FindObjectOfType<Canvas>().scaleFactor = 2f;
             RectTransform rect = sticker.GetComponent<RectTransform>();
 
@@ -119,6 +120,10 @@ namespace Game.Tests
             Assert.Single(world.Server.Requests, r => r.Path == "/media/audio/cat.mp3");
             Engine.Run(2.1f);
             Assert.DoesNotContain(Engine.Roots, r => r.name == "StickerEffect(Clone)");
+
+            Tap(page.transform.Find("BtnBack"));
+            Assert.True(Engine.RunUntil(() => page == null));
+            Assert.Equal(new Vector2(-600f, 300f), Position(OpenTopic(home).ListItemStickerParent.transform.GetChild(0)));
         }
 
         [Fact]
@@ -181,17 +186,14 @@ namespace Game.Tests
         }
 
         [Theory]
-        [InlineData(null, "girl")]
         [InlineData("0", "girl")]
         [InlineData("1", "boy")]
-        public void TheBooksCharactersFollowTheChildsGender(string gender, string drawn)
+        public void TheBooksCharactersFollowTheChildsGenderFromTheUserInfo(string gender, string drawn)
         {
             using var world = new World();
+            string info = File.ReadAllText(Path.Combine(App.DataFolder, "api", "user", "info.json"));
+            world.Server.Answer("/api/user/info", info.Replace("\"gender\": 1", "\"gender\": " + gender));
             HomeManager home = world.StartHome();
-            if (gender != null)
-            {
-                PlayerPrefs.SetString("Gender", gender);
-            }
 
             Tap(home.PanelHome.transform.Find("BtnSticker"));
 

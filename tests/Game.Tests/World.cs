@@ -11,10 +11,11 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// One test's world: a reset engine, a fresh persistent data folder, empty app statics of
-    /// downloaded parts (kept by the app for the whole run) as in a new process, the server stand-in
-    /// on the example's data (a test adds or overrides answers with Server.Answer) and the app's
-    /// scenes and prefabs registered as the start registers them. Dispose stops the server.
+    /// One test's world: a reset engine, a fresh persistent data folder, the app's statics of
+    /// downloaded parts and of the join-now popup (kept by the app for the whole run) as in a new
+    /// process, the server stand-in on the example's data (a test adds or overrides answers with
+    /// Server.Answer) and the app's scenes and prefabs registered as the start registers them.
+    /// Dispose stops the server.
     /// </summary>
     public class World : IDisposable
     {
@@ -30,6 +31,7 @@ namespace Game.Tests
             Engine.PersistentDataPath = DataPath;
             LessonAndPartIdentity.partIdentity.Clear();
             GameDataPool.resources = null;
+            PopupJoinLiveClassNow.interaction = false;
             Server = new GameServer(App.DataFolder);
             Server.Start();
             LocalPathUtils.domain = Server.Url;
