@@ -9,8 +9,8 @@ using UnityEngine.Video;
 /// <summary>
 /// Builds the parent's account, devices and register screens inside the Home scene: the home
 /// button that opens the account, the account panel (PanelAccountDetail under a
-/// PanelUnitIconsController) with the prefabs of its sub-panels, the device rows, the login form,
-/// and the Resources prefabs of the register offer.
+/// PanelUnitIconsController) with the prefabs of its sub-panels, the device rows, and the
+/// Resources prefab of the register offer.
 /// </summary>
 public static class AccountScreens
 {
@@ -18,8 +18,6 @@ public static class AccountScreens
     public static void Register()
     {
         Engine.RegisterResource("PanelRegister_Option_1_Resource", RegisterPanel("PanelRegister_Option_1_Resource"));
-        Engine.RegisterResource("PanelRegister_Option_2_Resource", RegisterPanel("PanelRegister_Option_2_Resource"));
-        Engine.RegisterResource("PanelGoiCuocUniWebViewNew_Resource", WebViewPanel());
     }
 
     public static void Build(HomeManager home, Transform canvas)
@@ -60,7 +58,6 @@ public static class AccountScreens
         account.userConfigPrefab = UserConfigPanel();
 
         home.PanelInfoParent = info;
-        LoginPanel(canvas);
     }
 
     /// <summary>This machine as a device of the account, with its delete button.</summary>
@@ -151,16 +148,6 @@ public static class AccountScreens
         return form;
     }
 
-    private static GameObject WebViewPanel()
-    {
-        GameObject root = Packages(Ui.Prefab("PanelGoiCuocUniWebViewNew_Resource"));
-        PanelGoiCuocUniWebView panel = root.AddComponent<PanelGoiCuocUniWebView>();
-        panel.btnRegister = Ui.Image("BtnRegister", root.transform).gameObject;
-        panel.btnRegisterAB = Ui.Image("BtnRegisterAB", root.transform, false).gameObject;
-        Ui.Button("BtnClose", root.transform, panel, "OnClickClose");
-        return root;
-    }
-
     /// <summary>Adds the package rows (GoiCuoc) of a subscription panel.</summary>
     private static GameObject Packages(GameObject panel)
     {
@@ -194,28 +181,6 @@ public static class AccountScreens
         form.userInfoSection = Ui.Node("UserInfoSection", root.transform, false);
         Ui.Button("BtnClose", root.transform, form, "OnClickClose");
         return root;
-    }
-
-    /// <summary>The login form with its sections, kept hidden: the user is signed in before Home.</summary>
-    private static void LoginPanel(Transform canvas)
-    {
-        LoginForm login = Ui.Add<LoginForm>("PanelLogin", canvas, false);
-        Transform t = login.transform;
-        login.type_1 = Ui.Add<UserNameAndPasswordController>("UserNameAndPassword", t);
-        Ui.Add<InputField>("InputUserName", login.type_1.transform);
-        Ui.Add<InputField>("InputPassword", login.type_1.transform);
-        login.type_2 = Ui.Add<PhoneNumbersController>("PhoneNumbers", t, false);
-        Ui.Add<InputField>("InputPhone", login.type_2.transform);
-        login.type_3 = Ui.Add<ActiveCodeController>("ActiveCode", t, false);
-        Ui.Add<InputField>("InputCode", login.type_3.transform);
-        login.confirm = Ui.Add<ConfirmInfomation>("Confirm", t, false);
-        login.TextDangNhap = Ui.Node("TextDangNhap", t);
-        login.textLogin = Tmp("TextLogin", login.TextDangNhap.transform);
-        login.btnLogin = Ui.Button("BtnLogin", t).gameObject;
-        login.btnPhone = Ui.Button("BtnPhone", t).gameObject;
-        login.btnLoginThai = Ui.Button("BtnLoginThai", t).gameObject;
-        login.btnTimHieuThemTH = Ui.Button("BtnTimHieuThemTH", t).gameObject;
-        login.BtnNhapMaKichHoat = Ui.Button("BtnNhapMaKichHoat", t).gameObject;
     }
 
     /// <summary>A plain panel whose close button destroys its copy.</summary>

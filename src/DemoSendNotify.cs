@@ -3,20 +3,11 @@ using UnityEngine;
 
 /// <summary>
 /// Local notifications. The device has no notification centre here, so a scheduled reminder is
-/// kept as its due time.
+/// logged with its due time.
 /// </summary>
 public class DemoSendNotify : MonoBehaviour
 {
     public static DemoSendNotify instance;
-
-    /// <summary>
-    /// Hours from the lock to the "come back and study" reminder.
-    /// </summary>
-    public float reminderDelayHours = 24f;
-    /// <summary>
-    /// When the scheduled reminder is due; null when none is scheduled.
-    /// </summary>
-    public DateTime? studyReminderTime;
 
     void Awake()
     {
@@ -29,8 +20,7 @@ public class DemoSendNotify : MonoBehaviour
     /// </summary>
     public void SendStudyReminderAfterLock()
     {
-        studyReminderTime = DateTime.Now.AddHours(reminderDelayHours);
         PlayerPrefs.SetInt("SendNotiStudyUnlock", 1);
-        Debug.Log("Study reminder scheduled for " + studyReminderTime.Value);
+        Debug.Log("Study reminder scheduled for " + DateTime.Now.AddHours(24));
     }
 }

@@ -144,11 +144,10 @@ public class HomeManager : MonoBehaviour
     }
 
     /// <summary>
-    /// _StartUpPoint = true ends the current part (see FinishPart); it always reads false.
+    /// Setting _StartUpPoint to true ends the current part (see FinishPart); nothing reads it.
     /// </summary>
     public bool _StartUpPoint
     {
-        get { return false; }
         set
         {
             if (value)

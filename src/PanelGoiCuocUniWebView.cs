@@ -13,9 +13,4 @@ public class PanelGoiCuocUniWebView : MonoBehaviour
         btnRegister.SetActive(!isAB);
         btnRegisterAB.SetActive(isAB);
     }
-
-    public void OnClickClose()
-    {
-        Destroy(gameObject);
-    }
 }

@@ -20,10 +20,6 @@ public class PopupManager : MonoBehaviour
     public static PopupManager instance;
 
     public GameObject dialogPrefab;
-    /// <summary>
-    /// Where a dialog goes when the caller gives no parent; this object when empty.
-    /// </summary>
-    public Transform defaultRoot;
 
     private List<GameObject> openPopups = new List<GameObject>();
 
@@ -47,7 +43,7 @@ public class PopupManager : MonoBehaviour
         Transform root = parent;
         if (root == null)
         {
-            root = instance.defaultRoot != null ? instance.defaultRoot : instance.transform;
+            root = instance.transform;
         }
         GameObject dialog = Instantiate(instance.dialogPrefab, root);
         dialog.SetActive(true);

@@ -34,13 +34,13 @@ namespace MiniGameFrameWork
         public GameObject mWrongEffect;
         /// <summary> Shown at each turn start and again after mHintIdleTime seconds without action. </summary>
         public GameObject mTutorialHand;
-        public float mHintIdleTime = 5f;
+        private const float mHintIdleTime = 5f;
         /// <summary> Seconds between a finished turn and the next turn or the result. </summary>
-        public float mNextTurnDelay = 1f;
+        private const float mNextTurnDelay = 1f;
         /// <summary> Seconds the result shows before the end is reported. </summary>
-        public float mEndDelay = 2f;
+        private const float mEndDelay = 2f;
         /// <summary> A tap that gave no answer keeps input blocked at most this long. </summary>
-        public float mUnblockInputTime = 1f;
+        private const float mUnblockInputTime = 1f;
 
         private int mGameId;
         private Action<int> mOnEndGame;

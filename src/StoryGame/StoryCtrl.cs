@@ -19,11 +19,6 @@ namespace StoryGame
         private Action<int, int, string, int> onUpPoint;
         private Action<int, int> onUpFinalPoint;
 
-        /// <summary>
-        /// True between OnPauseGame and OnResumeGame (the quit panel is open).
-        /// </summary>
-        public bool IsPaused { get; private set; }
-
         public void AssignBundle(AssetBundle assetBundle)
         {
             bundle = assetBundle;
@@ -49,14 +44,13 @@ namespace StoryGame
             onUpFinalPoint = upFinalPoint;
         }
 
+        // The story's own game code is not in these scripts; the time scale holds it while paused.
         public void OnPauseGame()
         {
-            IsPaused = true;
         }
 
         public void OnResumeGame()
         {
-            IsPaused = false;
         }
 
         private void OnDestroy()

@@ -1,5 +1,5 @@
-// Stand-in for the engine's Application: data folder, reachability and platform from the host; Quit
-// only raises Engine.QuitRequested.
+// Stand-in for the engine's Application: data folder and reachability from the host, a fixed
+// Windows player platform; Quit only raises Engine.QuitRequested.
 using StandIn;
 
 namespace UnityEngine

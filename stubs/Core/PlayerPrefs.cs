@@ -37,11 +37,6 @@ namespace UnityEngine
             values[key] = value ?? "";
         }
 
-        public static void DeleteKey(string key)
-        {
-            values.Remove(key);
-        }
-
         public static void DeleteAll()
         {
             values.Clear();

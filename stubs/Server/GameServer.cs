@@ -212,7 +212,6 @@ namespace StandIn
                     body = reader.ReadToEnd();
                 }
             }
-            logged.Body = body;
 
             List<KeyValuePair<string, string>> pairs = new List<KeyValuePair<string, string>>();
             AddAll(pairs, HttpUtility.ParseQueryString(request.Url.Query));

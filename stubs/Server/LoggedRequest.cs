@@ -9,6 +9,5 @@ namespace StandIn
         public string Path;
         /// <summary>Query parameters, then form fields, then non-standard headers (the first of a name wins).</summary>
         public Dictionary<string, string> Params = new Dictionary<string, string>();
-        public string Body;
     }
 }

@@ -184,7 +184,6 @@ namespace Game.Tests
             GameObject popup = Popup(home.transform, "PanelPopUpThongBaoUnLock");
             Assert.Equal(HomeScene.WeeklyLimitText, popup.GetComponent<PanelPopUpThongBaoUnLock>().textPopUp1.text);
             Assert.Equal("hoc_nhanh_qua", SoundManager.instance.fxSource.clip.name);
-            Assert.NotNull(DemoSendNotify.instance.studyReminderTime);
             Assert.Equal(1, PlayerPrefs.GetInt("SendNotiStudyUnlock"));
             Assert.False(home.PanelPart.activeSelf);
             Assert.DoesNotContain(world.Server.Requests, r => r.Path == "/api/lesson/parts");
@@ -236,7 +235,7 @@ namespace Game.Tests
             Assert.NotNull(Popup(home.transform, "PanelPopUpThongBaoUnLock"));
             Assert.False(SceneManager.GetSceneByName("ShowLoadingMain").isLoaded);
 
-            PlayerPrefs.DeleteKey("TongSoNgayUnLock");
+            PlayerPrefs.SetInt("TongSoNgayUnLock", 5);
             TapLesson(home, 2);
             Assert.True(Engine.RunUntil(() => SceneManager.GetSceneByName("ShowLoadingMain").isLoaded));
             Assert.Equal("VideoCall", ShowLoadingController.nextScene);
@@ -332,28 +331,6 @@ namespace Game.Tests
             Tap(Popup(home.PanelPart.transform, "popupQuyenTruyCapMicro").transform.GetChild(0).GetChild(2).gameObject);
             Assert.True(Engine.RunUntil(() => SceneManager.GetSceneByName("Game").isLoaded));
             Assert.True(Asked(world, "/api/part/games", "partId", "110201"));
-        }
-
-        [Fact]
-        public void TappingAPart_LoadsTheGameScene_WithThePartsStepsAndExercises()
-        {
-            using var world = new World();
-            HomeManager home = Start(world);
-            OpenParts(home, 1);
-
-            TapPart(home, 0);
-            Assert.True(Engine.RunUntil(() => SceneManager.GetSceneByName("Game").isLoaded));
-
-            Assert.False(home.PanelHome.activeSelf);
-            Assert.Equal(110201, HomeManager.idPart);
-            Assert.Equal("L1U01B02P01", home.part_Code);
-            Assert.Equal(new[] { 110201, 110202 }, LessonAndPartIdentity.partIdentity.Select(p => p.partIdentity));
-            Assert.Equal(new[] { 1102011, 1102012, 1102013 }, LessonAndPartIdentity.partIdentity[0].listStepsId);
-            Assert.All(new[] { "1102011", "1102012", "1102013" }, id => Assert.True(APIRequest.instance.dicData.ContainsKey(id)));
-            var request = world.Server.Requests.Last(r => r.Path == "/api/part/games");
-            Assert.Equal("110201", request.Params["partId"]);
-            Assert.Equal("1", request.Params["userId"]);
-            Assert.Equal("1", request.Params["gender"]);
         }
 
         [Fact]

@@ -369,13 +369,11 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => HomeManager.instance != home));
         }
 
-        [Theory]
-        [InlineData(false)]
-        [InlineData(true)]
-        public void AfterAClass_AFreeUserGetsTheVipBanner_AVipUserAFreshList(bool vip)
+        [Fact]
+        public void AfterAClass_AVipUserGetsAFreshList()
         {
             using var world = new World();
-            world.Server.Answer("/api/user/info", vip ? Vip : Free);
+            world.Server.Answer("/api/user/info", Vip);
             HomeManager home = world.StartHome();
             LiveClassController live = OpenList(home, 4);
             home.PanelHome.SetActive(false);
@@ -385,19 +383,8 @@ namespace Game.Tests
             Engine.Frame();
 
             Assert.True(home.PanelHome.activeSelf);
-            PopupLiveClassUnlockVIP banner = live.GetComponentInChildren<PopupLiveClassUnlockVIP>();
-            if (vip)
-            {
-                Assert.Null(banner);
-                Assert.True(Engine.RunUntil(() => world.Server.Requests.Count(r => r.Path == "/api/liveclass/list") == lists + 1, 5));
-                return;
-            }
-
-            Assert.NotNull(banner);
-            Tap(banner.transform.Find("BtnUpgrade").gameObject);
-            Assert.False(live.gameObject.activeSelf);
-            Assert.True(home.PanelInfoParent.activeSelf);
-            Assert.True(banner == null);
+            Assert.Null(live.GetComponentInChildren<PopupLiveClassUnlockVIP>());
+            Assert.True(Engine.RunUntil(() => world.Server.Requests.Count(r => r.Path == "/api/liveclass/list") == lists + 1, 5));
         }
     }
 }

@@ -88,6 +88,10 @@ namespace Game.Tests
                 world.Server.Answer("/api/user/profile", "{\"data\":{\"levelInfos\":{\"1\":{\"lessonFinished\":[],\"partPoints\":{\"" + SecondPart + "\":70}}}}}");
                 HomeManager home = world.StartHome();
                 StatusManagerWhilePlayingGame player = OpenPart(home, FirstPart);
+                Assert.Equal("L1U01B01P01", home.part_Code);
+                LoggedRequest games = world.Server.Requests.First(r => r.Path == "/api/part/games");
+                Assert.Equal("1", games.Params["userId"]);
+                Assert.Equal("1", games.Params["gender"]);
 
                 foreach (string file in new[] { "/media/img/cat.png", "/media/audio/dog.mp3", "/media/video/hello.mp4", "/media/bundles/tapgame" })
                 {

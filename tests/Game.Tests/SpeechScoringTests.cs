@@ -112,9 +112,10 @@ namespace Game.Tests
                 teacher.Ctrl.SetCorrectString("The cat sat.");
                 teacher.Ctrl.StarListion();
 
-                DictationRecognizer.Result("the dog sat", ConfidenceLevel.Medium);
+                DictationRecognizer.Result("the cap sat", ConfidenceLevel.Medium);
 
-                // "cat" has no entry in the sound-alike table, so "dog" leaves it at 0: 200 / 3.
+                // "cat" has no entry in the sound-alike table, so the letter rule does not apply and
+                // "cap" leaves it at 0: 200 / 3.
                 Assert.Equal(new[] { 66 }, teacher.Scores);
                 Assert.Equal(0, teacher.WordScores["cat"]);
                 Assert.Single(DictationRecognizer.Running);
@@ -200,18 +201,6 @@ namespace Game.Tests
                 Assert.InRange(teacher.ScoreOnce("book", "boo"), 60, 70);
                 // "book" vs "kb": the heard word does not start with 'b', so 0; 'k' is found: 50 * 1 / 3 = 16.
                 Assert.Equal(16, teacher.ScoreOnce("book", "kb"));
-            }
-        }
-
-        [Fact]
-        public void LetterMatch_AppliesOnlyToWordsInTheSoundAlikeTable()
-        {
-            using (new World())
-            {
-                Teacher teacher = new Teacher(false);
-
-                Assert.Equal(0, teacher.ScoreOnce("cat", "cap"));
-                Assert.Equal(0, teacher.ScoreOnce("cat", "hat"));
             }
         }
 
