@@ -195,7 +195,7 @@ public class HomeManager : MonoBehaviour
         if (!PopupJoinLiveClassNow.interaction)
         {
             // The join-now popup shows while the first listed class is live (status 1).
-            yield return api.ApiGetListInfoLiveClass(api.userInfo.users[0].id.ToString(),
+            yield return api.ApiGetListInfoLiveClass(profileid,
                 r => popupJoinLiveClassNow.SetActive(r && api.dataListInfoLiveClass.data.Count > 0 && api.dataListInfoLiveClass.data[0].status == 1));
         }
 
