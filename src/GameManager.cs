@@ -64,6 +64,7 @@ public class GameManager : MonoBehaviour
         // Only a failure is handled here; on success the exercise id and url are not used.
         if (!isDone)
         {
+            Loadding.SetActive(false);
             ErrorIdGame.text = "Loi~ API";
         }
     }

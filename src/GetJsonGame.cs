@@ -98,13 +98,18 @@ public class GetJsonGame : MonoBehaviour
 
         yield return uwr.SendWebRequest();
 
-        // A failed download never invokes the callback, so Counter never reaches TotalFiles.
+        // A failed download calls back with false, so it still counts as finished.
         if (!uwr.isNetworkError && !uwr.isHttpError)
         {
             Texture2D texture = texD.texture;
             Sprite spr = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.one / 2f);
             sprite.Invoke(spr, true);
         }
+        else
+        {
+            sprite.Invoke(null, false);
+        }
+        uwr.Dispose();
     }
 
     IEnumerator DownloadAssetsFromURL(string url, int index, System.Action<Sprite, bool> sprite)
@@ -126,20 +131,31 @@ public class GetJsonGame : MonoBehaviour
 
             sprite.Invoke(spr, true);
         }
+        else
+        {
+            sprite.Invoke(null, false);
+        }
+        uwr.Dispose();
     }
 
     void CountingTotalFiles()
     {
-        // The video is counted but never downloaded, and question images and voices are downloaded
-        // but not counted, so Counter can differ from TotalFiles.
+        // The video is not downloaded here, so it is not counted.
         if (!string.IsNullOrEmpty(dataGame.data.image))
         {
             totalFiles++;
         }
 
-        if (!string.IsNullOrEmpty(dataGame.data.video))
+        for (int i = 0; i < dataGame.data.questions.Count; i++)
         {
-            totalFiles++;
+            if (!string.IsNullOrEmpty(dataGame.data.questions[i].image))
+            {
+                totalFiles++;
+            }
+            if (!string.IsNullOrEmpty(dataGame.data.questions[i].voice))
+            {
+                totalFiles++;
+            }
         }
 
         for (int i = 0; i < dataGame.data.answers.Count; i++)
@@ -158,16 +174,19 @@ public class GetJsonGame : MonoBehaviour
 
     void AddKey()
     {
-        // The "bg" download starts even when the image path is empty; Dictionary.Add throws on a
+        // The "bg" download starts only for an image that was counted; Dictionary.Add throws on a
         // key that already exists, so calling this again on the same instance fails.
-        StartCoroutine(DownloadAssetsFromURL(LocalPathUtils.GetURLString(dataGame.data.image), (res, res_2) =>
+        if (!string.IsNullOrEmpty(dataGame.data.image))
         {
-            List<Sprite> _list = new List<Sprite>();
-            _list.Add(res);
-            allSprite.Add("bg", _list);
+            StartCoroutine(DownloadAssetsFromURL(LocalPathUtils.GetURLString(dataGame.data.image), (res, res_2) =>
+            {
+                List<Sprite> _list = new List<Sprite>();
+                _list.Add(res);
+                allSprite.Add("bg", _list);
 
-            ++Counter;
-        }));
+                ++Counter;
+            }));
+        }
 
         for (int i = 0; i < dataGame.data.answers.Count; i++)
         {
@@ -185,8 +204,8 @@ public class GetJsonGame : MonoBehaviour
                         if (res_2)
                         {
                             listSprite.Add(res);
-                            ++Counter;
                         }
+                        ++Counter;
                     }));
                 }
             }
@@ -206,8 +225,8 @@ public class GetJsonGame : MonoBehaviour
                     if (res_2)
                     {
                         listQues.Add(res);
-                        ++Counter;
                     }
+                    ++Counter;
                 }));
             }
         }
@@ -226,8 +245,8 @@ public class GetJsonGame : MonoBehaviour
                     if (res_2)
                     {
                         listAudio.Add(res);
-                        ++Counter;
                     }
+                    ++Counter;
                 }));
             }
         }
@@ -243,6 +262,7 @@ public class GetJsonGame : MonoBehaviour
             if (uwr.isNetworkError || uwr.isHttpError)
             {
                 Debug.LogError(uwr.error);
+                audio.Invoke(null, false);
                 yield break;
             }
 

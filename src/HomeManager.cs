@@ -511,7 +511,7 @@ public class HomeManager : MonoBehaviour
 
         float score;
         bool wasFinished = IsLessonFinished(out score);
-        dicTotalPart[idLevel.ToString() + idUnit + idLesson + idPart] = partScore.ToString();
+        dicTotalPart[idLevel + "_" + idUnit + "_" + idLesson + "_" + idPart] = partScore.ToString();
         SaveScores(KeyTotalPart, dicTotalPart);
         LevelInfo progress = ProfileLevel(idLevel);
         progress.partPoints[idPart.ToString()] = partScore;
@@ -520,7 +520,7 @@ public class HomeManager : MonoBehaviour
         bool finished = IsLessonFinished(out lessonScore);
         if (finished)
         {
-            dicTotalLesson[idLevel.ToString() + idUnit + idLesson] = lessonScore.ToString();
+            dicTotalLesson[idLevel + "_" + idUnit + "_" + idLesson] = lessonScore.ToString();
             SaveScores(KeyTotalLesson, dicTotalLesson);
             if (!progress.lessonFinished.Contains(idLesson.ToString()))
             {
@@ -602,7 +602,7 @@ public class HomeManager : MonoBehaviour
     private bool TryGetPartScore(int partId, out float score)
     {
         string value;
-        if (dicTotalPart.TryGetValue(idLevel.ToString() + idUnit + idLesson + partId, out value) && float.TryParse(value, out score))
+        if (dicTotalPart.TryGetValue(idLevel + "_" + idUnit + "_" + idLesson + "_" + partId, out value) && float.TryParse(value, out score))
         {
             return true;
         }

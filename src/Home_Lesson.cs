@@ -54,9 +54,7 @@ public class Home_Lesson : MonoBehaviour
     }
     public void FillStar()
     {
-        // The key is the three ids concatenated as text, so level 1, unit 12, lesson 3 gives
-        // "1123", the same key as level 11, unit 2, lesson 3.
-        keyLesson = idLevel + idUnit.ToString() + idLesson;
+        keyLesson = idLevel + "_" + idUnit + "_" + idLesson;
         // With no saved score for the key, nothing is changed, so the lock, star and colour state
         // from the prefab stays as it is.
         if (HomeManager.instance.dicTotalLesson.ContainsKey(keyLesson))

@@ -74,9 +74,7 @@ public class Home_Part : MonoBehaviour
             }
         }
 
-        // The key is plain concatenation with no separator, so level 1, unit 12 and level 11, unit
-        // 2 give the same prefix "112".
-        keyPart = HomeManager.idLevel.ToString() + HomeManager.idUnit.ToString() + HomeManager.idLesson.ToString() +
+        keyPart = HomeManager.idLevel.ToString() + "_" + HomeManager.idUnit.ToString() + "_" + HomeManager.idLesson.ToString() + "_" +
                   idPart.ToString();
         if (HomeManager.instance.dicTotalPart.ContainsKey(keyPart))
         {
@@ -119,7 +117,7 @@ public class Home_Part : MonoBehaviour
     /// </summary>
     private void OnEnable()
     {
-        keyPart = HomeManager.idLevel.ToString() + HomeManager.idUnit.ToString() + HomeManager.idLesson.ToString() +
+        keyPart = HomeManager.idLevel.ToString() + "_" + HomeManager.idUnit.ToString() + "_" + HomeManager.idLesson.ToString() + "_" +
                   idPart.ToString();
         if (HomeManager.instance.dicTotalPart.ContainsKey(keyPart))
         {
@@ -396,14 +394,14 @@ public class Home_Part : MonoBehaviour
                     _popup.transform.GetChild(0).GetChild(3).GetComponent<Button>().onClick.RemoveAllListeners();
                     _popup.transform.GetChild(0).GetChild(2).GetComponent<Button>().onClick.AddListener(() =>
                     {
-                        // The first button keeps the popup open when the part is already current,
-                        // and in both cases continues loading the part.
+                        // The first button closes the popup and continues loading the part.
                         if (partCode != HomeManager.instance.part_Code)
                         {
                             Destroy(_popup);
                         }
                         else
                         {
+                            Destroy(_popup);
                             AuditLoadGamePart.reloadOrLearnAgain = true;
                         }
 

@@ -256,7 +256,7 @@ public class StatusManagerWhilePlayingGame : MonoBehaviour
                         mDefaultCamera.SetActive(false);
                         mDefaultCanvas.SetActive(false);
                     }
-                    else
+                    else if (obj != null)
                     {
                         listGame.Add(obj);
                         obj.SetActive(false);
@@ -568,16 +568,14 @@ public class StatusManagerWhilePlayingGame : MonoBehaviour
             }
             else
             {
-                listGame[i].SetActive(false);
+                listGame[listGame.Count - 1].SetActive(false);
                 OnPartEnded();
 
                 return;
             }
         }
 
-        // The step recorded here is the id of the game that just finished, not the newly shown
-        // one.
-        HomeManager.idStep = idGame;
+        HomeManager.idStep = LessonAndPartIdentity.partIdentity.Find(x => x.partIdentity == HomeManager.idPart).listStepsId[serialStep];
         HomeManager.instance.timeStartStep = System.DateTime.Now;
     }
 

@@ -46,6 +46,11 @@ namespace Game.Tests
                 Assert.Equal("", request.Params["lessonId"]);
 
                 Assert.Equal("Loi~ API", OpenTyped(world, panel, "99"));
+                // A failed answer to the id given in code hides the loading overlay it showed.
+                panel.OpenGame(99);
+                Assert.True(panel.Loadding.activeSelf);
+                Engine.Run(0.5f);
+                Assert.False(panel.Loadding.activeSelf);
                 Assert.Null(Engine.LastException);
             }
         }
@@ -66,7 +71,7 @@ namespace Game.Tests
                 Assert.Equal("/api/game/json", request.Path);
                 Assert.Equal("12", request.Params["exerciseid"]);
                 Assert.Equal("14", loader.dataGame.data.platform_code);
-                Assert.Equal(1, loader.TotalFiles);
+                Assert.Equal(3, loader.TotalFiles);
                 Assert.Equal(2, loader.allSprite["bg"][0].texture.width);
                 Assert.Single(loader.allSprite["question"]);
                 Assert.Equal("0", loader.allAudioClip["audio"].Single().name);
@@ -77,6 +82,22 @@ namespace Game.Tests
                 Engine.Run(1);
                 Assert.Equal(3, loader.Counter);
                 Assert.Null(Engine.LastException);
+            }
+        }
+
+        [Fact]
+        public void FailedDownloadsStillCountAsFinishedAndTheVideoIsNotCounted()
+        {
+            using (var world = new World())
+            {
+                world.Server.Answer("/api/game/json", "12", "{\"data\":{\"image\":\"/media/img/none.png\",\"video\":\"/media/video/hello.mp4\",\"questions\":[{\"voice\":\"/media/audio/none.mp3\"}]}}");
+                OpenPanel(world);
+                GetJsonGame loader = Shell.Find("Canvas/PanelHome/PanelGame").GetComponent<GetJsonGame>();
+
+                loader.GetApiJsonString(12);
+                Assert.True(Engine.RunUntil(() => loader.Counter == 2, 5));
+                Assert.Equal(2, loader.TotalFiles);
+                Assert.Empty(loader.allAudioClip["audio"]);
             }
         }
     }

@@ -25,7 +25,7 @@ namespace Game.Tests
         public void Home_ShowsTheChosenLevelsUnitsLessonsAndTheFinishedLessonsStars()
         {
             using var world = new World();
-            PlayerPrefs.SetString("DicTotalLesson", "{\"11011101\":\"85\"}");
+            PlayerPrefs.SetString("DicTotalLesson", "{\"1_101_1101\":\"85\"}");
 
             HomeManager home = world.StartHome();
             Engine.Frame();
@@ -152,7 +152,7 @@ namespace Game.Tests
             using var world = new World();
             HomeManager home = world.StartHome();
             Home_Lesson dog = home.listLesson[1].GetComponent<Home_Lesson>();
-            string key = "1" + "101" + "1102";
+            string key = "1_101_1102";
 
             dog.FillStar();
             Assert.False(dog.LockAndStar.activeSelf);

@@ -250,7 +250,7 @@ namespace Game.Tests
         public void PartStars_ComeFromTheProfile_AndALocalScoreOverridesThem()
         {
             using var world = new World();
-            PlayerPrefs.SetString("DicTotalPart", "{\"11011101110102\":\"20\"}");
+            PlayerPrefs.SetString("DicTotalPart", "{\"1_101_1101_110102\":\"20\"}");
             HomeManager home = Start(world);
 
             OpenParts(home, 0);
@@ -327,8 +327,11 @@ namespace Game.Tests
             Engine.Run(0.5f);
             Assert.DoesNotContain(world.Server.Requests, r => r.Path == "/api/part/games");
 
+            // Continue closes the popup, also on the part that is already current.
+            home.part_Code = Part(home, 0).partCode;
             TapPart(home, 0);
             Tap(Popup(home.PanelPart.transform, "popupQuyenTruyCapMicro").transform.GetChild(0).GetChild(2).gameObject);
+            Assert.Null(Popup(home.PanelPart.transform, "popupQuyenTruyCapMicro"));
             Assert.True(Engine.RunUntil(() => SceneManager.GetSceneByName("Game").isLoaded));
             Assert.True(Asked(world, "/api/part/games", "partId", "110201"));
         }

@@ -109,12 +109,15 @@ namespace Game.Tests
                 Assert.Equal("tapped GameCanvas/BtnBack/Next", Shell.Tap("GameCanvas/BtnBack/Next"));
                 Assert.False(Step(player, 0).activeSelf);
                 Assert.True(Step(player, 1).activeSelf);
+                Assert.Equal(1101012, HomeManager.idStep);
                 Assert.NotNull(Step(player, 1).GetComponent<GameThuyetTrinhManager>());
                 Shell.Tap("GameCanvas/BtnBack/Next");
-                Assert.True(Step(player, 2).activeSelf);
-                WinTapGame(Step(player, 2).GetComponent<EduMiniGame>());
+                GameObject last = Step(player, 2);
+                Assert.True(last.activeSelf);
+                WinTapGame(last.GetComponent<EduMiniGame>());
 
                 Assert.True(Engine.RunUntil(() => !SceneManager.GetSceneByName("Game").isLoaded && home.PanelHome.activeSelf, 15));
+                Assert.False(last.activeSelf);
                 LoggedRequest upload = world.Server.Requests.Single(r => r.Path == "/api/part/uppoint");
                 Assert.Equal(FirstPart.ToString(), upload.Params["partId"]);
                 JObject steps = (JObject)JObject.Parse(upload.Params["steps"])["steps"];
