@@ -20,11 +20,15 @@ public class Device : MonoBehaviour
 
     void CallbackDeleteDevice(bool callback, string message)
     {
-        // On failure nothing runs, so the waiting indicator stays visible and the row is kept.
+        // On failure the row is kept and the server's message is shown.
+        WaitingCycle.HideCycle();
         if (callback)
         {
-            WaitingCycle.HideCycle();
             Destroy(this.gameObject);
+        }
+        else
+        {
+            PopupManager.PopUpDialog("Thông báo", message, "Đóng", "", "", PopupManager.DialogType.OkDialog, null, () => { }, null, null);
         }
 
     }

@@ -36,6 +36,7 @@ public class RegisterPanelCtrl : MonoBehaviour
         mRegisterPopup.SetActive(false);
         mDetailPopup.SetActive(false);
         mKeepUserPopup.SetActive(false);
+        mIsVideoPlaying = mIsAutoPlayVideo;
         if (mIsAutoPlayVideo)
         {
             mVideoPlayer.GetComponent<VideoPlayer>().Play();

@@ -153,6 +153,8 @@ public class RegisterPopupCtrl : MonoBehaviour {
                 if (mIsPopup)
                 {
                     this.gameObject.SetActive(false);
+                    mIsFocused = false;
+                    mNumOfTry = 0;
                     mSucessPopup.GetComponent<RegisterSuccessCtrl>().OnEnter(mParentPanle);
                     mParentPanle.OnUserRegistered();
                 }
@@ -186,10 +188,10 @@ public class RegisterPopupCtrl : MonoBehaviour {
     // Update is called once per frame
     void Update () {
         DateTime now = DateTime.Now;
-        // At 10:15:30 this shows 00:14:45:30.
-        int h = 24 - now.Hour;
-        int m = 60 - now.Minute;
-        int s = 60 - now.Second;
+        // At 10:15:30 this shows 00:13:44:29, the time left until midnight.
+        int h = 23 - now.Hour;
+        int m = 59 - now.Minute;
+        int s = 59 - now.Second;
         mCountDownTxt.GetComponent<TextMeshProUGUI>().text = "00:" + h.ToString("00") + ":" + m.ToString("00") + ":" + s.ToString("00");
 
         bool check = false;

@@ -202,7 +202,7 @@ public class UsingFirebaseAnalytic : MonoBehaviour
             Parameter[] LogParameters = {
     new Firebase.Analytics.Parameter("content_id", contentID),
     new Firebase.Analytics.Parameter("content_type", contentType),
-    new Firebase.Analytics.Parameter("item_id ", itemID)};
+    new Firebase.Analytics.Parameter("item_id", itemID)};
 
 
             FirebaseAnalytics.LogEvent("select_content", LogParameters);

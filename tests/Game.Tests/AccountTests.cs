@@ -143,11 +143,15 @@ namespace Game.Tests
 
             world.Server.Answer("/api/device/delete", Refused);
             Tap(device.transform, "BtnDelete");
-            Tap(Dialog(), "BtnYes");
+            // The spinner shows as soon as the user says yes, before any frame runs.
+            Dialog().Find("BtnYes").GetComponent<Button>().onClick.Invoke();
             Assert.True(WaitingCycle.instance.spinner.activeSelf);
             Assert.True(Engine.RunUntil(() => Requests(world, "/api/device/delete") == 1));
             Engine.Run(1);
             Assert.True(device != null);
+            Assert.False(WaitingCycle.instance.spinner.activeSelf);
+            Assert.Equal("FAIL", Message(Dialog()));
+            Tap(Dialog(), "BtnOk");
 
             world.Server.Answer("/api/device/delete", Accepted);
             Tap(device.transform, "BtnDelete");
@@ -175,6 +179,9 @@ namespace Game.Tests
             Assert.False(Playing(panel));
             Assert.Equal("0912345678", form.mInputPhone.text);
             Assert.Matches(@"^00:\d\d:\d\d:\d\d$", form.mCountDownTxt.GetComponent<TMPro.TMP_Text>().text);
+            // The countdown is the time left until midnight.
+            System.TimeSpan left = System.DateTime.Today.AddDays(1) - System.DateTime.Now;
+            Assert.InRange(System.TimeSpan.Parse(form.mCountDownTxt.GetComponent<TMPro.TMP_Text>().text.Substring(3)).TotalSeconds, left.TotalSeconds - 3, left.TotalSeconds + 1);
 
             form.mInputName.text = empty == "name" ? "" : "Trần Thị Mai";
             form.mInputPhone.text = empty == "phone" ? "" : "0987654321";
@@ -202,6 +209,7 @@ namespace Game.Tests
             RegisterPanelCtrl panel = OpenOffer(world);
             Tap(panel.transform, "Scroll/Content/Pos1");
             RegisterPopupCtrl form = panel.mRegisterPopup.GetComponent<RegisterPopupCtrl>();
+            Tap(form.transform, "Main/BtnRegister");
             form.mInputName.text = "Trần Thị Mai";
             form.mInputAddress.text = "12 Lê Lợi, Hà Nội";
 
@@ -227,10 +235,28 @@ namespace Game.Tests
             Assert.Null(Dialog());
             Tap(success.transform, "BtnClose");
             Assert.True(Engine.RunUntil(() => Playing(panel), 5));
+            // Opening the popup again and closing it reports that opening's tries alone.
+            Tap(panel.transform, "Scroll/Content/Pos1");
+            Tap(form.transform, "BtnClose");
+            Assert.Equal(0L, Firebase.Analytics.FirebaseAnalytics.Logged.Last(e => e.Name == "CloseRegisterPopup").Parameters["numOfTrySubmit"]);
             // Registered: quitting closes the panel without the keep-user popup.
             Tap(panel.transform, "BtnQuit");
             Assert.False(panel.mKeepUserPopup.activeSelf);
             Assert.True(panel == null);
+            Assert.Null(Engine.LastException);
+        }
+
+        [Fact]
+        public void Video_WithoutAutoPlay_StartsOnTheFirstTap()
+        {
+            using var world = new World();
+            LeanLocalization.CurrentLanguage = "Vietnamese";
+            Resources.Load<GameObject>("PanelRegister_Option_1_Resource").GetComponent<RegisterPanelCtrl>().mIsAutoPlayVideo = false;
+            RegisterPanelCtrl panel = OpenOffer(world);
+            Assert.False(panel.mVideoPlayer.GetComponent<VideoPlayer>().isPlaying);
+
+            Tap(panel.transform, "Video");
+            Assert.True(Engine.RunUntil(() => Playing(panel), 5));
             Assert.Null(Engine.LastException);
         }
 

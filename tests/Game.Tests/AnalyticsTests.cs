@@ -34,8 +34,10 @@ namespace Game.Tests
 
                 tracker.PartStart("L1U01B01P01");
                 tracker.SendRegisterRequest("HomeScreen", "register_Op_1_890", 1);
+                tracker.SelectContent("L1U01", "unit", "L1U01B01");
 
-                Assert.Equal(new[] { "part_start", "SendRegisterRequest" }, FirebaseAnalytics.Logged.Select(e => e.Name));
+                Assert.Equal(new[] { "part_start", "SendRegisterRequest", "select_content" }, FirebaseAnalytics.Logged.Select(e => e.Name));
+                Assert.Equal("L1U01B01", FirebaseAnalytics.Logged[2].Parameters["item_id"]);
                 LoggedEvent partStart = FirebaseAnalytics.Logged[0];
                 Assert.Single(partStart.Parameters);
                 Assert.Equal("L1U01B01P01", partStart.Parameters["part_code"]);
