@@ -170,8 +170,13 @@ public class ItemSticker : MonoBehaviour, IDragHandler, IEndDragHandler, IPointe
 				}
 				else
 				{
-					StartCoroutine(LoadAudio(localPath));
+					StartCoroutine(LoadAudio("file://" + localPath));
 				}
+			}
+			else
+			{
+				// An error answer's body is not the resource: it is not kept as the cached file.
+				File.Delete(localPath);
 			}
 		}
 	}
@@ -195,7 +200,7 @@ public class ItemSticker : MonoBehaviour, IDragHandler, IEndDragHandler, IPointe
 			}
 			else
 			{
-				StartCoroutine(LoadAudio(localPath));
+				StartCoroutine(LoadAudio("file://" + localPath));
 			}
 		}
 	}

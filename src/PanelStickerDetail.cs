@@ -185,7 +185,6 @@ public class PanelStickerDetail : MonoBehaviour
     {
         for (int i = 0; i < APIRequest.instance.dataHome.data.Count; i++)
         {
-            // Without profile data, only the sticker for the lesson just finished is revealed.
             if (APIRequest.instance.profileUser.data != null)
             {
                 if (APIRequest.instance.profileUser.data.levelInfos.ContainsKey(APIRequest.instance.dataHome.data[i]
@@ -204,32 +203,22 @@ public class PanelStickerDetail : MonoBehaviour
                                 ListItemStickerParent.transform.GetChild(k).gameObject.SetActive(true);
 
                             }
-
-                            if (HomeManager.instance.IdlessonFinished == ListItemStickerParent.transform.GetChild(k)
-                                    .GetComponent<ItemSticker>().idLesson.ToString())
-                            {
-                                ListItemStickerParent.transform.GetChild(k).gameObject.SetActive(true);
-                                // The newly earned sticker loops between its scale and 0.8 every
-                                // 0.5 s without end.
-                                ListItemStickerParent.transform.GetChild(k).transform.DOScale(new Vector3(0.8f, 0.8f, 1f), 0.5f)
-                                    .SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
-                            }
                         }
                     }
                 }
             }
-            else
+        }
+
+        // The sticker of the lesson just finished is revealed whether or not the profile lists it
+        // yet, and loops between its scale and 0.8 every 0.5 s without end.
+        for (int k = 0; k < ListItemStickerParent.transform.childCount; k++)
+        {
+            if (HomeManager.instance.IdlessonFinished == ListItemStickerParent.transform.GetChild(k)
+                    .GetComponent<ItemSticker>().idLesson.ToString())
             {
-                for (int k = 0; k < ListItemStickerParent.transform.childCount; k++)
-                {
-                    if (HomeManager.instance.IdlessonFinished == ListItemStickerParent.transform.GetChild(k)
-                            .GetComponent<ItemSticker>().idLesson.ToString())
-                    {
-                        ListItemStickerParent.transform.GetChild(k).gameObject.SetActive(true);
-                        ListItemStickerParent.transform.GetChild(k).transform.DOScale(new Vector3(0.8f, 0.8f, 1f), 0.5f)
-                            .SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
-                    }
-                }
+                ListItemStickerParent.transform.GetChild(k).gameObject.SetActive(true);
+                ListItemStickerParent.transform.GetChild(k).transform.DOScale(new Vector3(0.8f, 0.8f, 1f), 0.5f)
+                    .SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
             }
         }
 

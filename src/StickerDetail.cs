@@ -54,7 +54,7 @@ public class StickerDetail : MonoBehaviour
         {
             yield return www.Send();
 
-            if (www.isNetworkError)
+            if (www.isNetworkError || www.isHttpError)
             {
                 Debug.Log(www.error);
             }

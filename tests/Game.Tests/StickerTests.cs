@@ -48,6 +48,25 @@ namespace Game.Tests
             Assert.InRange(pulsing.Max(), 0.98f, 1.01f);
         }
 
+        [Fact]
+        public void TheNewStickerShowsAndPulsesBeforeTheProfileListsAnyFinishedLesson()
+        {
+            using var world = new World();
+            world.Server.Answer("/api/user/profile", TwoFinished.Replace("\"1101\",\"1102\"", ""));
+            HomeManager home = world.StartHome();
+            home.IdlessonFinished = "1101";
+
+            Transform sticker = OpenTopic(home).ListItemStickerParent.transform.GetChild(0);
+            Assert.True(sticker.gameObject.activeSelf);
+            var scales = new List<float>();
+            for (int i = 0; i < 60; i++)
+            {
+                Engine.Frame();
+                scales.Add(sticker.localScale.x);
+            }
+            Assert.InRange(scales.Min(), 0.79f, 0.82f);
+        }
+
         [Theory]
         [InlineData("{\"resultCode\":\"1\",\"data\":{\"1\":[100,50,0],\"3\":[700,20,0]}}", 100f, 50f)]
         [InlineData("{\"resultCode\":\"1\",\"data\":{\"1\":[-600,300,0],\"3\":[10,-301,0]}}", -600f, 300f)]
@@ -143,6 +162,22 @@ namespace Game.Tests
             Assert.True(again.enabled);
             Assert.Equal(first.sprite.texture.width, again.sprite.texture.width);
             Assert.Single(world.Server.Requests, r => r.Path == "/media/img/cat.png");
+        }
+
+        [Fact]
+        public void AMissingImageOrSoundIsNotKeptAsTheCachedFile()
+        {
+            using var world = new World();
+            string topics = File.ReadAllText(Path.Combine(App.DataFolder, "api", "sticker", "topics.json"));
+            world.Server.Answer("/api/sticker/topics", topics.Replace("cat.", "cow."));
+            HomeManager home = world.StartHome();
+            ItemSticker sticker = OpenTopic(home).ListItemStickerParent.transform.GetChild(0).GetComponent<ItemSticker>();
+
+            sticker.OnPointerDown(new PointerEventData());
+            Assert.True(Engine.RunUntil(() => world.Server.Requests.Any(r => r.Path == "/media/audio/cow.mp3")));
+            Engine.Run(0.5f);
+            Assert.False(File.Exists(Path.Combine(world.DataPath, "media", "img", "cow.png")));
+            Assert.False(File.Exists(Path.Combine(world.DataPath, "media", "audio", "cow.mp3")));
         }
 
         [Fact]
