@@ -67,10 +67,10 @@ namespace MiniGameFrameWork
             if (direction == eDirection.FORWARD) {
                 mCurrentAction ++;
             } else {
-                mCurrentAction --;
+                // Stepping back from the first action leaves the list as going past the last does.
+                mCurrentAction = mCurrentAction > 0 ? mCurrentAction - 1 : mListAction.Count;
             }
-            // Only the upper end is checked. Going past the last action ends the sequence and
-            // starts the followers.
+            // Going past either end ends the sequence and starts the followers.
             if (mCurrentAction >= mListAction.Count) {
                 OnFinish ();
             } else {

@@ -118,10 +118,9 @@ namespace MiniGameFrameWork
                     mSoundAttribute.DoAction();
                     OnFinish();
                     break;
-                // This branch does not call OnFinish, so the step stays running and fires no
-                // callback from here.
                 case AnimComponentType.Anim_TextChange_Type:
                     mTextChangeAttribute.DoAction(mGameObj);
+                    OnFinish();
                     break;
                 case AnimComponentType.Anim_DelayTime_type:
                     ControllDelayAction();
@@ -332,7 +331,11 @@ namespace MiniGameFrameWork
                 switch (mComponentType)
                 {
                     case AnimComponentType.Anim_Transform_Type:
-                        mTweenObj.Pause();
+                        // No tween is left once a finite one has completed, or for an unknown type.
+                        if (mTweenObj != null)
+                        {
+                            mTweenObj.Pause();
+                        }
                         if (mFinishCallback != null)
                         {
                             mIsRunning = false;

@@ -45,10 +45,10 @@ namespace MiniGameFrameWork
             float step = 0;
 			
 			// Lerp clamps step at 1, so the position equals the target exactly only once step
-			// reaches 1. With MovingSpeed 2, that takes half a second.
+			// reaches 1. With MovingSpeed 2, that takes half a second; with 0, it moves at once.
 			while(Object.position != _targetPosition)
             {
-                step += Time.deltaTime * MovingSpeed;
+                step += MovingSpeed > 0 ? Time.deltaTime * MovingSpeed : 1;
                 Object.position = Vector3.Lerp(_currentPosition, _targetPosition, step);
 				yield return new WaitForEndOfFrame();
 			}		

@@ -51,8 +51,8 @@ namespace MiniGameFrameWork
         {
             float step = 0;
             // Example: value 3, ProcessStep 1 and TranslateSpeed 1 reach a goal of 4 in about one
-            // second.
-            float goal = _currentValue + ProcessStep;
+            // second. The goal stops at maxValue, as the slider's value does.
+            float goal = System.Math.Min(_currentValue + ProcessStep, _processBar.maxValue);
 			
 			while(_processBar.value < goal)
             {

@@ -54,7 +54,7 @@ namespace MiniGameFrameWork
         private EduMiniGame _gameManager;
         private Animator _currentAnimator;
         private AudioSource _currentAudio;
-        private Vector2 mDefaultPos;
+        private Vector3 mDefaultPos;
         private Vector3 _offsetPosition;
         private Canvas _mainCanvas = null;
 
@@ -67,7 +67,7 @@ namespace MiniGameFrameWork
 				return;
 			
             mIsChoosed = true;
-            mDefaultPos = obj.GetComponent<RectTransform>().anchoredPosition;
+            mDefaultPos = obj.GetComponent<RectTransform>().localPosition;
             mGameObj = obj;
 			mFinishCallback = cb;
             mPreviosMousePos = Input.mousePosition;			

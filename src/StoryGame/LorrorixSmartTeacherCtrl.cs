@@ -101,7 +101,8 @@ namespace StoryGame {
 			this.mListCorrectWord.Clear ();
 			this.mDetailScore.Clear ();
 			this.mListWordScore.Clear ();
-			string[] s = this.mCorrectString.Split (' ');
+			// Spaces left around removed punctuation give no empty word.
+			string[] s = this.mCorrectString.Split (new char[] {' '}, StringSplitOptions.RemoveEmptyEntries);
 			foreach (string w in s) {
 				mListCorrectWord.Add (w.ToLower ());
 				// Repeated words collapse into one dictionary key, so a word that appears twice is
@@ -334,8 +335,8 @@ namespace StoryGame {
 						// An exact match settles this expected word: stop looking at the other
 						// heard words, or a later one listed as its sound-alike would lower it to 80.
 						break;
-					} else if (APIRequest.instance.jsonTuDongAm.tuDongAmIspeak.ContainsKey (s)) {
-						if (APIRequest.instance.jsonTuDongAm.tuDongAmIspeak [s] != null) {
+					} else {
+						if (APIRequest.instance.jsonTuDongAm.tuDongAmIspeak.ContainsKey (s) && APIRequest.instance.jsonTuDongAm.tuDongAmIspeak [s] != null) {
 							TrueFalse tf = APIRequest.instance.jsonTuDongAm.tuDongAmIspeak [s];
 							for (int i = 0; i < tf.right.Count; i++) {
 								if (word_user_say.Equals (tf.right [i])) {
@@ -349,11 +350,11 @@ namespace StoryGame {
 							}
 						} 
 						// Words with no entry in the alternatives table, or with no right or
-						// approximate hit, fall through to letter matching.
+						// approximate hit, fall through to letter matching, keeping the best heard word.
 						if(mListWordScore [s] < 80){
 							//match theo từng ký tự  
 							int point = CheckCharMatchCase (s, word_user_say);
-							mListWordScore [s] = point;
+							mListWordScore [s] = Math.Max (mListWordScore [s], point);
 						}
 					}
 				}
@@ -488,16 +489,20 @@ namespace StoryGame {
 						if (!string.IsNullOrEmpty(alternative.transcript)) {
 							Debug.Log("========== Win7 check Point: " + alternative.transcript.ToLower());
 							// Final and interim transcripts are scored the same way, and a result
-							// is delivered only once every word is correct.
+							// is delivered once, when every word is correct; listening then stops.
 							if (result.isFinal) {
 								this.CalculatePointOnReceiveText(alternative.transcript);
 								if (IsAllCorrect()) {
+									StopListion();
 									DeliverResult();
+									return false;
 								}
 							} else {
 								this.CalculatePointOnReceiveText(alternative.transcript);
 								if (IsAllCorrect()) {
+									StopListion();
 									DeliverResult();
+									return false;
 								}
 							}
 						}

@@ -84,6 +84,8 @@ namespace Game.Tests
             using (var world = new World())
             {
                 EduMiniGame game = Load(world, "tapgame");
+                // The cat's bounce steps back: from the first action that ends its sequence too.
+                Find("Turn1/Cat").GetComponent<ActionSequence>().mListAction[0].mDirection = eDirection.BACKWARD;
                 Assert.Equal("Tap the right picture!", Find("Title").GetComponent<TextMeshProUGUI>().text);
                 Assert.Null(Find("Turn2"));
                 Engine.Run(1.2f);
@@ -157,7 +159,11 @@ namespace Game.Tests
             using (var world = new World())
             {
                 EduMiniGame game = Load(world, "pairgame");
-                Engine.Run(1.2f);
+                // The cat picture wobbles once and waits: a tap after the wobble still picks it.
+                ActionSequence cat = Find("CatPicture").GetComponent<ActionSequence>();
+                cat.mListAction[0].mTransformAttribute.mIsInfinityLoop = false;
+                cat.mAutoRestartSequence = false;
+                Engine.Run(2f);
 
                 WaitForInput(game);
                 Assert.True(Tap("CatPicture"));
@@ -215,6 +221,11 @@ namespace Game.Tests
             {
                 Load(world, "actiongame");
                 GameObject root = Shell.Find("GameCanvas/GameRoot/MiniGame");
+                // A smooth move left at speed 0, and a last text step that ends the game.
+                Find("Ball").GetComponent<ActionSequence>().mListAction[0].MoveToAttribute.IsSmooth = true;
+                GameAction text = Find("Label").GetComponent<ActionSequence>().mListAction[0];
+                text.mIsChangeGameState = true;
+                text.mStateChangeTo = GameState.State_Result;
                 var rect = (RectTransform)Find("Box").transform;
                 Image box = rect.GetComponent<Image>();
 
@@ -238,6 +249,7 @@ namespace Game.Tests
                 LineRenderer line = root.GetComponentInChildren<LineRenderer>();
                 Assert.Equal(Find("Post").transform.position, line.GetPosition(0));
                 Assert.Equal(goal, line.GetPosition(1));
+                Assert.True(Engine.RunUntil(PartEnded, 5));
             }
         }
 

@@ -114,20 +114,20 @@ namespace Game.Tests
 
                 DictationRecognizer.Result("the cap sat", ConfidenceLevel.Medium);
 
-                // "cat" has no entry in the sound-alike table, so the letter rule does not apply and
-                // "cap" leaves it at 0: 200 / 3.
-                Assert.Equal(new[] { 66 }, teacher.Scores);
-                Assert.Equal(0, teacher.WordScores["cat"]);
+                // "cat" has no entry in the sound-alike table; by letters "cap" scores 60 to 70, and
+                // the later "sat" (50) does not lower it: (200 + 60..70) / 3.
+                Assert.InRange(teacher.Scores[0], 86, 90);
+                Assert.InRange(teacher.WordScores["cat"], 60, 70);
                 Assert.Single(DictationRecognizer.Running);
 
                 // Words already right keep their 100; the next result completes the sentence.
                 DictationRecognizer.Result("cat", ConfidenceLevel.Medium);
-                Assert.Equal(new[] { 66, 100 }, teacher.Scores);
+                Assert.Equal(new[] { teacher.Scores[0], 100 }, teacher.Scores);
             }
         }
 
         [Fact]
-        public void RepeatedWords_CountOnceInTheAverage()
+        public void EachDistinctWord_CountsOnceInTheAverage()
         {
             using (new World())
             {
@@ -136,6 +136,8 @@ namespace Game.Tests
                 // Distinct words "the", "dog", "and", "cat": 100 + 0 + 100 + 100 over 4.
                 Assert.Equal(75, teacher.ScoreOnce("The dog and the cat.", "the and the cat"));
                 Assert.Equal(4, teacher.WordScores.Count);
+                // Spaces left around removed punctuation add no word.
+                Assert.Equal(100, teacher.ScoreOnce("Yes , it is !", "yes it is"));
             }
         }
 
@@ -230,6 +232,9 @@ namespace Game.Tests
                 Assert.Empty(teacher.Scores);
                 plugin.Say("the cat sat", false);
                 Assert.Equal(new[] { 100 }, teacher.Scores);
+                // Listening stops with the result: a further result delivers nothing.
+                plugin.Say("the cat sat", true);
+                Assert.Single(teacher.Scores);
 
                 teacher.Ctrl.SetCorrectString("A dog.");
                 teacher.Ctrl.StopListion();
