@@ -160,9 +160,9 @@ public class LiveClassControler : MonoBehaviour
 
                         }
                         mStepGameIndex++;
-                        // The clamp keeps the index inside listGame, so a late arrival near the
-                        // end cannot step past the last game.
-                        mStepGameIndex = Mathf.Clamp(mStepGameIndex, 0, count - 1);
+                        // The clamp lets a late arrival step at most one past the last game, so its
+                        // ranking still runs on a later tick.
+                        mStepGameIndex = Mathf.Clamp(mStepGameIndex, 0, count);
                         return;
                     }
                 }
@@ -329,14 +329,15 @@ public class LiveClassControler : MonoBehaviour
             {
                 // The game and rank steps are recomputed from the new position by scanning from
                 // the last entry backwards. The first scheduled time already passed sets the step
-                // to the index after it, clamped to the last entry.
+                // to the index after it, at most one past the last entry, so a game already shown
+                // is not opened again.
                 int count = listAppearanceTime.Count - 1;
                 for (int i = count; i >= 0; i--)
                 {
                     if (videoTime + time > listAppearanceTime[i])
                     {
                         mStepGameIndex = i + 1;
-                        mStepGameIndex = Mathf.Clamp(mStepGameIndex, 0, count);
+                        mStepGameIndex = Mathf.Clamp(mStepGameIndex, 0, count + 1);
                         Debug.Log("Live Class Resume: update game step to: " + mStepGameIndex);
                         break;
                     }
@@ -350,7 +351,7 @@ public class LiveClassControler : MonoBehaviour
                     if (videoTime + time > listRankingTime[i])
                     {
                         mStepRankIndex = i + 1;
-                        mStepRankIndex = Mathf.Clamp(mStepRankIndex, 0, count);
+                        mStepRankIndex = Mathf.Clamp(mStepRankIndex, 0, count + 1);
                         Debug.Log("Live Class Resume: update rank step to: " + mStepRankIndex);
                         break;
                     }
@@ -456,7 +457,7 @@ public class LiveClassControler : MonoBehaviour
             }
         }
         //Ranking game
-        StartCoroutine(APIRequest.instance.ApiGetRankingGameLiveClass(LiveClassController.mIdTopicLiveClass, LiveClassController.GameIdLiveClass.ToString(), CallbackApiGetRankingLiveClass));
+        Coroutine rankingRequest = StartCoroutine(APIRequest.instance.ApiGetRankingGameLiveClass(LiveClassController.mIdTopicLiveClass, LiveClassController.GameIdLiveClass.ToString(), CallbackApiGetRankingLiveClass));
 
         yield return new WaitForSeconds(3f);
         PanelXepHang.GetComponent<PanelXepHangLiveClass>().step1.SetActive(false);
@@ -465,10 +466,11 @@ public class LiveClassControler : MonoBehaviour
             child.gameObject.SetActive(false);
         }
         yield return new WaitForSeconds(0.5f);
+        // The leaderboard shows once its request has ended, at the earliest about 3.5 s after it
+        // started.
+        yield return rankingRequest;
         PanelXepHang.GetComponent<PanelXepHangLiveClass>().step2.SetActive(true);
       
-        // The ranking is read about 3 s after the request started, so it relies on the reply
-        // having arrived by then.
         for (int i = 0; i < APIRequest.instance.rankingLiveClass.data.Count; i++)
         {
             if(APIRequest.instance.rankingLiveClass.data[i].image != null)
@@ -649,7 +651,16 @@ public class LiveClassControler : MonoBehaviour
         // stall.
         mIsTryingReloadVid = true;
         Debug.Log("=== Video stucked, trying to creat new once");
-        oldLiveClassObj = VideoLiveClass;
+        // The stalled player stays until a reload prepares; a reload that did not prepare is
+        // dropped for the next one.
+        if (!oldLiveClassObj)
+        {
+            oldLiveClassObj = VideoLiveClass;
+        }
+        else
+        {
+            Destroy(VideoLiveClass);
+        }
         isVideoReady = false;
         mCheckVidTimer = 0;
         mPreviousVidTime = 0;

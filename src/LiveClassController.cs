@@ -33,6 +33,7 @@ public class LiveClassController : MonoBehaviour
     private GameObject mPanelDetailTopicLiveClass;
     private GameObject mItemListLiveClass;
     DateTime current_time_server;
+    private Coroutine mUpdateTimeServer;
     private bool _isGetNewListLiveClass;
     private static bool _isShowBannerUpgradeVIPUser;
     
@@ -107,7 +108,8 @@ public class LiveClassController : MonoBehaviour
 					    mItemListLiveClass.GetComponent<ItemTopicLiveClass>().IconLive.SetActive(true);
 					    mItemListLiveClass.GetComponent<ItemTopicLiveClass>().IconLive.transform.GetChild(0).GetComponent<Text>().text = DisplayTime(minutesCountDownLiveClass);
 				    }
-				    if (mPanelDetailTopicLiveClass != null)
+				    // Only the open detail of the counting row follows its countdown.
+				    if (mPanelDetailTopicLiveClass != null && mItemListLiveClass != null && mIdTopicLiveClass == mItemListLiveClass.GetComponent<ItemTopicLiveClass>().idTopicLiveClass)
 				    {
 					    if (mPanelDetailTopicLiveClass.GetComponent<PanelDetailTopicLiveClass>().btnChuaDenGio.activeSelf)
 					    {
@@ -123,12 +125,12 @@ public class LiveClassController : MonoBehaviour
 		    else
 		    {
 			    // Once under one second, the remembered row is switched to live status. The join
-			    // button appears on the open panel. This branch runs every frame, including when
-			    // no countdown was ever set.
+			    // button appears on the open panel when it is that row's. This branch runs every
+			    // frame, including when no countdown was ever set.
 			    if (mItemListLiveClass != null)
 			    {
 				    mItemListLiveClass.GetComponent<ItemTopicLiveClass>().status = 1;
-				    if (mPanelDetailTopicLiveClass != null)
+				    if (mPanelDetailTopicLiveClass != null && mIdTopicLiveClass == mItemListLiveClass.GetComponent<ItemTopicLiveClass>().idTopicLiveClass)
 				    {
 					    mPanelDetailTopicLiveClass.GetComponent<PanelDetailTopicLiveClass>().BtnThamGiaLiveClass.SetActive(true);
 				    }
@@ -189,9 +191,14 @@ public class LiveClassController : MonoBehaviour
 
 		    if (APIRequest.instance.dataListInfoLiveClass.data.Count > 0) {
 			    // The server clock is taken from the first entry only. From then on,
-			    // UpdateTimeServer advances it, and the device clock is never used.
+			    // UpdateTimeServer advances it, and the device clock is never used. A reload
+			    // replaces the ticker of the previous load.
 			    current_time_server = Convert.ToDateTime(APIRequest.instance.dataListInfoLiveClass.data[0].current_time);
-			    StartCoroutine(UpdateTimeServer());
+			    if (mUpdateTimeServer != null)
+			    {
+				    StopCoroutine(mUpdateTimeServer);
+			    }
+			    mUpdateTimeServer = StartCoroutine(UpdateTimeServer());
 			    BgNotLiveClass.SetActive(false);
 			    
 			    for (int i = 0; i < APIRequest.instance.dataListInfoLiveClass.data.Count; i++)
@@ -604,9 +611,9 @@ public class LiveClassController : MonoBehaviour
     }
 
     public void LoadImage(string urlImg, GameObject pItemNotify) {
-	    string pPath = Application.persistentDataPath + urlImg;
-	    // The server path is appended to the data folder. Paths that resolve outside it, such as
-	    // ones climbing with "..", are refused before any download or read.
+	    string pPath = Application.persistentDataPath + "/" + urlImg;
+	    // The server path or address is appended to the data folder after a separator. Paths that
+	    // resolve outside it, such as ones climbing with "..", are refused before any download or read.
 	    if (!IsInsideFolder(pPath, Application.persistentDataPath))
 	    {
 		    Debug.LogWarning("Image path is outside the data folder: " + urlImg);
@@ -661,12 +668,11 @@ public class LiveClassController : MonoBehaviour
 
 	    if (string.IsNullOrEmpty(www.error)) {
 		    Debug.Log("Success");
-		    saveImage(savePath, www.bytes);
+		    bool saved = saveImage(savePath, www.bytes);
 		    if (pItemNotify != null)
 		    {
-			    // The bytes are re-read from disk. If saving failed, this is null and the texture
-			    // load gets no image data.
-			    byte[] image = loadImage(savePath);
+			    // The bytes are re-read from disk; if saving failed, the downloaded bytes are used.
+			    byte[] image = saved ? loadImage(savePath) : www.bytes;
 			    Texture2D tex = new Texture2D(2, 2);
 			    tex.LoadImage(image);
 			    Sprite sprite = Sprite.Create(tex, new Rect(0.0f, 0.0f, tex.width, tex.height), Vector2.one / 2);
@@ -698,11 +704,11 @@ public class LiveClassController : MonoBehaviour
 	    }
     }
 
-    void saveImage(string path, byte[] imageBytes) {
+    bool saveImage(string path, byte[] imageBytes) {
 	    if (!IsInsideFolder(path, Application.persistentDataPath))
 	    {
 		    Debug.LogWarning("Failed To Save Data to: " + path.Replace("/", "\\"));
-		    return;
+		    return false;
 	    }
 	    // Nested cache folders from the server path are created on first save.
 	    if (!Directory.Exists(Path.GetDirectoryName(path)))
@@ -713,11 +719,13 @@ public class LiveClassController : MonoBehaviour
 	    try
 	    {
 		    File.WriteAllBytes(path, imageBytes);
+		    return true;
 	    }
 	    catch (Exception e)
 	    {
 		    Debug.LogWarning("Failed To Save Data to: " + path.Replace("/", "\\"));
 		    Debug.LogWarning("Error: " + e.Message);
+		    return false;
 	    }
     }
 

@@ -11,6 +11,11 @@ namespace UnityEngine
             return Coroutines.Start(this, routine);
         }
 
+        public void StopCoroutine(Coroutine routine)
+        {
+            routine.done = true;
+        }
+
         public void Invoke(string methodName, float time)
         {
             Invokes.Add(this, methodName, time, -1f);

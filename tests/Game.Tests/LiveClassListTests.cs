@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using Lean.Localization;
 using StandIn;
@@ -191,6 +192,49 @@ namespace Game.Tests
             Tap(Rows(live)[0].gameObject);
             Assert.True(Detail(live).ImageLive.activeSelf);
             Assert.False(Detail(live).BtnThamGiaLiveClass.activeSelf);
+        }
+
+        [Fact]
+        public void Reloads_KeepTheServerClockAtASecondASecond_AndAnotherRowsCountdownLeavesTheOpenDetailAlone()
+        {
+            using var world = new World();
+            DateTime now = DateTime.Now;
+            world.Server.Answer("/api/liveclass/list", List(Entry(9, 1, 1, now, now.AddMinutes(-29), now.AddSeconds(100))));
+            HomeManager home = world.StartHome();
+            LiveClassController live = OpenList(home, 1);
+            live._IsGetNewListLiveClass = true;
+            Engine.Run(30f);
+            Tap(Rows(live)[0].gameObject);
+            Assert.True(Detail(live).BtnThamGiaLiveClass.activeSelf);
+            Tap(Detail(live).transform.Find("BtnBack").gameObject);
+
+            // The live session now ends in 30 s, and another class starts in 3 s.
+            now = DateTime.Now;
+            world.Server.Answer("/api/liveclass/list", List(Entry(9, 1, 1, now, now.AddMinutes(-29), now.AddSeconds(30)), Entry(10, 0, 1, now, now.AddSeconds(3), now.AddMinutes(30))));
+            live._IsGetNewListLiveClass = true;
+            Assert.True(Engine.RunUntil(() => Rows(live).Length == 2));
+            Tap(Rows(live)[0].gameObject);
+            PanelDetailTopicLiveClass detail = Detail(live);
+            Engine.Run(5f);
+            Assert.False(Requested(world, "9"));
+            Assert.False(detail.BtnTime.activeSelf);
+            Assert.False(detail.BtnThamGiaLiveClass.activeSelf);
+        }
+
+        [Fact]
+        public void ARowImageCachedFromItsHttpsAddress_Shows()
+        {
+            using var world = new World();
+            const string image = "https://cdn.test/img/class.png";
+            Directory.CreateDirectory(world.DataPath + "/https://cdn.test/img");
+            File.Copy(Path.Combine(App.DataFolder, "media", "img", "liveclass.png"), world.DataPath + "/" + image);
+            DateTime now = DateTime.Now;
+            world.Server.Answer("/api/liveclass/list", List(Entry(3, 2, 2, now, now.AddDays(-1), now.AddDays(-1)).Replace("/media/img/liveclass.png", image)));
+            HomeManager home = world.StartHome();
+            LiveClassController live = OpenList(home, 1);
+
+            Sprite blank = live.ItemListLiveClassPrefab.GetComponent<ItemTopicLiveClass>().ImgTitle.GetComponent<Image>().sprite;
+            Assert.NotSame(blank, Rows(live)[0].ImgTitle.GetComponent<Image>().sprite);
         }
 
         [Theory]

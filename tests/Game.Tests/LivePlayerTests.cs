@@ -242,6 +242,59 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AReloadThatPreparesOnlyOnTheSecondTryReplacesTheStalledPlayer()
+        {
+            using var world = new World();
+            AnswerClass(world, videoPath: "/media/video/missing.mp4");
+            LiveClassControler live = Join(world);
+            Assert.True(Engine.RunUntil(() => Playing(live), 40));
+            RunUntilVideoAt(live, 3);
+
+            // The first reload (main path) never prepares; the second (backup) does.
+            VideoPlayer stalled = Video(live);
+            stalled.hostStalled = true;
+            Assert.True(Engine.RunUntil(() => stalled == null, 40));
+            Assert.True(Playing(live));
+            Assert.Single(live.VideoLiveClassParent.GetComponentsInChildren<VideoPlayer>(true));
+        }
+
+        [Fact]
+        public void ResumingInOrAfterTheLastGameNeitherReopensNorRanksItAgain()
+        {
+            using var world = new World();
+            AnswerClass(world, playingTime: "30");
+            LiveClassControler live = Join(world);
+            Assert.True(Engine.RunUntil(() => Playing(live)));
+            RunUntilVideoAt(live, 36);
+            Engine.Run(1.2f);
+            TapWhenOpen(Game(live, 1), "Turn1/Cat");
+            TapWhenOpen(Game(live, 1), "Turn2/Sun");
+            Assert.True(Engine.RunUntil(() => LiveClassController.scroreLiveClass == 100, 5));
+
+            Engine.SendApplicationPause(true);
+            Engine.SendApplicationPause(false);
+            Assert.True(Engine.RunUntil(() => Sent(world, "/api/liveclass/ranking").Length == 1, 20));
+            Engine.SendApplicationPause(true);
+            Engine.SendApplicationPause(false);
+            Engine.Run(4f);
+            Assert.Equal("100", Assert.Single(Sent(world, "/api/liveclass/point")).Params["score"]);
+            Assert.Single(Sent(world, "/api/liveclass/ranking"));
+        }
+
+        [Fact]
+        public void AFrameHitchPastTheLastGamesRankingTimeStillRanks()
+        {
+            using var world = new World();
+            AnswerClass(world, playingTime: "30");
+            LiveClassControler live = Join(world);
+            Assert.True(Engine.RunUntil(() => Playing(live)));
+            RunUntilVideoAt(live, 33);
+
+            Engine.Frame(18f);
+            Assert.True(Engine.RunUntil(() => Sent(world, "/api/liveclass/ranking").Length == 1, 3));
+        }
+
+        [Fact]
         public void TenPollsOfReactionsAddTheNamesInOrderAndRaiseTheCount()
         {
             using var world = new World();
