@@ -766,7 +766,7 @@ public class HomeManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows a server image on target's Image. The file is cached at persistentDataPath + url
+    /// Shows a server image on target's Image. The file is cached at persistentDataPath + "/" + url
     /// (paths outside that folder are refused); a server path gets the domain in front.
     /// </summary>
     public void LoadImage(string url, GameObject target)
@@ -776,7 +776,7 @@ public class HomeManager : MonoBehaviour
             return;
         }
 
-        string path = Application.persistentDataPath + url;
+        string path = Application.persistentDataPath + "/" + url;
         if (!IsInsideFolder(path, Application.persistentDataPath))
         {
             Debug.LogWarning("Image path is outside the data folder: " + url);
