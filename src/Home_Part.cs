@@ -395,13 +395,9 @@ public class Home_Part : MonoBehaviour
                     _popup.transform.GetChild(0).GetChild(2).GetComponent<Button>().onClick.AddListener(() =>
                     {
                         // The first button closes the popup and continues loading the part.
-                        if (partCode != HomeManager.instance.part_Code)
+                        Destroy(_popup);
+                        if (partCode == HomeManager.instance.part_Code)
                         {
-                            Destroy(_popup);
-                        }
-                        else
-                        {
-                            Destroy(_popup);
                             AuditLoadGamePart.reloadOrLearnAgain = true;
                         }
 
