@@ -2640,9 +2640,7 @@ public class DataGameMapper
             GameDataPool.resources[exerciseid].mBundleDataPath = bundlePath;
             bool resultDownload = false;
             int times = 0;
-            string packFile = "";
-
-            packFile = dataGame.pack_file_window;
+            string packFile = dataGame.pack_file_window;
 
             // The download is tried up to four times and stops at the first success. Only when all
             // four attempts fail is a single error delivered, with code -1.

@@ -80,7 +80,7 @@ public class GameFlashCardManager : MonoBehaviour
     {
         if (step >= 0)
         {
-            List<Sprite_Details> _SpriteQues = new List<Sprite_Details>();
+            List<Sprite_Details> _SpriteQues;
             if (GameDataPool.resources[gameID.ToString()].allSprite.TryGetValue("quesImg", out _SpriteQues))
             {
                 for (int j = 0; j < _SpriteQues.Count; j++)
@@ -97,7 +97,7 @@ public class GameFlashCardManager : MonoBehaviour
 
     AudioClip SetQuestionAudioClip(int step)
     {
-        List<Audio_Details> audio_Details = new List<Audio_Details>();
+        List<Audio_Details> audio_Details;
         if (GameDataPool.resources[gameID.ToString()].allAudio.TryGetValue("audio", out audio_Details))
         {
             for (int i = 0; i < audio_Details.Count; i++)

@@ -43,12 +43,12 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public void OpenGame()
     {
-        if (inputIdGame.text.ToString() != "")
+        if (inputIdGame.text != "")
         {
             ErrorIdGame.text = "";
             // int.Parse throws on text that is not an integer, so non-numeric input is not
             // reported through ErrorIdGame.
-            int idGame = int.Parse(inputIdGame.text.ToString());
+            int idGame = int.Parse(inputIdGame.text);
  
             StartCoroutine(APIRequest.instance.ApiGetGameInfo(idGame,"","", CallbackApiGetGameInfo));
             

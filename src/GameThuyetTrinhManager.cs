@@ -87,7 +87,7 @@ public class GameThuyetTrinhManager : MonoBehaviour
     // Get audio clip
     AudioClip SetQuestionAudioClip(int step)
     {
-        List<Audio_Details> listAudioClips = new List<Audio_Details>();
+        List<Audio_Details> listAudioClips;
         if (GameDataPool.resources[gameID.ToString()].allAudio.TryGetValue("audio", out listAudioClips))
         {
             for (int i = 0; i < listAudioClips.Count; i++)

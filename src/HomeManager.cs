@@ -396,7 +396,6 @@ public class HomeManager : MonoBehaviour
     /// </summary>
     private void RefreshPartButtons(bool refreshStars)
     {
-        float score;
         for (int i = 0; i < partButtons.Count; i++)
         {
             Home_Part part = partButtons[i];
@@ -405,8 +404,8 @@ public class HomeManager : MonoBehaviour
                 continue;
             }
 
-            bool open = i == 0 || TryGetPartScore(part.idPart, out score)
-                        || (partButtons[i - 1] != null && TryGetPartScore(partButtons[i - 1].idPart, out score));
+            bool open = i == 0 || TryGetPartScore(part.idPart, out _)
+                        || (partButtons[i - 1] != null && TryGetPartScore(partButtons[i - 1].idPart, out _));
             if (part.PartVisible != null)
             {
                 part.PartVisible.SetActive(!open);
@@ -509,8 +508,7 @@ public class HomeManager : MonoBehaviour
                 }
             }));
 
-        float score;
-        bool wasFinished = IsLessonFinished(out score);
+        bool wasFinished = IsLessonFinished(out _);
         dicTotalPart[idLevel + "_" + idUnit + "_" + idLesson + "_" + idPart] = partScore.ToString();
         SaveScores(KeyTotalPart, dicTotalPart);
         LevelInfo progress = ProfileLevel(idLevel);
@@ -563,8 +561,7 @@ public class HomeManager : MonoBehaviour
         }
         else if (next != null)
         {
-            float score;
-            isStartPartNew = !TryGetPartScore(next.idPart, out score);
+            isStartPartNew = !TryGetPartScore(next.idPart, out _);
             next.AutoNextPart();
         }
     }

@@ -159,7 +159,7 @@ public class ItemSticker : MonoBehaviour, IDragHandler, IEndDragHandler, IPointe
 			{
 				removeFileOnAbort = true
 			};
-			www.downloadHandler = (DownloadHandler) dh;
+			www.downloadHandler = dh;
 			www.timeout = 2;
 			yield return www.SendWebRequest();
 			if (!www.isNetworkError && !www.isHttpError)

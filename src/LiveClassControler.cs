@@ -99,9 +99,6 @@ public class LiveClassControler : MonoBehaviour
         {
             if (mStepGameIndex < listAppearanceTime.Count)
             {
-                int timeGame = listAppearanceTime[mStepGameIndex];
-                int rankGame = listRankingTime[mStepRankIndex];
-
                 if (listAppearanceTime[mStepGameIndex] <= (int)vp.time)
                 {
                  

@@ -27,7 +27,7 @@ public class Sticker1 : MonoBehaviour
             // LoadImage resizes this 1x1 texture to the image's size.
             Texture2D texture = new Texture2D(1, 1);
             texture.LoadImage(bytes);
-            Sprite sp = Sprite.Create((Texture2D)texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
+            Sprite sp = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
             gameObject.GetComponent<Image>().sprite = sp;
             gameObject.GetComponent<Button>().enabled = true;
         }

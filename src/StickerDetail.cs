@@ -77,7 +77,7 @@ public class StickerDetail : MonoBehaviour
             // bottom-left.
             Texture2D texture = new Texture2D(8, 8);
             texture.LoadImage(bytes);
-            Sprite sp = Sprite.Create((Texture2D)texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
+            Sprite sp = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
             GetComponent<Image>().sprite = sp;
             GetComponent<Button>().enabled = true;
         }
