@@ -129,7 +129,7 @@ public class LiveClassController : MonoBehaviour
 			    // frame, including when no countdown was ever set.
 			    if (mItemListLiveClass != null)
 			    {
-				    mItemListLiveClass.GetComponent<ItemTopicLiveClass>().status = 1;
+				    mItemListLiveClass.GetComponent<ItemTopicLiveClass>().status = LivingStatus;
 				    if (mPanelDetailTopicLiveClass != null && mIdTopicLiveClass == mItemListLiveClass.GetComponent<ItemTopicLiveClass>().idTopicLiveClass)
 				    {
 					    mPanelDetailTopicLiveClass.GetComponent<PanelDetailTopicLiveClass>().BtnThamGiaLiveClass.SetActive(true);

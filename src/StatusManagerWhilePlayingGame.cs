@@ -251,7 +251,7 @@ public class StatusManagerWhilePlayingGame : MonoBehaviour
                         gameRoot);
                     // Platform 100 is never added to listGame; instead the default camera and
                     // canvas are hidden.
-                    if (gamePlatform == 100)
+                    if ((eGamePlatform) gamePlatform == eGamePlatform.G_PLATFORM_EXTRA_RACING)
                     {
                         mDefaultCamera.SetActive(false);
                         mDefaultCanvas.SetActive(false);
@@ -262,7 +262,7 @@ public class StatusManagerWhilePlayingGame : MonoBehaviour
                         obj.SetActive(false);
                     }
                 }
-                else if (gamePlatform == 101)
+                else if ((eGamePlatform) gamePlatform == eGamePlatform.G_PLATFORM_STORY_LVL3)
                 {
                     var obj = LoadStoryLvl3Game((eGamePlatform) gamePlatform, LessonAndPart.listStepsId[i], bundle,
                         gameRoot);
@@ -302,7 +302,7 @@ public class StatusManagerWhilePlayingGame : MonoBehaviour
                 GameObject obj = null;
                 // Platform 6 loads its prefab from Resources; every other code indexes GameType
                 // directly, so GameType must have an entry at that index.
-                if (gamePlatform == 6)
+                if ((eGamePlatform) gamePlatform == eGamePlatform.G_PLATFORM_DRAW_CHAR)
                 {
                     obj = Instantiate(Resources.Load<GameObject>("GameVietChuNew_Resource"),
                         gameRoot);
@@ -313,48 +313,48 @@ public class StatusManagerWhilePlayingGame : MonoBehaviour
                         gameRoot);
                 }
 
-                switch (gamePlatform)
+                switch ((eGamePlatform) gamePlatform)
                 {
-                    case 1:
+                    case eGamePlatform.G_PLATFORM_1:
                         obj.GetComponent<Game_1_Demo.BindingDatasGame1>().gameID = LessonAndPart.listStepsId[i];
                         break;
-                    case 2:
+                    case eGamePlatform.G_PLATFORM_2:
                         obj.GetComponent<Game_2.BindingDatasGame2>().gameID = LessonAndPart.listStepsId[i];
                         break;
-                    case 4:
+                    case eGamePlatform.G_PLATFORM_4:
                         obj.GetComponent<Game_4.BindingDatasGame4>().gameID = LessonAndPart.listStepsId[i];
                         break;
-                    case 3:
+                    case eGamePlatform.G_PLATFORM_DRAG:
                         obj.GetComponent<GameKeoThaController>().gameId = LessonAndPart.listStepsId[i];
                         break;
-                    case 8:
+                    case eGamePlatform.G_PLATFORM_ISPEAK:
                         obj.GetComponent<GameSpeechController>().gameId = LessonAndPart.listStepsId[i];
                         obj.GetComponent<GameSpeechController>().ISpeakLoai1 = true;
                         break;
-                    case 11:
+                    case eGamePlatform.G_PLATFORM_ISPEAK_2:
                         obj.GetComponent<GameSpeechController>().gameId = LessonAndPart.listStepsId[i];
                         obj.GetComponent<GameSpeechController>().ISpeakLoai1 = false;
                         break;
-                    case 7:
+                    case eGamePlatform.G_PLATFORM_VIDEO_GAME:
                         obj.GetComponent<VideoGame>().gameId = LessonAndPart.listStepsId[i];
                         obj.GetComponent<VideoGame>().typeVideo = 1;
                         break;
-                    case 6:
+                    case eGamePlatform.G_PLATFORM_DRAW_CHAR:
                         obj.GetComponent<NumberController>().gameId = LessonAndPart.listStepsId[i];
                         break;
-                    case 13:
+                    case eGamePlatform.G_PLATFORM_2_NEW:
                         obj.GetComponent<Game2NewController>().gameId = LessonAndPart.listStepsId[i];
                         break;
-                    case 12:
+                    case eGamePlatform.G_PLATFORM_READING:
                         obj.GetComponent<BindingDatasGame12>().gameID = LessonAndPart.listStepsId[i];
                         break;
-                    case 14:
+                    case eGamePlatform.G_PLATFORM_FLAT_CARD:
                         obj.GetComponent<GameFlashCardManager>().gameID = LessonAndPart.listStepsId[i];
                         break;
-                    case 15:
+                    case eGamePlatform.G_PLATFORM_PRESENT:
                         obj.GetComponent<GameThuyetTrinhManager>().gameID = LessonAndPart.listStepsId[i];
                         break;
-                    case 16:
+                    case eGamePlatform.G_PLATFORM_KARAOKE:
                         obj.GetComponent<VideoGame>().gameId = LessonAndPart.listStepsId[i];
                         obj.GetComponent<VideoGame>().typeVideo = 2;
                         break;
@@ -422,9 +422,9 @@ public class StatusManagerWhilePlayingGame : MonoBehaviour
         for (int i = 0; i < LessonAndPart.listStepsId.Count; i++)
         {
             StepInfo _StepInfo = new StepInfo();
-            int _checkGame = int.Parse(APIRequest.instance.dicData[LessonAndPart.listStepsId[i].ToString()]
+            int platform = int.Parse(APIRequest.instance.dicData[LessonAndPart.listStepsId[i].ToString()]
                 .platform_code.Split('.')[0]);
-            if (_checkGame == 7)
+            if ((eGamePlatform) platform == eGamePlatform.G_PLATFORM_VIDEO_GAME)
             {
                 _StepInfo.point = 100;
             }
