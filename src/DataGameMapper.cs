@@ -166,7 +166,7 @@ public class DataGameMapper
         {
             // The platform code is the part of platform_code before the first dot, so "3.1" gives
             // 3. int.Parse throws if that part is not a number.
-            int codeActiPart1 = int.Parse(dataGame.platform_code.Split('.')[0]);
+            int platformCode = int.Parse(dataGame.platform_code.Split('.')[0]);
 
             // A packed mini-game bundle takes precedence over platform_code. When pack_file_window
             // is set, only the bundle is counted and downloaded.
@@ -184,7 +184,7 @@ public class DataGameMapper
             // fire-and-forget. Counting is synchronous, so totalFileLoad for every exercise in the
             // part is set before this method returns and before the wait begins. Codes without a
             // case get no files and no resource entry.
-            switch (codeActiPart1)
+            switch (platformCode)
             {
                 case 1: // Answers + selections
                     //counting files
@@ -279,7 +279,7 @@ public class DataGameMapper
     /// ShowLogFilesDownloaded. For example, an image, a video, two questions that each have a
     /// voice, and one answer node with both a file and a voice give 1 + 1 + 2 + 2 = 6.
     /// </summary>
-    void CountingTotalFiles(string exerciseid, int mPlatformId)
+    void CountingTotalFiles(string exerciseid, int platformCode)
     {
 
         Data dataGame = APIRequest.instance.dicData[exerciseid];
@@ -287,7 +287,7 @@ public class DataGameMapper
 
         // 1000 is a marker from FillResoucreGame meaning "bundle". It is not a platform code, and
         // the bundle counts as exactly one file.
-        if (mPlatformId == 1000) // đếm file mini game
+        if (platformCode == 1000) // đếm file mini game
         {
             Cal_TotalFilesMiniGame(dataGame);
             return;
@@ -295,7 +295,7 @@ public class DataGameMapper
 
         // Cases 5, 9 and 10 add nothing to the total. Cal_TotalFilesPlatform_10 exists but is not
         // called from here.
-        switch (mPlatformId)
+        switch (platformCode)
         {
             case 1:
                 {
@@ -974,10 +974,10 @@ public class DataGameMapper
     /// This overload also logs how long the download took and where it was saved. It is used for
     /// the bundle.
     /// </summary>
-    void ShowLogFilesDownloaded(long times, string idStep, string url)
+    void ShowLogFilesDownloaded(long elapsedMs, string idStep, string url)
     {
         fileLoaded++;
-        UnityEngine.Debug.Log(fileLoaded + " / " + totalFileLoad + "___DownloadedTime: " + times + " Step: " + idStep + " url: " + url);
+        UnityEngine.Debug.Log(fileLoaded + " / " + totalFileLoad + "___DownloadedTime: " + elapsedMs + " Step: " + idStep + " url: " + url);
     }
 
     /// <summary>
@@ -1442,7 +1442,7 @@ public class DataGameMapper
                 {
                     // The index i restarts at 0 within each filtered list, so resource names in
                     // the "step" and "touch" lists are positions in those lists, not in
-                    // item.resource.
+                    // ans.resource.
                     var sprite = await DownloadAssetsFromURL(LocalPathUtils.GetURLString(trueNodes[i].file_path), i.ToString()).WithCancellation(_cancellationTokenSource.Token);
 
                     if (sprite != null)
@@ -1756,8 +1756,8 @@ public class DataGameMapper
 
         Data dataGame = APIRequest.instance.dicData[exerciseid];
 
-        // This loader fetches the video before the background image. Other loaders use a different
-        // order, and the order only affects which file arrives first.
+        // This loader fetches the video before the background image. The AddKey loaders fetch the
+        // image first, and the order only affects which file arrives first.
         if (!string.IsNullOrEmpty(dataGame.video))
         {
             if (await LoadVideoPlayer(exerciseid).WithCancellation(_cancellationTokenSource.Token) == 2)
@@ -2629,9 +2629,9 @@ public class DataGameMapper
 
         if (!string.IsNullOrEmpty(dataGame.pack_file_window))
         {
-            var str = new Stopwatch();
+            var stopwatch = new Stopwatch();
 
-            str.Start();
+            stopwatch.Start();
 
             var bundlePath = LocalPathUtils.GetMiniGameData(exerciseid);
 
@@ -2651,7 +2651,7 @@ public class DataGameMapper
                 resultDownload = await SaveFile(LocalPathUtils.domain + packFile, bundlePath).WithCancellation(_cancellationTokenSource.Token);
                 if (resultDownload)
                 {
-                    ShowLogFilesDownloaded(str.ElapsedMilliseconds, exerciseid, bundlePath);
+                    ShowLogFilesDownloaded(stopwatch.ElapsedMilliseconds, exerciseid, bundlePath);
                     break;
                 }
             }
@@ -2819,14 +2819,14 @@ public class DataGameMapper
         return null;
     }
 
-    async UniTask<Sprite> DownloadAssetsFromURL(string url, string index)
+    async UniTask<Sprite> DownloadAssetsFromURL(string url, string name)
     {
         int times = 0;
 
         while (times < 4)
         {
             times++;
-            var sprite = await GetSprite(url, index).WithCancellation(_cancellationTokenSource.Token);
+            var sprite = await GetSprite(url, name).WithCancellation(_cancellationTokenSource.Token);
             if (sprite != null)
             {
                 return sprite;
@@ -2838,7 +2838,7 @@ public class DataGameMapper
         return null;
     }
 
-    private async UniTask<Sprite> GetSprite(string url, string index = null)
+    private async UniTask<Sprite> GetSprite(string url, string name = null)
     {
        
         using (UnityWebRequest uwr = new(url))
@@ -2883,10 +2883,10 @@ public class DataGameMapper
                 // The sprite covers the whole texture, and its pivot is at the centre.
                 var rs = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.one / 2f);
 
-                // A null or empty index leaves the sprite with its default name.
-                if (!String.IsNullOrEmpty(index))
+                // A null or empty name leaves the sprite with its default name.
+                if (!String.IsNullOrEmpty(name))
                 {
-                    rs.name = index; //assign name
+                    rs.name = name; //assign name
                 }
 
                 uwr.Dispose();

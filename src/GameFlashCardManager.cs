@@ -20,7 +20,7 @@ public class GameFlashCardManager : MonoBehaviour
     GameObject btnBack;
     float timer;
     bool isNextQuestion;
-    int temp;
+    int currentIndex;
     private void Awake()
     {
         Debug.Log(gameID);
@@ -62,11 +62,11 @@ public class GameFlashCardManager : MonoBehaviour
         for (int i = 0; i < data.questions.Count; i++)
         {
             int id = data.questions[i].id;
-            GameObject _Temp = Instantiate(imageContentPrefab, ParentImagesContent.transform);
-            _Temp.transform.GetChild(0).GetComponent<Image>().sprite = SetSpriteQuestionDirect(id);
-            _Temp.transform.GetChild(0).GetComponent<Image>().SetNativeSize();
-            _Temp.transform.GetChild(0).GetComponent<AudioSource>().clip = SetQuestionAudioClip(id);
-            listImageContent.Add(_Temp);
+            GameObject card = Instantiate(imageContentPrefab, ParentImagesContent.transform);
+            card.transform.GetChild(0).GetComponent<Image>().sprite = SetSpriteQuestionDirect(id);
+            card.transform.GetChild(0).GetComponent<Image>().SetNativeSize();
+            card.transform.GetChild(0).GetComponent<AudioSource>().clip = SetQuestionAudioClip(id);
+            listImageContent.Add(card);
         }
         // An empty question list throws here.
         listImageContent[0].SetActive(true);
@@ -113,17 +113,17 @@ public class GameFlashCardManager : MonoBehaviour
 
     public void OnClickNext()
     {
-        StartCoroutine(DelayTime());
+        StartCoroutine(ShowNextCard());
     }
-    IEnumerator DelayTime()
+    IEnumerator ShowNextCard()
     {
         timer = 0;
-        temp++;
+        currentIndex++;
         // Past the last card it wraps to card 0 and resumes autoadvance.
-        if (temp < listImageContent.Count)
+        if (currentIndex < listImageContent.Count)
         {
             btnPrev.GetComponent<Button>().interactable = true;
-            if (temp == listImageContent.Count - 1)
+            if (currentIndex == listImageContent.Count - 1)
             {
                 isNextQuestion = false;
             }
@@ -131,38 +131,38 @@ public class GameFlashCardManager : MonoBehaviour
             // The half second wait lets the snap animation finish before the new card's audio
             // plays.
             yield return new WaitForSeconds(0.5f);
-            listImageContent[temp].transform.GetChild(0).GetComponent<AudioSource>().Play();
+            listImageContent[currentIndex].transform.GetChild(0).GetComponent<AudioSource>().Play();
         }
         else
         {
             isNextQuestion = true;
-            temp = 0;
+            currentIndex = 0;
             btnPrev.GetComponent<Button>().interactable = false;
             ParentImagesContent.transform.parent.GetComponent<ScrollSnap>().ChangePage(0);
             yield return new WaitForSeconds(0.5f);
-            listImageContent[temp].transform.GetChild(0).GetComponent<AudioSource>().Play();
+            listImageContent[currentIndex].transform.GetChild(0).GetComponent<AudioSource>().Play();
         }               
     }
 
     public void OnClickPrev()
     {
-        StartCoroutine(DelayTime1());
+        StartCoroutine(ShowPreviousCard());
     }
 
-    IEnumerator DelayTime1()
+    IEnumerator ShowPreviousCard()
     {
         timer = 0;
         // Going back always re-enables autoadvance, even from the last card.
         isNextQuestion = true;
-        if (temp > 0)
+        if (currentIndex > 0)
         {
-            temp--;
+            currentIndex--;
             ParentImagesContent.transform.parent.GetComponent<ScrollSnap>().PreviousScreen();
             yield return new WaitForSeconds(0.5f);
-            listImageContent[temp].transform.GetChild(0).GetComponent<AudioSource>().Play();
+            listImageContent[currentIndex].transform.GetChild(0).GetComponent<AudioSource>().Play();
         }
 
-        if (temp == 0)
+        if (currentIndex == 0)
         {
             btnPrev.GetComponent<Button>().interactable = false;
         }

@@ -64,11 +64,11 @@ public class GameThuyetTrinhManager : MonoBehaviour
 
         for (int i = 1; i < data.questions.Count; i++)
         {
-            int step_ii = data.questions[i].id;
+            int questionId = data.questions[i].id;
             string urlVideo = data.questions[i].video;
 
             GameObject imgVideo = Instantiate(ImgVideoPrefab,ParentImagesContent.transform);
-            imgVideo.GetComponent<Image>().sprite = SetSpriteQuestionDirect(step_ii);
+            imgVideo.GetComponent<Image>().sprite = SetSpriteQuestionDirect(questionId);
             // urlVideo is declared inside the loop, so each listener captures the url for its own
             // thumbnail.
             imgVideo.GetComponent<Button>().onClick.AddListener(()=>{

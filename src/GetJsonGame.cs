@@ -88,7 +88,7 @@ public class GetJsonGame : MonoBehaviour
         }
     }
 
-    IEnumerator DownloadAssetsFromURL(string url, System.Action<Sprite, bool> sprite)
+    IEnumerator DownloadAssetsFromURL(string url, System.Action<Sprite, bool> callback)
     {
         UnityWebRequest uwr = new UnityWebRequest(url);
         DownloadHandlerTexture texD = new DownloadHandlerTexture(false);
@@ -103,16 +103,16 @@ public class GetJsonGame : MonoBehaviour
         {
             Texture2D texture = texD.texture;
             Sprite spr = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.one / 2f);
-            sprite.Invoke(spr, true);
+            callback.Invoke(spr, true);
         }
         else
         {
-            sprite.Invoke(null, false);
+            callback.Invoke(null, false);
         }
         uwr.Dispose();
     }
 
-    IEnumerator DownloadAssetsFromURL(string url, int index, System.Action<Sprite, bool> sprite)
+    IEnumerator DownloadAssetsFromURL(string url, int index, System.Action<Sprite, bool> callback)
     {
         UnityWebRequest uwr = new UnityWebRequest(url);
         DownloadHandlerTexture texD = new DownloadHandlerTexture(false);
@@ -129,11 +129,11 @@ public class GetJsonGame : MonoBehaviour
             // order rather than index order.
             spr.name = index.ToString();
 
-            sprite.Invoke(spr, true);
+            callback.Invoke(spr, true);
         }
         else
         {
-            sprite.Invoke(null, false);
+            callback.Invoke(null, false);
         }
         uwr.Dispose();
     }
@@ -178,7 +178,7 @@ public class GetJsonGame : MonoBehaviour
         // key that already exists, so calling this again on the same instance fails.
         if (!string.IsNullOrEmpty(dataGame.data.image))
         {
-            StartCoroutine(DownloadAssetsFromURL(LocalPathUtils.GetURLString(dataGame.data.image), (res, res_2) =>
+            StartCoroutine(DownloadAssetsFromURL(LocalPathUtils.GetURLString(dataGame.data.image), (res, isSuccess) =>
             {
                 List<Sprite> _list = new List<Sprite>();
                 _list.Add(res);
@@ -199,9 +199,9 @@ public class GetJsonGame : MonoBehaviour
             {
                 if (!string.IsNullOrEmpty(dataGame.data.answers[i].resource[j].file_path))
                 {
-                    StartCoroutine(DownloadAssetsFromURL(LocalPathUtils.GetURLString(dataGame.data.answers[i].resource[j].file_path), j, (res, res_2) =>
+                    StartCoroutine(DownloadAssetsFromURL(LocalPathUtils.GetURLString(dataGame.data.answers[i].resource[j].file_path), j, (res, isSuccess) =>
                     {
-                        if (res_2)
+                        if (isSuccess)
                         {
                             listSprite.Add(res);
                         }
@@ -220,9 +220,9 @@ public class GetJsonGame : MonoBehaviour
         {
             if (!string.IsNullOrEmpty(dataGame.data.questions[i].image))
             {
-                StartCoroutine(DownloadAssetsFromURL(LocalPathUtils.GetURLString(dataGame.data.questions[i].image), i, (res, res_2) =>
+                StartCoroutine(DownloadAssetsFromURL(LocalPathUtils.GetURLString(dataGame.data.questions[i].image), i, (res, isSuccess) =>
                 {
-                    if (res_2)
+                    if (isSuccess)
                     {
                         listQues.Add(res);
                     }
@@ -240,9 +240,9 @@ public class GetJsonGame : MonoBehaviour
             {
                 // The index i becomes the clip name, which is the only way to tell which question
                 // a clip belongs to.
-                StartCoroutine(DownloadAudioClipFromURL(LocalPathUtils.GetURLString(dataGame.data.questions[i].voice), i, (res, res_2) =>
+                StartCoroutine(DownloadAudioClipFromURL(LocalPathUtils.GetURLString(dataGame.data.questions[i].voice), i, (res, isSuccess) =>
                 {
-                    if (res_2)
+                    if (isSuccess)
                     {
                         listAudio.Add(res);
                     }
@@ -252,7 +252,7 @@ public class GetJsonGame : MonoBehaviour
         }
     }
 
-    IEnumerator DownloadAudioClipFromURL(string url, int index, System.Action<AudioClip, bool> audio)
+    IEnumerator DownloadAudioClipFromURL(string url, int index, System.Action<AudioClip, bool> callback)
     {
         // Every voice file is decoded as MPEG, whatever its extension.
         using (UnityWebRequest uwr = UnityWebRequestMultimedia.GetAudioClip(url, AudioType.MPEG))
@@ -262,13 +262,13 @@ public class GetJsonGame : MonoBehaviour
             if (uwr.isNetworkError || uwr.isHttpError)
             {
                 Debug.LogError(uwr.error);
-                audio.Invoke(null, false);
+                callback.Invoke(null, false);
                 yield break;
             }
 
             AudioClip audioClip = DownloadHandlerAudioClip.GetContent(uwr);
             audioClip.name = index.ToString();
-            audio.Invoke(audioClip, true);
+            callback.Invoke(audioClip, true);
 
         }
     }

@@ -393,7 +393,7 @@ public class StatusManagerWhilePlayingGame : MonoBehaviour
             HomeManager.idStep = LessonAndPart.listStepsId[0];
             HomeManager.instance.timeStartStep = System.DateTime.Now;
 
-            Example().Forget();
+            PrefetchNextPart().Forget();
         }
         else
         {
@@ -492,7 +492,7 @@ public class StatusManagerWhilePlayingGame : MonoBehaviour
     /// Prefetches the next part in partIdentity order; nothing happens for the last part or when
     /// the list fetch fails.
     /// </summary>
-    public async UniTaskVoid Example()
+    public async UniTaskVoid PrefetchNextPart()
     {
         if (LessonAndPartIdentity.partIdentity.Count > 1)
         {
@@ -632,7 +632,7 @@ public class StatusManagerWhilePlayingGame : MonoBehaviour
                     storyGame.OnPauseGame();
             }
         }
-        else if (CheckPanelQuitExist())
+        else if (IsPanelQuitAbsent())
         {
             GameObject video = GameObject.FindGameObjectWithTag("Video");
             if (video != null && video.activeSelf)
@@ -696,9 +696,9 @@ public class StatusManagerWhilePlayingGame : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns true when no quit panel is present, despite the name.
+    /// Returns true when no quit panel is present.
     /// </summary>
-    private bool CheckPanelQuitExist()
+    private bool IsPanelQuitAbsent()
     {
         var obj = GameObject.FindGameObjectWithTag("PanelQuit");
         if (obj == null)
