@@ -328,13 +328,13 @@ public class LiveClassControler : MonoBehaviour
                 // the last entry backwards. The first scheduled time already passed sets the step
                 // to the index after it, at most one past the last entry, so a game already shown
                 // is not opened again.
-                int count = listAppearanceTime.Count - 1;
-                for (int i = count; i >= 0; i--)
+                int lastIndex = listAppearanceTime.Count - 1;
+                for (int i = lastIndex; i >= 0; i--)
                 {
                     if (videoTime + time > listAppearanceTime[i])
                     {
                         mStepGameIndex = i + 1;
-                        mStepGameIndex = Mathf.Clamp(mStepGameIndex, 0, count + 1);
+                        mStepGameIndex = Mathf.Clamp(mStepGameIndex, 0, lastIndex + 1);
                         Debug.Log("Live Class Resume: update game step to: " + mStepGameIndex);
                         break;
                     }
@@ -342,13 +342,13 @@ public class LiveClassControler : MonoBehaviour
             }
 
             {
-                int count = listRankingTime.Count - 1;
-                for (int i = count; i >= 0; i--)
+                int lastIndex = listRankingTime.Count - 1;
+                for (int i = lastIndex; i >= 0; i--)
                 {
                     if (videoTime + time > listRankingTime[i])
                     {
                         mStepRankIndex = i + 1;
-                        mStepRankIndex = Mathf.Clamp(mStepRankIndex, 0, count + 1);
+                        mStepRankIndex = Mathf.Clamp(mStepRankIndex, 0, lastIndex + 1);
                         Debug.Log("Live Class Resume: update rank step to: " + mStepRankIndex);
                         break;
                     }
@@ -486,15 +486,15 @@ public class LiveClassControler : MonoBehaviour
         HomeManager.instance.isShowEffectStar = false;
     }
 
-    void EndUpPoint(bool result, string res2)
+    void EndUpPoint(bool result, string message)
     {
         if (result == true)
         {
-            Debug.Log(res2);
+            Debug.Log(message);
         }
         else
         {
-            Debug.Log(res2);
+            Debug.Log(message);
         }
     }
 
@@ -753,33 +753,33 @@ public class LiveClassControler : MonoBehaviour
     {
         vp.url = (APIRequest.instance.dataGameLiveClass.data.info.videoPath);
         vp.Prepare();
-        int elapsedTime1st = 15;
-        while (elapsedTime1st >= 0)
+        int triesLeft1st = 15;
+        while (triesLeft1st >= 0)
         {
             if (vp.isPrepared == true)
             {
                 break;
             }
             await UniTask.Delay(TimeSpan.FromSeconds(1));
-            elapsedTime1st--;
+            triesLeft1st--;
         }
-        Debug.Log("===elapsedTime1st val: " + elapsedTime1st);
+        Debug.Log("===triesLeft1st val: " + triesLeft1st);
         if (vp.isPrepared == false)
         {
             vp.Stop();
             vp.url = (APIRequest.instance.dataGameLiveClass.data.info.videoPath2);
             vp.Prepare();
-            int elapsedTime2nd = 15;
-            while (elapsedTime2nd >= 0)
+            int triesLeft2nd = 15;
+            while (triesLeft2nd >= 0)
             {
                 if (vp.isPrepared == true)
                 {
                     break;
                 }
                 await UniTask.Delay(TimeSpan.FromSeconds(1));
-                elapsedTime2nd--;
+                triesLeft2nd--;
             }
-            Debug.Log("===elapsedTime2nd val: " + elapsedTime2nd);
+            Debug.Log("===triesLeft2nd val: " + triesLeft2nd);
         }
 
         if (vp.isPrepared == true)
@@ -797,18 +797,18 @@ public class LiveClassControler : MonoBehaviour
         var aveScoreLiveClass = scoreLiveClass / (listGameObject.transform.childCount);
 
         yield return new WaitForSeconds(1f);
-        GameObject PanelFinalLiveClass = Instantiate(this.PanelFinalLiveClass, ParentUI.transform);
+        GameObject panelFinal = Instantiate(PanelFinalLiveClass, ParentUI.transform);
         if (aveScoreLiveClass < 30f)
         {
-            PanelFinalLiveClass.GetComponent<global::PanelFinalLiveClass>().listCupFinal[0].SetActive(true);
+            panelFinal.GetComponent<PanelFinalLiveClass>().listCupFinal[0].SetActive(true);
         }
         else if (30f <=aveScoreLiveClass && aveScoreLiveClass < 70f)
         {
-            PanelFinalLiveClass.GetComponent<global::PanelFinalLiveClass>().listCupFinal[1].SetActive(true);
+            panelFinal.GetComponent<PanelFinalLiveClass>().listCupFinal[1].SetActive(true);
         }
         else
         {
-            PanelFinalLiveClass.GetComponent<global::PanelFinalLiveClass>().listCupFinal[2].SetActive(true);
+            panelFinal.GetComponent<PanelFinalLiveClass>().listCupFinal[2].SetActive(true);
         }
       
         // Native builds quit the app; otherwise the Game scene is unloaded and the home controller

@@ -23,7 +23,7 @@ public class LiveClassController : MonoBehaviour
     public GameObject popupUnlockVIPNow;
     public GameObject bannerUpgradeVIPNow;
     public AudioClip[] anouncementVoice;
-    [HideInInspector] public static float minutesCountDownLiveClass = 0;
+    [HideInInspector] public static float secondsCountDownLiveClass = 0;
     [HideInInspector] public static float scroreLiveClass;
     [HideInInspector] public static float timeLiveClass;
     [HideInInspector] public static int GameIdLiveClass;
@@ -93,20 +93,19 @@ public class LiveClassController : MonoBehaviour
     {
 	    if (gameObject.activeSelf)
 	    {
-		    // Despite its name, this holds seconds, not minutes. It keeps ticking while at least
-		    // one second is left.
-		    if (minutesCountDownLiveClass >= 1)
+		    // It keeps ticking while at least one second is left.
+		    if (secondsCountDownLiveClass >= 1)
 		    {
-			    minutesCountDownLiveClass -= Time.deltaTime;
+			    secondsCountDownLiveClass -= Time.deltaTime;
 			    // The row timer and the detail time button appear only in the last 600 seconds,
 			    // i.e. ten minutes. For example, 605 s left shows the timer five seconds later as
 			    // "10:00".
-			    if (minutesCountDownLiveClass <= 600)
+			    if (secondsCountDownLiveClass <= 600)
 			    {
 				    if (mItemListLiveClass != null)
 				    {
 					    mItemListLiveClass.GetComponent<ItemTopicLiveClass>().IconLive.SetActive(true);
-					    mItemListLiveClass.GetComponent<ItemTopicLiveClass>().IconLive.transform.GetChild(0).GetComponent<Text>().text = DisplayTime(minutesCountDownLiveClass);
+					    mItemListLiveClass.GetComponent<ItemTopicLiveClass>().IconLive.transform.GetChild(0).GetComponent<Text>().text = DisplayTime(secondsCountDownLiveClass);
 				    }
 				    // Only the open detail of the counting row follows its countdown.
 				    if (mPanelDetailTopicLiveClass != null && mItemListLiveClass != null && mIdTopicLiveClass == mItemListLiveClass.GetComponent<ItemTopicLiveClass>().idTopicLiveClass)
@@ -600,17 +599,17 @@ public class LiveClassController : MonoBehaviour
 	    DateTime timeNow = Convert.ToDateTime(pTimeCureent);
 	    // The result is target minus now in seconds. For example, a 10:30:00 start with now at
 	    // 10:20:00 gives 600, which is negative once the start has passed.
-	    minutesCountDownLiveClass = (float) (Convert.ToDateTime(pTimeStart) - timeNow).TotalSeconds;
+	    secondsCountDownLiveClass = (float) (Convert.ToDateTime(pTimeStart) - timeNow).TotalSeconds;
     }
 
     public void OnClickBackPanelListLiveClass()
     {
 	    // Reset so the static countdown does not carry into the next visit after Home reloads.
-	    minutesCountDownLiveClass = 0;
+	    secondsCountDownLiveClass = 0;
 	    SceneManager.LoadScene("Home");
     }
 
-    public void LoadImage(string urlImg, GameObject pItemNotify) {
+    public void LoadImage(string urlImg, GameObject target) {
 	    string pPath = Application.persistentDataPath + "/" + urlImg;
 	    // The server path or address is appended to the data folder after a separator. Paths that
 	    // resolve outside it, such as ones climbing with "..", are refused before any download or read.
@@ -634,11 +633,11 @@ public class LiveClassController : MonoBehaviour
     
 	    // The first sight of a path downloads and caches it. Later loads read the cached file.
 	    if (!File.Exists(pPath)) {
-		    downloadImage(urlImg, pPath, pItemNotify);
+		    downloadImage(urlImg, pPath, target);
 		    return;
 	    }
 
-	    if (pItemNotify != null)
+	    if (target != null)
 	    {
 		    byte[] bytes = File.ReadAllBytes(pPath);
 		    Texture2D tex = new Texture2D(8, 8);
@@ -646,38 +645,38 @@ public class LiveClassController : MonoBehaviour
 		    // Cached images use a bottom-left pivot and 1 pixel per unit, while fresh downloads
 		    // use a centred pivot.
 		    Sprite sprite = Sprite.Create(tex, new Rect(0.0f, 0.0f, tex.width, tex.height), Vector2.zero, 1);
-		    pItemNotify.GetComponent<Image>().sprite = sprite;
+		    target.GetComponent<Image>().sprite = sprite;
 	    }
     }
 
-    public void downloadImage(string url, string pathToSaveImage, GameObject pItemNotify) {
+    public void downloadImage(string url, string pathToSaveImage, GameObject target) {
 	    WWW www = new WWW(url);
-	    StartCoroutine(_downloadImage(www, pathToSaveImage, pItemNotify));
+	    StartCoroutine(_downloadImage(www, pathToSaveImage, target));
     }
 
-    IEnumerator _downloadImage(WWW www, string savePath, GameObject pItemNotify) {
+    IEnumerator _downloadImage(WWW www, string savePath, GameObject target) {
 
 	    yield return www;
     
-	    if (pItemNotify != null)
+	    if (target != null)
 	    {
 		    // The image stays hidden while the new sprite is built. It is re-enabled only on
 		    // success, so a failed download leaves it hidden.
-		    pItemNotify.GetComponent<Image>().enabled = false;
+		    target.GetComponent<Image>().enabled = false;
 	    }
 
 	    if (string.IsNullOrEmpty(www.error)) {
 		    Debug.Log("Success");
 		    bool saved = saveImage(savePath, www.bytes);
-		    if (pItemNotify != null)
+		    if (target != null)
 		    {
 			    // The bytes are re-read from disk; if saving failed, the downloaded bytes are used.
 			    byte[] image = saved ? loadImage(savePath) : www.bytes;
 			    Texture2D tex = new Texture2D(2, 2);
 			    tex.LoadImage(image);
 			    Sprite sprite = Sprite.Create(tex, new Rect(0.0f, 0.0f, tex.width, tex.height), Vector2.one / 2);
-			    pItemNotify.GetComponent<Image>().sprite = sprite;
-			    pItemNotify.GetComponent<Image>().enabled = true;
+			    target.GetComponent<Image>().sprite = sprite;
+			    target.GetComponent<Image>().enabled = true;
 		    }
 	    } else {
 		    Debug.Log("Error: " + www.error);

@@ -12,9 +12,9 @@ public class TimeLiveClass : MonoBehaviour
     void Update()
     {
         // The countdown text is shown only while more than 1 and at most 600 remain.
-        if (LiveClassController.minutesCountDownLiveClass > 1f && LiveClassController.minutesCountDownLiveClass <= 600f)
+        if (LiveClassController.secondsCountDownLiveClass > 1f && LiveClassController.secondsCountDownLiveClass <= 600f)
         {
-            gameObject.GetComponent<Text>().text = liveClassController.DisplayTime(LiveClassController.minutesCountDownLiveClass);
+            gameObject.GetComponent<Text>().text = liveClassController.DisplayTime(LiveClassController.secondsCountDownLiveClass);
         }
         else
         {

@@ -33,7 +33,7 @@ namespace Game.Tests
         private static LiveClassController OpenList(HomeManager home, int rows)
         {
             // The app clears this static countdown only through the list's back button.
-            LiveClassController.minutesCountDownLiveClass = 0;
+            LiveClassController.secondsCountDownLiveClass = 0;
             home.BtnLiveClass.GetComponent<Button>().onClick.Invoke();
             LiveClassController live = Controller();
             Assert.True(Engine.RunUntil(() => !home.Loadding1.activeSelf && Rows(live).Length == rows));
@@ -397,10 +397,10 @@ namespace Game.Tests
             using var world = new World();
             HomeManager home = world.StartHome();
             LiveClassController live = OpenList(home, 4);
-            Assert.True(LiveClassController.minutesCountDownLiveClass > 0);
+            Assert.True(LiveClassController.secondsCountDownLiveClass > 0);
 
             Tap(live.transform.Find("BtnBack").gameObject);
-            Assert.Equal(0, LiveClassController.minutesCountDownLiveClass);
+            Assert.Equal(0, LiveClassController.secondsCountDownLiveClass);
             Assert.True(Engine.RunUntil(() => HomeManager.instance != home && HomeManager.instance.listLesson.Count > 0));
             home = HomeManager.instance;
             Assert.False(Controller().gameObject.activeSelf);
