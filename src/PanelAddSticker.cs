@@ -30,7 +30,7 @@ public class PanelAddSticker : MonoBehaviour
 
     void Start()
     {
-        StartCoroutine(DelayTime());
+        StartCoroutine(PlayGiftReveal());
 
         string eventName = HomeManager.GetThemeEvent();
         // Only the mid_autumn theme swaps the background, and the colour is set to white so the
@@ -42,7 +42,7 @@ public class PanelAddSticker : MonoBehaviour
         }
         
     }
-    IEnumerator DelayTime()
+    IEnumerator PlayGiftReveal()
     {
         // Records the lesson just finished before the sticker is made, from the static lesson id.
         HomeManager.instance.IdlessonFinished = HomeManager.idLesson.ToString();
@@ -80,7 +80,7 @@ public class PanelAddSticker : MonoBehaviour
         pSticker.transform.DOMoveY(1.5f, 1.5f);
         yield return new WaitForSeconds(2);
         gameObject.GetComponent<AudioSource>().volume = 1;
-        // Endless yoyo between 1.5 and 1.6; it stays until killed in DelayTime1.
+        // Endless yoyo between 1.5 and 1.6; it stays until killed in FlyStickerToButton.
         pSticker.transform.DOMoveY(1.6f, 0.5f).SetLoops(-1, LoopType.Yoyo);
         // The click is hooked only after the reveal, so a tap cannot start the fly-away while the
         // box is still opening.
@@ -92,9 +92,9 @@ public class PanelAddSticker : MonoBehaviour
     }
 
     /// <summary>
-    /// Same reveal as DelayTime without the setup; it needs pSticker to exist already.
+    /// Same reveal as PlayGiftReveal without the setup; it needs pSticker to exist already.
     /// </summary>
-    IEnumerator DelayTime2()
+    IEnumerator ReplayGiftReveal()
     {
         HopQua.transform.DOScale(1, 1).SetEase(Ease.OutBounce);
         yield return new WaitForSeconds(1.5f);
@@ -126,9 +126,9 @@ public class PanelAddSticker : MonoBehaviour
         pSticker.transform.GetChild(0).gameObject.SetActive(true);
 
     }
-    public void Callbackgender(bool b1, string s1)
+    public void Callbackgender(bool isSuccess, string message)
     {
-        if (b1)
+        if (isSuccess)
         {
             Debug.Log("UPDATE THANH CONG GENDER");
         }
@@ -140,10 +140,10 @@ public class PanelAddSticker : MonoBehaviour
 
     public void OnClickSticker()
     {
-        StartCoroutine(DelayTime1());
+        StartCoroutine(FlyStickerToButton());
     }
 
-    IEnumerator DelayTime1()
+    IEnumerator FlyStickerToButton()
     {
         // Kills the endless bob so it does not fight the move to the sticker button.
         DOTween.Kill(pSticker.transform);
