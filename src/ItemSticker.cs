@@ -81,8 +81,8 @@ public class ItemSticker : MonoBehaviour, IDragHandler, IEndDragHandler, IPointe
 	{
 		// Random.Range with int bounds excludes the maximum, so the values are 0..2.
 		int random = Random.Range(0, 3);
-		GameObject pTopicDetail;
-		pTopicDetail = Instantiate(effect, new Vector3(this.gameObject.transform.position.x, this.gameObject.transform.position.y),
+		GameObject effectObject;
+		effectObject = Instantiate(effect, new Vector3(this.gameObject.transform.position.x, this.gameObject.transform.position.y),
 			Quaternion.identity);
 		switch (random)
 		{
@@ -103,7 +103,7 @@ public class ItemSticker : MonoBehaviour, IDragHandler, IEndDragHandler, IPointe
 
 		// The spawned effect object is destroyed after 2 seconds, matching the longest tween.
 		yield return new WaitForSeconds(2f);
-		Destroy(pTopicDetail);
+		Destroy(effectObject);
 	}
 
 	IEnumerator LoadAudio(string url)

@@ -15,13 +15,13 @@ public static class JsonSerialisationHelper
         get
         {
             if (_settings == null)
-                GetSettings();
+                CreateSettings();
 
             return _settings;
         }
     }
 
-    static void GetSettings()
+    static void CreateSettings()
     {
         _settings = new JsonSerializerSettings();
         // Auto writes $type only where the runtime type differs from the declared type, so derived

@@ -205,23 +205,23 @@ public class RegisterPanelCtrl : MonoBehaviour
             {
                 topLimit = 8615;
             }
-            var direction = mScrollRect.transform.GetChild(0).gameObject.GetComponent<RectTransform>().anchoredPosition;
+            var contentPosition = mScrollRect.transform.GetChild(0).gameObject.GetComponent<RectTransform>().anchoredPosition;
             // With mAutoScrollSpd 2000 at 60 fps, the content moves about 33 units per frame.
-            direction.y += mAutoScrollSpd * Time.deltaTime;
-            if (direction.y > topLimit)
+            contentPosition.y += mAutoScrollSpd * Time.deltaTime;
+            if (contentPosition.y > topLimit)
             {
-                direction.y = topLimit;
+                contentPosition.y = topLimit;
                 mIsActiveAutoScroll = false;
                 mScrollRect.GetComponent<MyScrollRect>().vertical = true;
             }
-            mScrollRect.transform.GetChild(0).gameObject.GetComponent<RectTransform>().anchoredPosition = direction;
+            mScrollRect.transform.GetChild(0).gameObject.GetComponent<RectTransform>().anchoredPosition = contentPosition;
         }
         if (mIsVideoPlaying)
         {
             // The video is paused once the content leaves the range mLimitUpVideo to
             // mLimitDownVideo. It is never resumed from here.
-            var ay = mScrollRect.transform.GetChild(0).gameObject.GetComponent<RectTransform>().anchoredPosition;
-            if (ay.y < mLimitUpVideo || ay.y > mLimitDownVideo)
+            var contentPosition = mScrollRect.transform.GetChild(0).gameObject.GetComponent<RectTransform>().anchoredPosition;
+            if (contentPosition.y < mLimitUpVideo || contentPosition.y > mLimitDownVideo)
             {
                 mIsVideoPlaying = false;
                 mVideoPlayer.GetComponent<VideoPlayer>().Pause();

@@ -194,26 +194,26 @@ public class RegisterPopupCtrl : MonoBehaviour {
         int s = 59 - now.Second;
         mCountDownTxt.GetComponent<TextMeshProUGUI>().text = "00:" + h.ToString("00") + ":" + m.ToString("00") + ":" + s.ToString("00");
 
-        bool check = false;
+        bool anyFieldFocused = false;
         float limitMove = 0;
         // If more than one field is focused, the later check wins. limitMove is in units of a
         // 750-wide reference screen.
         if (mInputName.isFocused)
         {
-            check = true;
+            anyFieldFocused = true;
             limitMove = 800;
         }
         if (mInputPhone.isFocused)
         {
-            check = true;
+            anyFieldFocused = true;
             limitMove = 750;
         }
         if (mInputAddress.isFocused)
         {
-            check = true;
+            anyFieldFocused = true;
             limitMove = 680;
         }
-        if (check)
+        if (anyFieldFocused)
         {
             mIsFocused = true;
             float keyBoardHeight = GetKeyboardHeight();
@@ -222,9 +222,9 @@ public class RegisterPopupCtrl : MonoBehaviour {
             // A 1080-wide screen scales the shift by 1.44.
             move *= Screen.width / 750f;
             Debug.Log("virtual keyboard hight: " + keyBoardHeight);
-            var h1 = mMainObj.GetComponent<RectTransform>().anchoredPosition;
-            h1.y = move;
-            mMainObj.GetComponent<RectTransform>().anchoredPosition = h1;
+            var position = mMainObj.GetComponent<RectTransform>().anchoredPosition;
+            position.y = move;
+            mMainObj.GetComponent<RectTransform>().anchoredPosition = position;
         }
         else
         {

@@ -13,10 +13,10 @@ public class TopicSticker : MonoBehaviour
         SoundManager.instance.PlayFxSound("roadmap_onclick");
         // Every click adds another panel. The id is set after Awake and OnEnable have run, but
         // before Start.
-        GameObject emotionsObject = Instantiate(PanelStickerDetail, HomeManager.instance.PanelSticker.transform);
+        GameObject detailPanel = Instantiate(PanelStickerDetail, HomeManager.instance.PanelSticker.transform);
 
-        emotionsObject.GetComponent<PanelStickerDetail>().id = idTopic;
-        HomeManager.instance.LoadImage(urlBgTopicDetail, emotionsObject);
+        detailPanel.GetComponent<PanelStickerDetail>().id = idTopic;
+        HomeManager.instance.LoadImage(urlBgTopicDetail, detailPanel);
     }
 
 }
