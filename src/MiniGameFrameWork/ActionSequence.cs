@@ -162,11 +162,11 @@ namespace MiniGameFrameWork
             if (mListFollowSequence != null && mListFollowSequence.Count > 0) {
                 foreach (GameObject item in mListFollowSequence) {
                     if (item != null) {
-                        ActionSequence followers = item.GetComponent<ActionSequence>();
-                        if (followers != null) {
+                        ActionSequence follower = item.GetComponent<ActionSequence>();
+                        if (follower != null) {
                             // Each follower starts only if its own run type is
                             // RUN_FOLLOW_PREVIOUS, because OnStart ignores any other type.
-                            followers.OnStart(eComponentRunType.RUN_FOLLOW_PREVIOUS);
+                            follower.OnStart(eComponentRunType.RUN_FOLLOW_PREVIOUS);
                         }
                     }
                 }

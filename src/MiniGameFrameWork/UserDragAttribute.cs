@@ -79,12 +79,12 @@ namespace MiniGameFrameWork
             if(_mainCanvas == null)
                 _mainCanvas = GameObject.Find("MiniGame").GetComponent<Canvas>();
 
-            Vector2 screenPos;
-            RectTransformUtility.ScreenPointToLocalPointInRectangle(_mainCanvas.transform as RectTransform, Input.mousePosition, _mainCanvas.worldCamera, out screenPos);
+            Vector2 localPos;
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(_mainCanvas.transform as RectTransform, Input.mousePosition, _mainCanvas.worldCamera, out localPos);
 
             // The world offset between pointer and pivot keeps the piece from jumping under the
             // finger when grabbed.
-            _offsetPosition = _mainCanvas.transform.TransformPoint(screenPos) - mGameObj.transform.position;
+            _offsetPosition = _mainCanvas.transform.TransformPoint(localPos) - mGameObj.transform.position;
             _gameManager = GameObject.Find("MiniGame").GetComponent<EduMiniGame>();
 
             if(_gameManager != null)
@@ -200,11 +200,11 @@ namespace MiniGameFrameWork
             if(mTargetBound == null)
                 return false;
 
-            Rect _rectBound = mTargetBound.GetComponent<RectTransform>().rect;
-			_rectBound.position = mTargetBound.GetComponent<RectTransform>().anchoredPosition;
+            Rect targetRect = mTargetBound.GetComponent<RectTransform>().rect;
+			targetRect.position = mTargetBound.GetComponent<RectTransform>().anchoredPosition;
         
-            Vector2 shape = mGameObj.GetComponent<RectTransform>().anchoredPosition;
-            return _rectBound.Contains(shape);
+            Vector2 piecePos = mGameObj.GetComponent<RectTransform>().anchoredPosition;
+            return targetRect.Contains(piecePos);
             
         }
         
@@ -224,11 +224,11 @@ namespace MiniGameFrameWork
                 }
                 
 
-                Vector2 screenPos;
-                RectTransformUtility.ScreenPointToLocalPointInRectangle(_mainCanvas.transform as RectTransform, Input.mousePosition, _mainCanvas.worldCamera, out screenPos);
+                Vector2 localPos;
+                RectTransformUtility.ScreenPointToLocalPointInRectangle(_mainCanvas.transform as RectTransform, Input.mousePosition, _mainCanvas.worldCamera, out localPos);
                 
                 // The pointer is mapped through the canvas each frame, minus the grab offset.
-                mGameObj.transform.position = _mainCanvas.transform.TransformPoint(screenPos) - _offsetPosition;                
+                mGameObj.transform.position = _mainCanvas.transform.TransformPoint(localPos) - _offsetPosition;                
 				// While the piece is over the target, the target's ActionSequence starts once per
 				// drag.
 				if(IsInteractable)

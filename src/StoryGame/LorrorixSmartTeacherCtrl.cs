@@ -270,8 +270,8 @@ namespace StoryGame {
 			// Keyed by distinct letter, so a repeated letter counts once in the match but still
 			// adds to cs1.Length in the divisor below.
 			Dictionary<char, int> dictionaryCorrectCharUserCharMatch = new Dictionary<char, int> ();
-			foreach (char csss1 in cs1) {
-				dictionaryCorrectCharUserCharMatch [csss1] = 0;
+			foreach (char letter in cs1) {
+				dictionaryCorrectCharUserCharMatch [letter] = 0;
 			}
 			if (cs1 [0] == cs2 [0]) {
 				dictionaryCorrectCharUserCharMatch [cs1 [0]] = 1;
