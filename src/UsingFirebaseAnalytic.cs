@@ -5,9 +5,7 @@ using Facebook.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <Link doc>
-/// https://firebase.google.com/docs/reference/unity/namespace/firebase/analytics#static-properties
-/// </ Link doc>
+/// <seealso href="https://firebase.google.com/docs/reference/unity/namespace/firebase/analytics#static-properties"/>
 public class UsingFirebaseAnalytic : MonoBehaviour
 {
     /// <summary>

@@ -1,8 +1,8 @@
 namespace MiniGameFrameWork
 {
     /// <summary>
-    /// The phases of a mini-game. Stored as a number in the bundles (GameAction.mStateChangeTo);
-    /// their original numbering is not known, so the natural order is used.
+    /// The phases of a mini-game. Stored as a number in the bundles (GameAction.mStateChangeTo), so
+    /// the order of the values must not change.
     /// </summary>
     public enum GameState
     {

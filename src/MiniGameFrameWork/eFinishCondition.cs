@@ -1,8 +1,8 @@
 namespace MiniGameFrameWork
 {
     /// <summary>
-    /// How an action ends: by itself, or cut short by a tap. Stored as a number in the bundles;
-    /// their original numbering is not known, so the natural order is used.
+    /// How an action ends: by itself, or cut short by a tap. Stored as a number in the bundles, so
+    /// the order of the values must not change.
     /// </summary>
     public enum eFinishCondition
     {

@@ -1,8 +1,8 @@
 namespace MiniGameFrameWork
 {
     /// <summary>
-    /// What a transform tween changes. Stored as a number in the bundles; their original numbering
-    /// is not known, so the natural order is used.
+    /// What a transform tween changes. Stored as a number in the bundles, so the order of the
+    /// values must not change.
     /// </summary>
     public enum eTrasformType
     {

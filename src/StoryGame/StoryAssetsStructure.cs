@@ -12,8 +12,7 @@ namespace StoryGame {
 		public int GameID {  get; set; }
 
         /// <summary>
-        /// Required.Default lets this member be missing from the JSON, but an explicit null is not
-        /// allowed.
+        /// Required.Default lets this member be missing from the JSON or null.
         /// </summary>
         [JsonProperty(Required = Required.Default)]
 		public string StoryName { get; set; }
