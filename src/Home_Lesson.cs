@@ -69,8 +69,8 @@ public class Home_Lesson : MonoBehaviour
             // always shows stars and never the lock.
             LockAndStar.transform.GetChild(0).gameObject.SetActive(true);
             LockAndStar.transform.GetChild(1).gameObject.SetActive(false);
-            nameLesson.color = new Color32((53), (74), (84), (255));
-            DesLesson.color = new Color32((53), (74), (84), (255));
+            nameLesson.color = new Color32(53, 74, 84, 255);
+            DesLesson.color = new Color32(53, 74, 84, 255);
 
 
             // The saved score is a string and float.Parse uses the current culture, so a value
